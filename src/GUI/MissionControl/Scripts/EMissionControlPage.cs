@@ -1,0 +1,16 @@
+namespace Assets.Nimbatus.GUI.MissionControl.Scripts
+{
+    public enum EMissionControlPage
+    {
+        Main,
+        Travel,
+        TravelEvent,
+        TravelEventOutcome,
+        DroneSelection,
+        GameOver,
+        /// <summary>
+        /// None is last, so default(EMissionControlPage) is Main.
+        /// </summary>
+        None
+    }
+}

@@ -1,0 +1,32 @@
+namespace Assets.Nimbatus.Scripts.Starmap.Events
+{
+	using System;
+	using System.Collections.Generic;
+	using Starmap.Events.OutcomeEffects;
+	using System.Linq;
+	using UnityEngine;
+
+	/// <summary>
+	/// An outcome's effects are the OutcomeEffect components on the same GameObject.
+	/// </summary>
+	[Serializable]
+	public class EventOutcome : MonoBehaviour
+	{
+		public string Title;
+		[Multiline(5)]
+		public string Description;
+
+		public	bool GameOver;
+
+		internal List<OutcomeEffect> Effects
+		{
+			// Builds a new list on each access, so effects added later are picked up.
+			get { return GetComponents<OutcomeEffect>().ToList(); }
+		}
+
+		public	void ApplyOutcome()
+		{
+			foreach (var effect in Effects) effect.Apply();
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using Assets.Nimbatus.Scripts.Persistence.Helpers;
+using Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.Core;
+
+namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems
+{
+    public enum EDropableItemType
+    {
+        /// <summary>
+        /// The only member, so every value defaults to Transmitter.
+        /// </summary>
+        Transmitter
+    }
+}
