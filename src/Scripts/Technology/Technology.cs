@@ -29,12 +29,12 @@ namespace Assets.Nimbatus.Scripts.Technology
         public int Price = 100;
 
         /// <summary>
-        /// True while a required weapon type or a specific part is still locked. An Empty weapon
+        /// True while a required weapon type or a specific part is still locked. A None weapon
         /// requirement and a null part both count as no requirement.
         /// </summary>
         public bool HasOpenRequirements()
         {
-            if (GeneralWeaponRequirement != EShootingModuleType.Empty && !ItemManager.HasBeenUnlocked(GeneralWeaponRequirement)
+            if (GeneralWeaponRequirement != EShootingModuleType.None && !ItemManager.HasBeenUnlocked(GeneralWeaponRequirement)
                 || SpecificItemRequirement != null && !SpecificItemRequirement.Unlocked)
             {
                 return true;

@@ -152,7 +152,7 @@ namespace Assets.Nimbatus.Scripts.Technology
 
         public static bool HasBeenResearched(ETechnology technology)
         {
-            if (technology == ETechnology.Empty)
+            if (technology == ETechnology.None)
                 return true;
 
             if(!TechnologyNodes.ContainsKey(technology))

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Nimbatus.Scripts.Characters.Player;
-using Assets.Nimbatus.Scripts.Notifications;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.Dragging;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains;

@@ -2,7 +2,6 @@ namespace Assets.Nimbatus.Scripts.World.Missions
 {
     using Scripts.Persistence;
     using Scripts.Characters.Player;
-    using Scripts.World.Physics.Core;
 
     using UnityEngine;
 

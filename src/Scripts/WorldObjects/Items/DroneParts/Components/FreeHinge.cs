@@ -2,9 +2,6 @@ using Assets.Nimbatus.GUI.Common.Scripts;
 using Assets.Nimbatus.Scripts.Persistence;
 using UnityEngine;
 using Assets.Nimbatus.Scripts.Common.Helpers;
-using Assets.Nimbatus.Scripts.Networking;
-using Assets.Nimbatus.Scripts.Networking.Packages.World;
-using Assets.Nimbatus.Scripts.UserInterface;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Components
 {

@@ -1,11 +1,6 @@
-using Assets.Nimbatus.Localization;
 using Assets.Nimbatus.Scripts.Common;
 using Assets.Nimbatus.Scripts.Common.Helpers;
-using Assets.Nimbatus.Scripts.Networking.Packages.InWorldChat;
-using Assets.Nimbatus.Scripts.Networking.Packages.World;
 using Assets.Nimbatus.Scripts.Persistence;
-using Assets.Nimbatus.Scripts.UserInterface;
-using Assets.Nimbatus.Scripts.UserInterface.MapObjects;
 using Assets.Nimbatus.Scripts.World.Faction;
 using Assets.Nimbatus.Scripts.WorldObjects.Missiles;
 using UnityEngine;
@@ -14,9 +9,6 @@ using Assets.Nimbatus.GUI.Common.Scripts;
 using Assets.Nimbatus.Scripts.World.WorldMap;
 using Assets.Nimbatus.Scripts.WorldObjects.AI;
 using Assets.Nimbatus.Scripts.WorldObjects.Items;
-using Assets.Nimbatus.Scripts.Networking.Packages;
-using Assets.Nimbatus.Scripts.Networking;
-using Assets.Nimbatus.Scripts.Networking.Packages.Scan;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains
 {

@@ -8,12 +8,6 @@ using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.UpgradeModul
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules
 {
-    public enum EShootingModuleType
-    {
-        Thrower,
-        Projectile
-    }
-
     /// <summary>
     /// Base for the firing part of a weapon. It drains energy while shooting, aims each frame, and
     /// leaves the per-frame firing behaviour to subclasses.

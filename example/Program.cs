@@ -1,0 +1,113 @@
+// The start: it does what the Unity player would do. It builds the main menu scene from the
+// game's components, loads it and runs frames, driven by typed lines:
+//   click <object>   sends OnClick, as NGUI does for a click
+//   type <text>      types the text and presses Return
+//   key <KeyCode>    presses and releases a key
+//   wait <seconds>   runs frames
+//   show             prints the menu page and the active objects with their label texts
+//   quit             ends
+using System;
+using System.Linq;
+using Assets.Nimbatus.GUI.Common.Scripts;
+using Assets.Nimbatus.GUI.MainMenu;
+using Assets.Nimbatus.GUI.MainMenu.Scripts;
+using Assets.Nimbatus.Scripts.Common.LevelTransition;
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main()
+    {
+        EngineHost.RegisterScene("MainMenuScene", MainMenuScene.Build);
+        NimbatusSceneManager.LoadScene("MainMenuScene");
+        EngineHost.RunSeconds(1f);
+        Show();
+
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, 2);
+            var argument = parts.Length > 1 ? parts[1] : string.Empty;
+            switch (parts[0])
+            {
+                case "click":
+                    var target = Find(argument);
+                    if (target == null)
+                    {
+                        Console.WriteLine("No active object " + argument);
+                        break;
+                    }
+                    target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                    EngineHost.RunSeconds(0.5f);
+                    break;
+                case "type":
+                    EngineHost.Type(argument + "\n");
+                    EngineHost.Step();
+                    break;
+                case "key":
+                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), argument);
+                    EngineHost.SetKey(key, true);
+                    EngineHost.Step();
+                    EngineHost.SetKey(key, false);
+                    EngineHost.RunSeconds(0.5f);
+                    break;
+                case "wait":
+                    EngineHost.RunSeconds(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture));
+                    break;
+                case "show":
+                    Show();
+                    break;
+                case "quit":
+                    return;
+                case "":
+                    break;
+                default:
+                    Console.WriteLine("Commands: click <object>, type <text>, key <KeyCode>, wait <seconds>, show, quit");
+                    break;
+            }
+        }
+    }
+
+    /// <summary>An active object by name, or by the end of its path ("Page/Button").</summary>
+    private static GameObject Find(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Transform>()
+            .Where(t => Path(t) == name || Path(t).EndsWith("/" + name))
+            .Select(t => t.gameObject).FirstOrDefault();
+    }
+
+    private static string Path(Transform t)
+    {
+        return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+    }
+
+    private static void Show()
+    {
+        Console.WriteLine("Scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name
+                          + (MainMenuNavigator.Instance != null ? ", page: " + MainMenuNavigator.CurrentPage : string.Empty));
+        foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+        {
+            Print(root, 1);
+        }
+    }
+
+    private static void Print(Transform t, int depth)
+    {
+        if (!t.gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        var tween = t.GetComponent<TweenPosition>();
+        var label = t.GetComponent<UILabel>();
+        Console.WriteLine(new string(' ', depth * 2) + t.name
+                          + (tween != null ? (tween.tweenFactor >= 1f ? " [shown]" : " [hidden]") : string.Empty)
+                          + (label != null ? ": " + label.text.Replace("\n", " ") : string.Empty));
+        if (tween == null || tween.tweenFactor > 0f)
+        {
+            foreach (Transform child in t)
+            {
+                Print(child, depth + 1);
+            }
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using Assets.Nimbatus.Scripts.World;
+using UnityEngine;
+
+namespace Assets.Nimbatus.Scripts.Persistence
+{
+    /// <summary>
+    /// The state of the running game that scripts of every scene share. ResetToDefault runs on
+    /// each scene change.
+    /// </summary>
+    public static class RuntimeGlobals
+    {
+        private static float _timeScale = 1f;
+
+        public static bool DemoMode;
+        public static bool IsGameLoading;
+        public static bool IsGamePaused;
+        public static bool IsGameOver;
+        public static bool IsMovementBlocked;
+        public static bool FreezeGame;
+        public static bool FreezeEnemies;
+
+        public static ERunningMode RunningMode;
+
+        public static WorldController WorldController;
+        public static LevelInformation LevelInformation = new LevelInformation();
+        public static DroneSettings DroneSettings = new DroneSettings();
+
+        /// <summary>
+        /// The game's time scale; it drives Time.timeScale.
+        /// </summary>
+        public static float TimeScale
+        {
+            get { return _timeScale; }
+            set
+            {
+                _timeScale = value;
+                Time.timeScale = value;
+            }
+        }
+
+        public static void ResetToDefault()
+        {
+            IsGameLoading = false;
+            IsGamePaused = false;
+            IsGameOver = false;
+            IsMovementBlocked = false;
+            FreezeGame = false;
+            FreezeEnemies = false;
+            TimeScale = 1f;
+            LevelInformation = new LevelInformation();
+            DroneSettings = new DroneSettings();
+        }
+    }
+}

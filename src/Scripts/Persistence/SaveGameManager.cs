@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace Assets.Nimbatus.Scripts.Persistence
+{
+    /// <summary>
+    /// The player's save games, one folder each under the persistent data path, named from the
+    /// player's name. The managers of the loaded game read and write their own files in that
+    /// folder when GameLoaded and GameSaved are raised.
+    /// </summary>
+    public static class SaveGameManager
+    {
+        private const string SaveGameFolder = "SaveGames";
+        private const string Filename = "SaveGame.nimbatusData";
+
+        private static SaveGameInformation _current;
+        private static readonly Dictionary<string, string> DroneNames = new Dictionary<string, string>();
+
+        public static event EventHandler GameSaved;
+        public static event EventHandler GameLoaded;
+        public static event EventHandler SaveGameAdded;
+
+        public static bool HasBeenLoaded { get; private set; }
+        public static bool HasBeenSaved { get; private set; }
+
+        public static int Currency { get; private set; }
+
+        public static bool HasEnoughCurrency(int amount)
+        {
+            return Currency >= amount;
+        }
+
+        public static void AddCurrency(int amount)
+        {
+            Currency += amount;
+        }
+
+        public static void RemoveCurrency(int amount)
+        {
+            Currency -= amount;
+        }
+
+        public static string GetDroneName(string droneType)
+        {
+            string name;
+            return DroneNames.TryGetValue(droneType, out name) ? name : droneType;
+        }
+
+        public static void SetDroneName(string droneType, string name)
+        {
+            DroneNames[droneType] = name;
+        }
+
+        public static string GetSaveGameFolderPath()
+        {
+            return _current == null ? null : _current.Path;
+        }
+
+        /// <summary>
+        /// Starts a new save game in the folder of the player's name, and saves it.
+        /// </summary>
+        public static void StartNewGame(string playerName)
+        {
+            var folderName = new string(playerName.Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c).ToArray());
+            _current = new SaveGameInformation
+            {
+                Name = playerName,
+                Path = Path.Combine(GetSaveGameRootPath(), folderName)
+            };
+            Currency = 0;
+            DroneNames.Clear();
+
+            HasBeenLoaded = true;
+            HasBeenSaved = false;
+            Raise(GameLoaded);
+            SaveGame();
+            Raise(SaveGameAdded);
+        }
+
+        /// <summary>
+        /// Writes the loaded game; does nothing while none is loaded.
+        /// </summary>
+        public static void SaveGame()
+        {
+            if (_current == null)
+            {
+                return;
+            }
+
+            Directory.CreateDirectory(_current.Path);
+            _current.LastSaved = DateTime.Now;
+            using (var writer = new BinaryWriter(File.Open(Path.Combine(_current.Path, Filename), FileMode.Create)))
+            {
+                writer.Write(_current.Name);
+                writer.Write(_current.LastSaved.ToBinary());
+                writer.Write(Currency);
+                writer.Write(DroneNames.Count);
+                foreach (var pair in DroneNames)
+                {
+                    writer.Write(pair.Key);
+                    writer.Write(pair.Value);
+                }
+            }
+
+            HasBeenSaved = true;
+            Raise(GameSaved);
+        }
+
+        public static void LoadGame(string path)
+        {
+            using (var reader = new BinaryReader(File.OpenRead(Path.Combine(path, Filename))))
+            {
+                _current = ReadInformation(reader, path);
+                Currency = reader.ReadInt32();
+                DroneNames.Clear();
+                var count = reader.ReadInt32();
+                for (var i = 0; i < count; i++)
+                {
+                    DroneNames[reader.ReadString()] = reader.ReadString();
+                }
+            }
+
+            HasBeenLoaded = true;
+            HasBeenSaved = false;
+            Raise(GameLoaded);
+        }
+
+        public static bool HasSaveGames()
+        {
+            return GetAllSaveGames().Any();
+        }
+
+        /// <summary>
+        /// The save games on disk, the most recently saved first.
+        /// </summary>
+        public static List<SaveGameInformation> GetAllSaveGames()
+        {
+            var result = new List<SaveGameInformation>();
+            foreach (var folder in Directory.GetDirectories(GetSaveGameRootPath()))
+            {
+                var file = Path.Combine(folder, Filename);
+                if (!File.Exists(file))
+                {
+                    continue;
+                }
+                using (var reader = new BinaryReader(File.OpenRead(file)))
+                {
+                    result.Add(ReadInformation(reader, folder));
+                }
+            }
+            return result.OrderByDescending(s => s.LastSaved).ToList();
+        }
+
+        private static SaveGameInformation ReadInformation(BinaryReader reader, string path)
+        {
+            return new SaveGameInformation
+            {
+                Name = reader.ReadString(),
+                LastSaved = DateTime.FromBinary(reader.ReadInt64()),
+                Path = path
+            };
+        }
+
+        private static string GetSaveGameRootPath()
+        {
+            var path = Path.Combine(Application.persistentDataPath, SaveGameFolder);
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        private static void Raise(EventHandler handler)
+        {
+            if (handler != null)
+            {
+                handler(null, EventArgs.Empty);
+            }
+        }
+    }
+}

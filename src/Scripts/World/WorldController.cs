@@ -1,0 +1,62 @@
+using System.IO;
+using Assets.Nimbatus.Scripts.Common.LevelTransition;
+using UnityEngine;
+
+namespace Assets.Nimbatus.Scripts.World
+{
+    /// <summary>
+    /// The planet level. Its maps ("SaveGame", "TestDrive", "MeteorSim", ...) are kept apart from
+    /// the save games, one folder each under the persistent data path.
+    /// </summary>
+    public class WorldController : MonoBehaviour
+    {
+        private const string LevelFilename = "Level.nimbatusLevel";
+
+        public static string MapToLoad = "SaveGame";
+        public static int Seed;
+        public static DifficultyLevel DifficultyLevel = DifficultyLevel.Low;
+
+        /// <summary>
+        /// Set when Seed and DifficultyLevel are chosen for the next level, so it is not rolled anew.
+        /// </summary>
+        public static bool HasBeenGenerated;
+
+        public static string Chunkpath
+        {
+            get { return GetMapPath(MapToLoad); }
+        }
+
+        public static void StartNewGame()
+        {
+            DeleteLevel("SaveGame");
+            MapToLoad = "SaveGame";
+            HasBeenGenerated = false;
+            NimbatusSceneManager.LoadScene("MainScene");
+        }
+
+        public static void ContinueLastGame()
+        {
+            MapToLoad = "SaveGame";
+            NimbatusSceneManager.LoadScene("MainScene");
+        }
+
+        public static bool HasSavedGame()
+        {
+            return File.Exists(Path.Combine(GetMapPath("SaveGame"), LevelFilename));
+        }
+
+        public static void DeleteLevel(string mapName)
+        {
+            var path = GetMapPath(mapName);
+            if (Directory.Exists(path))
+            {
+                Directory.Delete(path, true);
+            }
+        }
+
+        private static string GetMapPath(string mapName)
+        {
+            return Path.Combine(Application.persistentDataPath, "Maps", mapName);
+        }
+    }
+}
