@@ -2,12 +2,18 @@
 using Assets.Nimbatus.GUI.Common.Scripts;
 using Assets.Nimbatus.GUI.MainMenu;
 using Assets.Nimbatus.GUI.MainMenu.Scripts;
+using Assets.Nimbatus.Scripts.Characters.Player;
+using Assets.Nimbatus.Scripts.Statistics;
 using UnityEngine;
 
 public static class MainMenuScene
 {
     public static void Build()
     {
+        var managers = new GameObject("Managers");
+        managers.AddComponent<PlayerManager>();
+        managers.AddComponent<StatisticManager>();
+
         var root = new GameObject("UI Root");
         var navigatorObject = Child(root, "MainMenu");
         navigatorObject.SetActive(false);
@@ -46,10 +52,13 @@ public static class MainMenuScene
         fillup.NavigationTargetClick = back.gameObject;
 
         var spaceShipPage = Page(navigatorObject, "SpaceShipPage");
-        Child(spaceShipPage.gameObject, "Currency").AddComponent<DisplayCurrency>().Label = spaceShipPage.transform.Find("Currency").gameObject.AddComponent<UILabel>();
-        var droneName = Child(spaceShipPage.gameObject, "DroneName").AddComponent<DisplayDroneName>();
+        var currency = Label<DisplayCurrency>(spaceShipPage, "Currency");
+        currency.Label = currency.GetComponent<UILabel>();
+        var level = Label<DisplayPlayerLevel>(spaceShipPage, "PlayerLevel");
+        level.Label = level.GetComponent<UILabel>();
+        var droneName = Label<DisplayDroneName>(spaceShipPage, "DroneName");
         droneName.DroneType = "Drone1";
-        droneName.Label = droneName.gameObject.AddComponent<UILabel>();
+        droneName.Label = droneName.GetComponent<UILabel>();
         Button<ContinueLastGame>(spaceShipPage, "ContinueButton", "Continue");
         Button<StartNewGame>(spaceShipPage, "NewWorldButton", "New World");
         Button<StartTestDrive>(spaceShipPage, "TestDriveButton", "Test Drive");
@@ -87,6 +96,13 @@ public static class MainMenuScene
         tween.transform.localPosition = tween.from;
         tween.enabled = false;
         return tween;
+    }
+
+    private static T Label<T>(Component page, string name) where T : Component
+    {
+        var label = Child(page.gameObject, name);
+        label.AddComponent<UILabel>();
+        return label.AddComponent<T>();
     }
 
     private static T Button<T>(Component page, string name, string text) where T : Component

@@ -36,6 +36,8 @@ namespace Assets.Nimbatus.GUI.MainMenu
 
         void SaveGameManager_GameSaved(object sender, System.EventArgs e)
         {
+            // A fill that is still waiting would add the whole list a second time.
+            StopAllCoroutines();
             StartCoroutine(FillUpSavegames());
         }
 

@@ -17,7 +17,7 @@ namespace Assets.Nimbatus.GUI.MainMenu
             SaveGameManager.SaveGameAdded += HandleGameSaved;
         }
 
-        public void OnDisable()
+        public void OnDestroy()
         {
             SaveGameManager.SaveGameAdded -= HandleGameSaved;
         }

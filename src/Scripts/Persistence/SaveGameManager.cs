@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets.Nimbatus.Scripts.Persistence.Player;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.Persistence
@@ -18,6 +19,11 @@ namespace Assets.Nimbatus.Scripts.Persistence
 
         private static SaveGameInformation _current;
         private static readonly Dictionary<string, string> DroneNames = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The player's states, each with the number of travels it has lasted.
+        /// </summary>
+        private static readonly Dictionary<EPlayerState, int> PlayerStates = new Dictionary<EPlayerState, int>();
 
         public static event EventHandler GameSaved;
         public static event EventHandler GameLoaded;
@@ -41,6 +47,39 @@ namespace Assets.Nimbatus.Scripts.Persistence
         public static void RemoveCurrency(int amount)
         {
             Currency -= amount;
+        }
+
+        public static void AddPlayerState(EPlayerState state)
+        {
+            if (!PlayerStates.ContainsKey(state))
+            {
+                PlayerStates[state] = 1;
+            }
+        }
+
+        public static void RemovePlayerState(EPlayerState state)
+        {
+            PlayerStates.Remove(state);
+        }
+
+        /// <summary>
+        /// How many travels the state has lasted; 0 when the player is not in it.
+        /// </summary>
+        public static int GetCurrentStateDuration(EPlayerState state)
+        {
+            int duration;
+            return PlayerStates.TryGetValue(state, out duration) ? duration : 0;
+        }
+
+        /// <summary>
+        /// One more travel: every state the player is in lasts one longer.
+        /// </summary>
+        public static void IncreaseTravelDistance()
+        {
+            foreach (var state in PlayerStates.Keys.ToList())
+            {
+                PlayerStates[state]++;
+            }
         }
 
         public static string GetDroneName(string droneType)
@@ -72,6 +111,7 @@ namespace Assets.Nimbatus.Scripts.Persistence
             };
             Currency = 0;
             DroneNames.Clear();
+            PlayerStates.Clear();
 
             HasBeenLoaded = true;
             HasBeenSaved = false;
@@ -103,6 +143,12 @@ namespace Assets.Nimbatus.Scripts.Persistence
                     writer.Write(pair.Key);
                     writer.Write(pair.Value);
                 }
+                writer.Write(PlayerStates.Count);
+                foreach (var pair in PlayerStates)
+                {
+                    writer.Write((int)pair.Key);
+                    writer.Write(pair.Value);
+                }
             }
 
             HasBeenSaved = true;
@@ -120,6 +166,12 @@ namespace Assets.Nimbatus.Scripts.Persistence
                 for (var i = 0; i < count; i++)
                 {
                     DroneNames[reader.ReadString()] = reader.ReadString();
+                }
+                PlayerStates.Clear();
+                count = reader.ReadInt32();
+                for (var i = 0; i < count; i++)
+                {
+                    PlayerStates[(EPlayerState)reader.ReadInt32()] = reader.ReadInt32();
                 }
             }
 

@@ -22,6 +22,8 @@ namespace Assets.Nimbatus.Scripts.Statistics
         /// </summary>
         private static readonly Dictionary<EStatisticValue, StatisticValue> GlobalStatistics = new Dictionary<EStatisticValue, StatisticValue>();
 
+        private static string _globalStatisticsPath;
+
         /// <summary>
         /// Awakes this instance.
         /// </summary>
@@ -65,10 +67,12 @@ namespace Assets.Nimbatus.Scripts.Statistics
         /// </summary>
         private void SaveGameManager_GameLoaded(object sender, EventArgs e)
         {
-            // Global statistics load only while the dictionary is empty, so later loads never
-            // overwrite values gathered in this session.
-            if (GlobalStatistics.Count == 0)
+            // The statistics of another save game replace those of the one before; the same save
+            // game keeps the values gathered in this session.
+            if (_globalStatisticsPath != SaveGameManager.GetSaveGameFolderPath())
             {
+                _globalStatisticsPath = SaveGameManager.GetSaveGameFolderPath();
+                GlobalStatistics.Clear();
                 LoadGlobalStatistics();
             }
         }
@@ -231,7 +235,7 @@ namespace Assets.Nimbatus.Scripts.Statistics
         /// <summary>
         /// Adds the value.
         /// </summary>
-        public static void AddValue(EStatisticValue key, double value, EStatisticValueGroup group, bool global = false, EStatisticUnitType unitType = EStatisticUnitType.None)
+        public static void AddValue(EStatisticValue key, double value = 1, EStatisticValueGroup group = EStatisticValueGroup.Player, bool global = false, EStatisticUnitType unitType = EStatisticUnitType.None)
         {
             var stat = global ? GetOrAddGlobalStatistic(key) : GetOrAddStatistic(key);
             stat.UnitType = unitType;

@@ -1,5 +1,6 @@
 using System.IO;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
+using Assets.Nimbatus.Scripts.Persistence;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.World
@@ -26,6 +27,41 @@ namespace Assets.Nimbatus.Scripts.World
             get { return GetMapPath(MapToLoad); }
         }
 
+        public void Awake()
+        {
+            RuntimeGlobals.WorldController = this;
+        }
+
+        /// <summary>
+        /// A saved level comes back with its seed and difficulty; a new one gets a random seed
+        /// unless one was chosen for it.
+        /// </summary>
+        public void Start()
+        {
+            var levelPath = Path.Combine(Chunkpath, LevelFilename);
+            if (File.Exists(levelPath))
+            {
+                using (var reader = new BinaryReader(File.OpenRead(levelPath)))
+                {
+                    RuntimeGlobals.LevelInformation.Load(reader);
+                }
+            }
+            else if (!HasBeenGenerated)
+            {
+                Seed = Random.Range(0, int.MaxValue);
+            }
+            HasBeenGenerated = false;
+        }
+
+        public void Save()
+        {
+            Directory.CreateDirectory(Chunkpath);
+            using (var writer = new BinaryWriter(File.Open(Path.Combine(Chunkpath, LevelFilename), FileMode.Create)))
+            {
+                RuntimeGlobals.LevelInformation.Save(writer);
+            }
+        }
+
         public static void StartNewGame()
         {
             DeleteLevel("SaveGame");
@@ -43,6 +79,14 @@ namespace Assets.Nimbatus.Scripts.World
         public static bool HasSavedGame()
         {
             return File.Exists(Path.Combine(GetMapPath("SaveGame"), LevelFilename));
+        }
+
+        /// <summary>
+        /// Deletes the planet level of the world game.
+        /// </summary>
+        public static void DeleteSaveGame()
+        {
+            DeleteLevel("SaveGame");
         }
 
         public static void DeleteLevel(string mapName)
