@@ -3,6 +3,8 @@ using Assets.Nimbatus.GUI.Common.Scripts;
 using Assets.Nimbatus.GUI.MainMenu;
 using Assets.Nimbatus.GUI.MainMenu.Scripts;
 using Assets.Nimbatus.Scripts.Characters.Player;
+using Assets.Nimbatus.Scripts.Common.LevelTransition;
+using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Statistics;
 using UnityEngine;
 
@@ -10,13 +12,18 @@ public static class MainMenuScene
 {
     public static void Build()
     {
+        // Objects wake when the scene is complete, with their fields set, as in a loaded scene.
         var managers = new GameObject("Managers");
+        managers.SetActive(false);
         managers.AddComponent<PlayerManager>();
         managers.AddComponent<StatisticManager>();
+        managers.AddComponent<SetRunningMode>().RunningMode = ERunningMode.Menu;
+        managers.AddComponent<DemoMode>().DemoModeActive = false;
+        managers.AddComponent<PlayBackgroundMusic>().MusicId = "MenuMusic";
 
         var root = new GameObject("UI Root");
+        root.SetActive(false);
         var navigatorObject = Child(root, "MainMenu");
-        navigatorObject.SetActive(false);
         var navigator = navigatorObject.AddComponent<MainMenuNavigator>();
 
         var main = Page(navigatorObject, "MainPage");
@@ -27,6 +34,17 @@ public static class MainMenuScene
         spaceShip.Page = EMainMenuPage.SpaceShip;
         Button<NavigateToPage>(main, "OptionsButton", "Options").Page = EMainMenuPage.Options;
         Button<NavigateToPage>(main, "CreditsButton", "Credits").Page = EMainMenuPage.Credits;
+        Button<ExitGame>(main, "ExitButton", "Exit");
+        Button<OpenWebsite>(main, "WebsiteLink", "Website").Url = "https://www.example.com/game";
+        var email = Button<OpenEmailClient>(main, "FeedbackLink", "Feedback");
+        email.Email = "feedback@example.com";
+        email.Subject = "Feedback on the game";
+        email.Body = "Hello team,";
+        var newsletter = Child(main.gameObject, "NewsletterEmail").AddComponent<UIInput>();
+        newsletter.label = newsletter.gameObject.AddComponent<UILabel>();
+        var subscribe = Button<SubscribeToNewsletter>(main, "SubscribeButton", "Subscribe");
+        subscribe.EmailLabel = newsletter;
+        subscribe.SuccessTickTween = Page(main.gameObject, "SuccessTick");
         main.gameObject.AddComponent<ShowIfSaveGamesAvailable>().go = loadGame.gameObject;
         main.gameObject.AddComponent<ShowIfGameLoaded>().go = spaceShip.gameObject;
 
@@ -65,6 +83,16 @@ public static class MainMenuScene
         BackButton(spaceShipPage, EMainMenuPage.SpaceShip);
 
         var options = Page(navigatorObject, "OptionsPage");
+        Setting<UIToggle, AntiAliasingToggle>(options, "AntiAliasingToggle");
+        Setting<UIToggle, BloomToggle>(options, "BloomToggle");
+        Setting<UIToggle, FullScreenToggle>(options, "FullScreenToggle");
+        Setting<UIToggle, VSyncToggle>(options, "VSyncToggle");
+        Setting<UIToggle, VignettingToggle>(options, "VignettingToggle");
+        Setting<UISlider, BloomIntensitySlider>(options, "BloomIntensitySlider");
+        Setting<UISlider, MusicVolumeSlider>(options, "MusicVolumeSlider");
+        Setting<UISlider, SoundEffectSlider>(options, "SoundEffectSlider");
+        Setting<UIPopupList, LoadResolutions>(options, "Resolutions");
+        Button<ApplySettings>(options, "ApplyButton", "Apply");
         BackButton(options, EMainMenuPage.Options);
         var credits = Page(navigatorObject, "CreditsPage");
         Child(credits.gameObject, "Text").AddComponent<UILabel>().text = "Made with the game's own scripts";
@@ -76,7 +104,8 @@ public static class MainMenuScene
         navigator.SpaceShipPageObjects = new[] { spaceShipPage };
         navigator.OptionsPageObjects = new[] { options };
         navigator.CreditsPageObjects = new[] { credits };
-        navigatorObject.SetActive(true);
+        managers.SetActive(true);
+        root.SetActive(true);
     }
 
     private static GameObject Child(GameObject parent, string name)
@@ -96,6 +125,14 @@ public static class MainMenuScene
         tween.transform.localPosition = tween.from;
         tween.enabled = false;
         return tween;
+    }
+
+    /// <summary>An NGUI control with the game's component that keeps it in the settings.</summary>
+    private static void Setting<TControl, TSetting>(Component page, string name) where TControl : Component where TSetting : Component
+    {
+        var control = Child(page.gameObject, name);
+        control.AddComponent<TControl>();
+        control.AddComponent<TSetting>();
     }
 
     private static T Label<T>(Component page, string name) where T : Component

@@ -3,7 +3,9 @@
 //   click <object>   sends OnClick, as NGUI does for a click
 //   type <text>      types the text and presses Return
 //   key <KeyCode>    presses and releases a key
-//   wait <seconds>   runs frames
+//   set <object> <value>  moves a slider to the value, or picks a popup list's item
+//   console <line>   runs the line in the developer console
+//   wait <seconds>   runs frames, in real time
 //   show             prints the menu page and the active objects with their label texts
 //   quit             ends
 using System;
@@ -11,6 +13,7 @@ using System.Linq;
 using Assets.Nimbatus.GUI.Common.Scripts;
 using Assets.Nimbatus.GUI.MainMenu;
 using Assets.Nimbatus.GUI.MainMenu.Scripts;
+using Assets.Nimbatus.Scripts.Common.Console;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
 using UnityEngine;
 
@@ -51,21 +54,49 @@ public static class Program
                     EngineHost.SetKey(key, false);
                     EngineHost.RunSeconds(0.5f);
                     break;
+                case "set":
+                    var setting = argument.Split(new[] { ' ' }, 2);
+                    var control = Find(setting[0]);
+                    if (control != null && control.GetComponent<UISlider>() != null)
+                    {
+                        control.GetComponent<UISlider>().value = float.Parse(setting[1], System.Globalization.CultureInfo.InvariantCulture);
+                    }
+                    else if (control != null && control.GetComponent<UIPopupList>() != null)
+                    {
+                        control.GetComponent<UIPopupList>().value = setting[1];
+                    }
+                    EngineHost.Step();
+                    break;
+                case "console":
+                    if (!DeveloperConsole.Execute(argument))
+                    {
+                        Console.WriteLine("No console command " + argument);
+                    }
+                    EngineHost.Step();
+                    break;
                 case "wait":
-                    EngineHost.RunSeconds(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture));
+                    // Frames in real time, so that what runs outside the game (a web request) keeps pace.
+                    var frames = (int)(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture) / EngineHost.FrameStep);
+                    for (var i = 0; i < frames && !EngineHost.QuitRequested; i++)
+                    {
+                        EngineHost.Step();
+                        System.Threading.Thread.Sleep((int)(EngineHost.FrameStep * 1000));
+                    }
                     break;
                 case "show":
                     Show();
                     break;
                 case "quit":
+                    EngineHost.Quit();
                     return;
                 case "":
                     break;
                 default:
-                    Console.WriteLine("Commands: click <object>, type <text>, key <KeyCode>, wait <seconds>, show, quit");
+                    Console.WriteLine("Commands: click <object>, type <text>, key <KeyCode>, set <object> <value>, console <line>, wait <seconds>, show, quit");
                     break;
             }
         }
+        EngineHost.Quit();
     }
 
     /// <summary>An active object by name, or by the end of its path ("Page/Button").</summary>
@@ -99,9 +130,15 @@ public static class Program
         }
         var tween = t.GetComponent<TweenPosition>();
         var label = t.GetComponent<UILabel>();
+        var toggle = t.GetComponent<UIToggle>();
+        var slider = t.GetComponent<UISlider>();
+        var popup = t.GetComponent<UIPopupList>();
         Console.WriteLine(new string(' ', depth * 2) + t.name
                           + (tween != null ? (tween.tweenFactor >= 1f ? " [shown]" : " [hidden]") : string.Empty)
-                          + (label != null ? ": " + label.text.Replace("\n", " ") : string.Empty));
+                          + (label != null ? ": " + label.text.Replace("\n", " ") : string.Empty)
+                          + (toggle != null ? (toggle.value ? " (on)" : " (off)") : string.Empty)
+                          + (slider != null ? " (" + slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")" : string.Empty)
+                          + (popup != null ? " (" + popup.value + ")" : string.Empty));
         if (tween == null || tween.tweenFactor > 0f)
         {
             foreach (Transform child in t)

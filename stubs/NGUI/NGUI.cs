@@ -222,10 +222,27 @@ public class UIPopupList : MonoBehaviour
     }
 }
 
+/// <summary>A text field: a click selects it, typed characters add to it, Return ends it.</summary>
 public class UIInput : MonoBehaviour
 {
     public UILabel label;
     public string value = "";
+    private bool _selected;
+
+    [JetBrains.Annotations.UsedImplicitly]
+    private void OnClick() { _selected = true; }
+
+    protected virtual void Update()
+    {
+        if (!_selected) return;
+        foreach (var c in Input.inputString)
+        {
+            if (c == '\n' || c == '\r') _selected = false;
+            else if (c == '\b') value = value.Length > 0 ? value.Substring(0, value.Length - 1) : value;
+            else value += c;
+        }
+        if (label != null) label.text = value;
+    }
 }
 
 public class UIGrid : MonoBehaviour

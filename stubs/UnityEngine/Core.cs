@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's Time, Debug, Input, Application, attributes and scene loading.
-// Written for this project; the host sets input and steps frames through EngineHost.cs.
+// Stand-in for the Unity engine's Time, Debug, Input, Application, attributes, scene loading,
+// PlayerPrefs, Screen, QualitySettings, GL and Analytics. Written for this project; the host sets
+// input and steps frames through EngineHost.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -215,6 +216,9 @@ namespace UnityEngine.SceneManagement
         private static string _pending;
         private static AsyncOperation _pendingOperation;
 
+        /// <summary>Raised when a scene has loaded, after its objects woke.</summary>
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
         public static Scene GetActiveScene() { return _active; }
 
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
@@ -240,12 +244,118 @@ namespace UnityEngine.SceneManagement
             Time.timeSinceLevelLoad = 0f;
             if (EngineHost.SceneBuilders.TryGetValue(name, out var builder)) builder();
             operation.isDone = true;
+            sceneLoaded?.Invoke(_active, LoadSceneMode.Single);
         }
 
         internal static void Reset()
         {
             _active = new Scene();
             _pending = null;
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>A small key-value store, kept in a file in the persistent data path.</summary>
+    public static class PlayerPrefs
+    {
+        private static Dictionary<string, string> _values;
+
+        internal static void Reload() { _values = null; }
+
+        private static string FilePath { get { return System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+
+        private static Dictionary<string, string> Values
+        {
+            get
+            {
+                if (_values != null) return _values;
+                _values = new Dictionary<string, string>();
+                if (System.IO.File.Exists(FilePath))
+                {
+                    foreach (var line in System.IO.File.ReadAllLines(FilePath))
+                    {
+                        var split = line.IndexOf('=');
+                        if (split > 0) _values[line.Substring(0, split)] = line.Substring(split + 1);
+                    }
+                }
+                return _values;
+            }
+        }
+
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { Values.Remove(key); }
+        public static void SetInt(string key, int value) { Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+        public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
+        public static void SetString(string key, string value) { Values[key] = value; }
+        public static int GetInt(string key, int defaultValue = 0) { return HasKey(key) ? int.Parse(Values[key], System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { return HasKey(key) ? float.Parse(Values[key], System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { return HasKey(key) ? Values[key] : defaultValue; }
+
+        public static void Save()
+        {
+            System.IO.File.WriteAllLines(FilePath, Values.Select(p => p.Key + "=" + p.Value));
+        }
+    }
+
+    public struct Resolution
+    {
+        public int width;
+        public int height;
+        public int refreshRate;
+    }
+
+    /// <summary>The display: a fixed list of resolutions; the chosen one is kept.</summary>
+    public static class Screen
+    {
+        public static Resolution[] resolutions
+        {
+            get
+            {
+                return new[]
+                {
+                    new Resolution { width = 1280, height = 720, refreshRate = 60 },
+                    new Resolution { width = 1600, height = 900, refreshRate = 60 },
+                    new Resolution { width = 1920, height = 1080, refreshRate = 60 }
+                };
+            }
+        }
+
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static bool fullScreen { get; set; } = true;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+    }
+
+    public static class QualitySettings
+    {
+        public static int vSyncCount { get; set; } = 1;
+    }
+
+    public static class GL
+    {
+        public static bool wireframe { get; set; }
+    }
+}
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult { Ok }
+
+    /// <summary>The host would send the event; here it is written to standard output.</summary>
+    public static class Analytics
+    {
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            Console.WriteLine("Analytics: " + customEventName + " " + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value)));
+            return AnalyticsResult.Ok;
         }
     }
 }

@@ -45,6 +45,12 @@ namespace UnityEngine
 
         public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
 
+        /// <summary>The player quits: every behaviour gets OnApplicationQuit.</summary>
+        public static void Quit()
+        {
+            foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>()) Messages.Send(behaviour, "OnApplicationQuit");
+        }
+
         /// <summary>Destroys every object and clears time, input, scenes and loaded resources.</summary>
         public static void Reset()
         {
@@ -56,6 +62,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             SceneBuilders.Clear();
             Resources.Cache.Clear();
+            PlayerPrefs.Reload();
             QuitRequested = false;
         }
     }

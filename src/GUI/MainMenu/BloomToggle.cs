@@ -17,7 +17,7 @@ namespace Assets.Nimbatus.GUI.MainMenu
             EventDelegate.Add(_toggle.onChange, OnChange);
         }
 
-        public void OnDisable()
+        public void OnDestroy()
         {
             EventDelegate.Remove(_toggle.onChange, OnChange);
         }

@@ -21,7 +21,7 @@ namespace Assets.Nimbatus.GUI.MainMenu
             EventDelegate.Add(_dropDownList.onChange, ResolutionChanged);
         }
 
-        public void OnDisable()
+        public void OnDestroy()
         {
             EventDelegate.Remove(_dropDownList.onChange, ResolutionChanged);
         }

@@ -140,7 +140,7 @@ namespace Assets.Nimbatus.Scripts.Controls
                     var move = new Vector2(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"));
                     // Negated so the view follows the drag, and scaled by the ortho size so
                     // panning keeps pace with zoom.
-                    transform.Translate(-move * DragSpeed * UnityEngine.Camera.main.orthographicSize);
+                    transform.Translate(-move * DragSpeed * Camera.orthographicSize);
                 }
             }
         }

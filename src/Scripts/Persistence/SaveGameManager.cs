@@ -121,6 +121,14 @@ namespace Assets.Nimbatus.Scripts.Persistence
         }
 
         /// <summary>
+        /// The demo's save game, started anew each time.
+        /// </summary>
+        public static void StartDemo()
+        {
+            StartNewGame("Demo");
+        }
+
+        /// <summary>
         /// Writes the loaded game; does nothing while none is loaded.
         /// </summary>
         public static void SaveGame()

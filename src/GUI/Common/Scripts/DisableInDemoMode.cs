@@ -6,9 +6,9 @@ namespace Assets.Nimbatus.GUI.Common.Scripts
     public class DisableInDemoMode : MonoBehaviour
     {
         /// <summary>
-        /// Runs in Awake so the object is deactivated before its Start or first frame.
+        /// Runs in Start, after DemoMode set the flag in Awake, and before the first frame.
         /// </summary>
-        public void Awake()
+        public void Start()
         {
             if (RuntimeGlobals.DemoMode)
             {

@@ -16,7 +16,8 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
         public void Awake()
         {
             this._slider = GetComponent<UISlider>();
-            _slider.value = GameSettings.BloomIntensity;
+            // The slider runs from 0 to 1, the setting from 0 to 10.
+            _slider.value = GameSettings.BloomIntensity / 10f;
         }
 
         public void Update()
@@ -24,7 +25,7 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
             // Changes under 0.0001 count as none, so settings are not written every frame.
             if (Math.Abs(this._slider.value - this._currentValue) > 0.0001f)
             {
-                GameSettings.BloomIntensity = _slider.value;
+                GameSettings.BloomIntensity = _slider.value * 10f;
                 this._currentValue = this._slider.value;
             }
         }

@@ -7,12 +7,20 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
     {
         public bool DemoModeActive;
 
+        public void Awake()
+        {
+            // The flag is set before any Start, so DisableInDemoMode can read it there.
+            RuntimeGlobals.DemoMode = this.DemoModeActive;
+        }
+
         public void Start()
         {
-            // Sets the demo flag, the first page to load and the demo save.
-            RuntimeGlobals.DemoMode = this.DemoModeActive;
-            MainMenuNavigator.PageToLoad = EMainMenuPage.DemoMain;
-            SaveGameManager.StartDemo();
+            // The demo page and the demo save only in demo mode.
+            if (this.DemoModeActive)
+            {
+                MainMenuNavigator.PageToLoad = EMainMenuPage.DemoMain;
+                SaveGameManager.StartDemo();
+            }
         }
     }
 }

@@ -1,18 +1,12 @@
-using UnityEngine;
+using Assets.Nimbatus.GUI.Common.Scripts;
 
 namespace Assets.Nimbatus.GUI.MainMenu.Scripts
 {
     /// <summary>
-    /// Slides the main menu's pages in and out. PageToLoad lets another screen choose the page that
-    /// shows on load.
+    /// The main menu pages.
     /// </summary>
-    public class MainMenuNavigator : MonoBehaviour
+    public class MainMenuNavigator : PageNavigator<MainMenuNavigator, EMainMenuPage>
     {
-        public static EMainMenuPage CurrentPage;
-        public static EMainMenuPage PageToLoad = EMainMenuPage.Main;
-
-        public static MainMenuNavigator Instance;
-
         public TweenPosition[] MainPageObjects;
         public TweenPosition[] SpaceShipPageObjects;
         public TweenPosition[] OptionsPageObjects;
@@ -24,40 +18,7 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
         public TweenPosition[] DemoMissionSelectionPageObjects;
         public TweenPosition[] AboutPageObjects;
 
-        public void Awake()
-        {
-            Instance = this;
-        }
-
-        public void OnDisable()
-        {
-            Instance = null;
-        }
-
-        public void Start()
-        {
-            // Applies the requested page, then resets the request to Main, so a request made
-            // elsewhere takes effect only once.
-            NavigateTowards(PageToLoad);
-            PageToLoad = EMainMenuPage.Main;
-        }
-
-        public void NavigateTowards(EMainMenuPage page)
-        {
-            // Every page is reversed first, so only the requested one ends up shown; None hides all.
-            foreach (EMainMenuPage other in System.Enum.GetValues(typeof(EMainMenuPage)))
-            {
-                if (other != page)
-                {
-                    PlayBackwards(GetPageObjects(other));
-                }
-            }
-            PlayForward(GetPageObjects(page));
-
-            CurrentPage = page;
-        }
-
-        private TweenPosition[] GetPageObjects(EMainMenuPage page)
+        protected override TweenPosition[] GetPageObjects(EMainMenuPage page)
         {
             switch (page)
             {
@@ -83,22 +44,6 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
                     return AboutPageObjects;
                 default:
                     return null;
-            }
-        }
-
-        private void PlayForward(TweenPosition[] positions)
-        {
-            foreach (var position in positions ?? new TweenPosition[0])
-            {
-                position.PlayForward();
-            }
-        }
-
-        private void PlayBackwards(TweenPosition[] positions)
-        {
-            foreach (var position in positions ?? new TweenPosition[0])
-            {
-                position.PlayReverse();
             }
         }
     }

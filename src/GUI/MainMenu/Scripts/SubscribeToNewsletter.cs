@@ -47,12 +47,12 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
                 else
                 {
                     print("Form sent without errors");
-                }
 
-                // The tick plays once the request finishes, whatever w.error holds. Invoke hides
-                // it 0.5 seconds later, calling HideSuccessTick by name.
-                SuccessTickTween.PlayForward();
-                Invoke("HideSuccessTick", 0.5f);
+                    // The tick plays only for a request without error. Invoke hides it 0.5
+                    // seconds later, calling HideSuccessTick by name.
+                    SuccessTickTween.PlayForward();
+                    Invoke("HideSuccessTick", 0.5f);
+                }
             }
         }
     }

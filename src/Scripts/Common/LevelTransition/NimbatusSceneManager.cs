@@ -18,9 +18,9 @@ namespace Assets.Nimbatus.Scripts.Common.LevelTransition
 
             RuntimeGlobals.IsGameLoading = true;
 
+            // LoadScene finishes in a later frame; the flag stays up until the scene has loaded.
+            SceneManager.sceneLoaded += SceneLoaded;
             SceneManager.LoadScene(name);
-            // LoadScene finishes in a later frame, so the flag is raised only during this call.
-            RuntimeGlobals.IsGameLoading = false;
         }
 
         public static void ReloadCurrentScene()
@@ -28,7 +28,13 @@ namespace Assets.Nimbatus.Scripts.Common.LevelTransition
             RuntimeGlobals.ResetToDefault();
 
             RuntimeGlobals.IsGameLoading = true;
+            SceneManager.sceneLoaded += SceneLoaded;
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);
+        }
+
+        private static void SceneLoaded(Scene scene, LoadSceneMode mode)
+        {
+            SceneManager.sceneLoaded -= SceneLoaded;
             RuntimeGlobals.IsGameLoading = false;
         }
     }

@@ -19,6 +19,8 @@ namespace Assets.Nimbatus.Scripts.Common.LevelTransition
 
         public void Awake()
         {
+            // Globals are reset first, so the loading flag raised below stays up.
+            RuntimeGlobals.ResetToDefault();
             RuntimeGlobals.IsGameLoading = true;
 
             if (!LoadCustomScene)
@@ -32,9 +34,6 @@ namespace Assets.Nimbatus.Scripts.Common.LevelTransition
             }
 
             _isLoading = false;
-
-            // Globals are reset again here, after the flag above is raised.
-            RuntimeGlobals.ResetToDefault();
         }
      
         public void Update()

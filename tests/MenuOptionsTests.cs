@@ -1,0 +1,244 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Assets.Nimbatus.GUI.Common.Scripts;
+using Assets.Nimbatus.GUI.MainMenu;
+using Assets.Nimbatus.GUI.MainMenu.Scripts;
+using Assets.Nimbatus.Scripts.Common.LevelTransition;
+using Assets.Nimbatus.Scripts.Logging;
+using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.World;
+using UnityEngine;
+using Xunit;
+
+public class MenuOptionsTests : GameTest
+{
+    /// <summary>Runs the start as a player would, with typed lines, and returns what it printed.</summary>
+    private string RunGame(string lines)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            UseShellExecute = false
+        };
+        start.Environment["GAME_DATA_DIR"] = DataDir;
+        using (var process = Process.Start(start))
+        {
+            process.StandardInput.Write(lines);
+            process.StandardInput.Close();
+            var output = process.StandardOutput.ReadToEnd();
+            Assert.True(process.WaitForExit(60000));
+            return output;
+        }
+    }
+
+    [Fact]
+    public void ChangedOptionsAreKeptAfterARestart()
+    {
+        var first = RunGame("click OptionsButton\nclick VSyncToggle\nset MusicVolumeSlider 0.2\nclick BackButton\nclick ExitButton\n");
+        Assert.Contains("Application.Quit", first);
+
+        var second = RunGame("click OptionsButton\nshow\nquit\n");
+
+        Assert.Contains("VSyncToggle (off)", second);
+        Assert.Contains("MusicVolumeSlider (0.20)", second);
+        Assert.Contains("BloomToggle (on)", second);
+    }
+
+    [Fact]
+    public void SlidersAndTogglesWriteTheSettingsThatReachSoundAndScreen()
+    {
+        LoadScene("MainMenuScene", MainMenuScene.Build);
+        Click("OptionsButton");
+        var page = Find<TweenPosition>("OptionsPage").gameObject;
+        page.SetActive(false);
+        page.SetActive(true);
+
+        Click("BloomToggle");
+        Find<UISlider>("SoundEffectSlider").value = 0.3f;
+        Find<UISlider>("BloomIntensitySlider").value = 0.8f;
+        Find<UIPopupList>("Resolutions").value = "1600x900";
+        Click("FullScreenToggle");
+        EngineHost.Step();
+        Click("ApplyButton");
+
+        Assert.False(GameSettings.BloomActive);
+        Assert.Equal(8f, GameSettings.BloomIntensity, 3);
+        Assert.Equal(0.3f, AudioController.GetCategoryVolume("Sound"), 3);
+        Assert.Equal(1600, Screen.width);
+        Assert.Equal(900, Screen.height);
+        Assert.False(Screen.fullScreen);
+        Assert.Equal("MenuMusic", AudioController.CurrentMusic);
+    }
+
+    [Fact]
+    public void EscapePausesTheGameAndExitSavesTheWorldAndReturnsToTheMenu()
+    {
+        EngineHost.RegisterScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainScene", () =>
+        {
+            new GameObject("Mode").AddComponent<SetRunningMode>().RunningMode = ERunningMode.Normal;
+            new GameObject("World").AddComponent<WorldController>();
+            var menu = new GameObject("IngameMenu");
+            menu.SetActive(false);
+            var show = menu.AddComponent<ShowIngameMenu>();
+            var tween = menu.AddComponent<TweenPosition>();
+            tween.to = Vector3.one;
+            tween.duration = 0.2f;
+            show.OptionsMenu = new GameObject("Options").AddComponent<TweenPosition>();
+            show.MainMenu = new GameObject("Main").AddComponent<TweenPosition>();
+            menu.SetActive(true);
+            new GameObject("Resume").AddComponent<UnpauseGame>();
+            new GameObject("Exit").AddComponent<ExitToMainMenu>();
+        });
+
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.RunSeconds(1f);
+        Assert.True(RuntimeGlobals.IsGamePaused);
+        Assert.Equal(1f, Find<TweenPosition>("IngameMenu").tweenFactor);
+        Click("Resume");
+        Assert.False(RuntimeGlobals.IsGamePaused);
+        Assert.Equal(0f, Find<TweenPosition>("IngameMenu").tweenFactor);
+
+        Click("Exit");
+        EngineHost.RunSeconds(0.5f);
+
+        Assert.True(WorldController.HasSavedGame());
+        Assert.Equal("MainMenuScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal(EMainMenuPage.SpaceShip, MainMenuNavigator.CurrentPage);
+        Assert.False(RuntimeGlobals.IsGameLoading);
+    }
+
+    [Fact]
+    public void TheMenuSlidesOutBeforeTheSceneLoadsAndTheLoadingFlagStaysUpUntilItHas()
+    {
+        LoadScene("MainMenuScene", MainMenuScene.Build);
+        var loadScene = new GameObject("TestDrive").AddComponent<LoadScene>();
+        loadScene.SceneName = "TestAreaScene";
+
+        loadScene.OnClick();
+        EngineHost.RunSeconds(0.3f);
+        Assert.Equal(EMainMenuPage.None, MainMenuNavigator.CurrentPage);
+        Assert.Equal("MainMenuScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        EngineHost.RunSeconds(0.3f);
+        Assert.Equal("TestAreaScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        NimbatusSceneManager.ReloadCurrentScene();
+        Assert.True(RuntimeGlobals.IsGameLoading);
+        EngineHost.Step();
+        Assert.False(RuntimeGlobals.IsGameLoading);
+    }
+
+    [Fact]
+    public void TheIntroSlowsTheGameWhileItShows()
+    {
+        var intro = new GameObject("Intro").AddComponent<IntroDisplayManager>();
+        intro.Tween = intro.gameObject.AddComponent<TweenPosition>();
+        intro.TitleLabel = new GameObject("Title").AddComponent<UILabel>();
+        intro.TextLabel = new GameObject("Text").AddComponent<UILabel>();
+
+        IntroDisplayManager.Instance.Show("Planet", "Find the ship", 1f);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(0.1f, Time.timeScale);
+        Assert.Equal("Planet", intro.TitleLabel.text);
+        EngineHost.RunSeconds(1.5f);
+
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void WebLinksOpenTheirAddressesAndTheNewsletterSubscribesOnlyAnAddress()
+    {
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        using (var server = new NewsletterServer())
+        {
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
+            try
+            {
+                LoadScene("MainMenuScene", MainMenuScene.Build);
+                Click("WebsiteLink");
+                Click("FeedbackLink");
+                Click("SubscribeButton");
+                Click("NewsletterEmail");
+                EngineHost.Type("pilot@example.com\n");
+                EngineHost.Step();
+                Click("SubscribeButton");
+                var tick = Find<TweenPosition>("SuccessTick");
+                for (var i = 0; i < 500 && tick.tweenFactor == 0f; i++)
+                {
+                    EngineHost.Step();
+                    System.Threading.Thread.Sleep(5);
+                }
+
+                Assert.Equal(new[] { "pilot@example.com" }, server.Addresses);
+                Assert.True(tick.tweenFactor > 0f);
+
+                // With the service gone the request fails, and no tick shows.
+                server.Dispose();
+                EngineHost.RunSeconds(1f);
+                Click("NewsletterEmail");
+                EngineHost.Type("second@example.com\n");
+                EngineHost.Step();
+                Click("SubscribeButton");
+                for (var i = 0; i < 500 && !output.ToString().Contains("Error sending"); i++)
+                {
+                    EngineHost.Step();
+                    System.Threading.Thread.Sleep(5);
+                }
+                EngineHost.RunSeconds(0.5f);
+                Assert.Contains("Error sending", output.ToString());
+                Assert.Equal(0f, tick.tweenFactor);
+            }
+            finally
+            {
+                Console.SetOut(console);
+                Environment.SetEnvironmentVariable("http_proxy", null);
+            }
+        }
+
+        Assert.Contains("Analytics: Open Website URL=https://www.example.com/game", output.ToString());
+        Assert.Contains("OpenURL: https://www.example.com/game", output.ToString());
+        Assert.Contains("OpenURL: mailto:feedback@example.com?subject=Feedback%20on%20the%20game&body=Hello%20team%2C", output.ToString());
+    }
+
+    private static void DemoScene(bool demo)
+    {
+        var demoMode = new GameObject("Demo");
+        demoMode.SetActive(false);
+        demoMode.AddComponent<DemoMode>().DemoModeActive = demo;
+        demoMode.SetActive(true);
+        new GameObject("FullGameOnly").AddComponent<DisableInDemoMode>();
+    }
+
+    [Fact]
+    public void TheDemoStartsItsOwnSaveAndHidesWhatTheDemoLacks()
+    {
+        LoadScene("DemoMenu", () => DemoScene(true));
+
+        Assert.True(RuntimeGlobals.DemoMode);
+        Assert.Null(GameObject.Find("FullGameOnly"));
+        Assert.Equal(EMainMenuPage.DemoMain, MainMenuNavigator.PageToLoad);
+        Assert.Equal("Demo", SaveGameManager.GetAllSaveGames().Single().Name);
+
+        MainMenuNavigator.PageToLoad = EMainMenuPage.Main;
+        LoadScene("FullMenu", () => DemoScene(false));
+
+        Assert.False(RuntimeGlobals.DemoMode);
+        Assert.NotNull(GameObject.Find("FullGameOnly"));
+        Assert.Equal(EMainMenuPage.Main, MainMenuNavigator.PageToLoad);
+    }
+
+    [Fact]
+    public void LogLinesAreAppendedToTheLogFile()
+    {
+        NimbatusLogging.Log("first");
+        NimbatusLogging.Log("second");
+
+        var logFile = Directory.GetFiles(Application.persistentDataPath, "*.log").Single();
+        Assert.Equal(new[] { "first", "second" }, File.ReadAllLines(logFile).TakeLast(2));
+    }
+}
