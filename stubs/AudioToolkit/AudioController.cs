@@ -16,6 +16,9 @@ public static class AudioController
     /// <summary>Every sound played, in order.</summary>
     public static readonly List<AudioObject> Played = new List<AudioObject>();
 
+    /// <summary>The sounds started and not stopped.</summary>
+    public static readonly HashSet<string> Playing = new HashSet<string>();
+
     /// <summary>The music playing now; one track at a time.</summary>
     public static string CurrentMusic { get; private set; }
 
@@ -25,18 +28,24 @@ public static class AudioController
     {
         var audioObject = new AudioObject { audioID = audioID, parent = parentObj };
         Played.Add(audioObject);
+        Playing.Add(audioID);
         return audioObject;
     }
 
     public static AudioObject PlayMusic(string audioID)
     {
+        if (CurrentMusic != null) Playing.Remove(CurrentMusic);
         CurrentMusic = audioID;
         return Play(audioID);
     }
 
-    public static void StopMusic() { CurrentMusic = null; }
+    public static void Stop(string audioID)
+    {
+        Playing.Remove(audioID);
+        if (CurrentMusic == audioID) CurrentMusic = null;
+    }
 
-    public static bool IsPlaying(string audioID) { return CurrentMusic == audioID; }
+    public static bool IsPlaying(string audioID) { return Playing.Contains(audioID); }
 
     public static void SetCategoryVolume(string name, float volume) { CategoryVolumes[name] = volume; }
 

@@ -334,6 +334,16 @@ namespace UnityEngine
         }
     }
 
+    public enum CursorMode { Auto, ForceSoftware }
+
+    /// <summary>The mouse cursor's picture: kept, not drawn.</summary>
+    public static class Cursor
+    {
+        public static Texture2D texture { get; private set; }
+
+        public static void SetCursor(Texture2D cursorTexture, Vector2 hotspot, CursorMode cursorMode) { texture = cursorTexture; }
+    }
+
     public static class QualitySettings
     {
         public static int vSyncCount { get; set; } = 1;

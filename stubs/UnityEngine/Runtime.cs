@@ -26,8 +26,6 @@ namespace UnityEngine
         private static float _fixedAccumulator;
         private enum Phase { Update, Fixed, EndOfFrame }
 
-        public static event Action FixedStep;
-
         public static List<GameObject> CollectHierarchy(GameObject root)
         {
             var result = new List<GameObject>();
@@ -300,7 +298,7 @@ namespace UnityEngine
                 Time.deltaTime = Time.fixedDeltaTime;
                 Time.fixedTime += Time.fixedDeltaTime;
                 Call("FixedUpdate");
-                FixedStep?.Invoke();
+                Physics.Step();
                 ResumeCoroutines(Phase.Fixed);
             }
             Time.deltaTime = frameDelta;

@@ -9,7 +9,23 @@ namespace Assets.Nimbatus.Scripts.Persistence
     /// </summary>
     public static class RuntimeGlobals
     {
+        private const int PlayerLayer = 8;
+        private const int EnemyLayer = 9;
+
         private static float _timeScale = 1f;
+
+        public static int PlayerProjectileLayer = 10;
+        public static int EnemyProjectileLayer = 11;
+
+        /// <summary>
+        /// What the player's drone and shots hit: everything but the player's own layers.
+        /// </summary>
+        public static int PlayerCollisionLayerMask = ~((1 << PlayerLayer) | (1 << 10) | (1 << 11));
+
+        /// <summary>
+        /// What enemies and their shots hit: everything but the enemies' own layers.
+        /// </summary>
+        public static int EnemyCollisionLayerMask = ~((1 << EnemyLayer) | (1 << 10) | (1 << 11));
 
         public static bool DemoMode;
         public static bool IsGameLoading;

@@ -2,7 +2,6 @@ using System;
 using Assets.Nimbatus.GUI.Common.Scripts;
 using Assets.Nimbatus.Scripts.Common.Helpers;
 using Assets.Nimbatus.Scripts.Persistence;
-using Assets.Nimbatus.Scripts.Persistence.Technology;
 using Assets.Nimbatus.Scripts.WorldObjects.Items;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules;

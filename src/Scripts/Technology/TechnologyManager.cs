@@ -5,7 +5,6 @@ using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.WorldObjects.Items;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules;
-using Nimbatus.Scripts.Data;
 using NGenerics.DataStructures.General;
 using UnityEngine;
 

@@ -18,6 +18,12 @@ namespace Assets.Nimbatus.Scripts.World
         public static DifficultyLevel DifficultyLevel = DifficultyLevel.Low;
 
         /// <summary>
+        /// The size of one world iteration: the world is recentred by this much.
+        /// </summary>
+        public static int IterationBorderX = 1000;
+        public static int IterationBorderY = 1000;
+
+        /// <summary>
         /// Set when Seed and DifficultyLevel are chosen for the next level, so it is not rolled anew.
         /// </summary>
         public static bool HasBeenGenerated;

@@ -1,8 +1,6 @@
-using Assets.Nimbatus.Scripts.Interfaces;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Starmap.Factions;
 using Assets.Nimbatus.Scripts.WorldObjects;
-using Assets.Nimbatus.Scripts.WorldObjects.Modules;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.Characters.Player

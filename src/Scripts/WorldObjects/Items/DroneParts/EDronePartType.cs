@@ -1,6 +1,4 @@
 using Assets.Nimbatus.Scripts.Technology;
-using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Core;
-using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Core.Samples;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts

@@ -241,12 +241,22 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
 		public override void Save(BinaryWriter writer)
 		{
 			base.Save(writer);
-			// Load reads the brain right after the base data, so this order must match Load.
-			DroneBrain.Save(writer);
+			// Load reads the brain right after the base data, so this order must match Load. A
+			// drone without a brain yet writes an empty id, which Load passes over.
+			if (DroneBrain != null)
+			{
+				DroneBrain.Save(writer);
+			}
+			else
+			{
+				writer.Write(string.Empty);
+			}
 		}
 
 		public override void Load(BinaryReader reader)
 		{
+			// A drone loaded into this root again registers its parts anew.
+			_loadedDroneParts = new List<DronePart>();
 			base.Load(reader);
 
 			// Whatever DroneBrain.Save writes must begin with this id string. When no cached brain

@@ -1,13 +1,9 @@
 using Assets.Nimbatus.Scripts.Common;
 using Assets.Nimbatus.Scripts.Common.Helpers;
 using Assets.Nimbatus.Scripts.Persistence;
-using Assets.Nimbatus.Scripts.World.Faction;
-using Assets.Nimbatus.Scripts.WorldObjects.Missiles;
 using UnityEngine;
 using System.Linq;
 using Assets.Nimbatus.GUI.Common.Scripts;
-using Assets.Nimbatus.Scripts.World.WorldMap;
-using Assets.Nimbatus.Scripts.WorldObjects.AI;
 using Assets.Nimbatus.Scripts.WorldObjects.Items;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains

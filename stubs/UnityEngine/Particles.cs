@@ -1,0 +1,121 @@
+// Stand-in for the Unity engine's particle system: it keeps its settings and a list of live
+// particles that move by their velocity and age out. Collisions are not detected: the host sends
+// OnParticleCollision and fills the events. Nothing is drawn. Written for this project.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public struct ParticleCollisionEvent
+    {
+        public Vector3 intersection;
+        public Vector3 normal;
+        public Vector3 velocity;
+        public Component colliderComponent;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public struct Particle
+        {
+            public Vector3 position;
+            public Vector3 velocity;
+            public float remainingLifetime;
+            public float startLifetime;
+            public Color startColor;
+        }
+
+        public struct EmissionModule
+        {
+            internal ParticleSystem System;
+
+            public bool enabled
+            {
+                get { return System._emissionEnabled; }
+                set { System._emissionEnabled = value; }
+            }
+        }
+
+        private readonly List<Particle> _particles = new List<Particle>();
+        internal readonly Dictionary<GameObject, List<ParticleCollisionEvent>> CollisionEvents = new Dictionary<GameObject, List<ParticleCollisionEvent>>();
+        private bool _emissionEnabled = true;
+        private bool _playing;
+
+        public float startSpeed = 5f;
+        public float startLifetime = 5f;
+        public float gravityModifier;
+        public float duration = 5f;
+        public int maxParticles = 1000;
+        public Color startColor = Color.white;
+        public float time;
+        public bool loop = true;
+
+        public EmissionModule emission { get { return new EmissionModule { System = this }; } }
+        public bool isPlaying { get { return _playing; } }
+        public int particleCount { get { return _particles.Count; } }
+
+        public void Play() { _playing = true; time = 0f; }
+
+        public void Stop() { _playing = false; }
+
+        public void Clear() { _particles.Clear(); }
+
+        /// <summary>Emits particles along the system's up direction, as a cone of angle 0.</summary>
+        public void Emit(int count)
+        {
+            for (var i = 0; i < count && _particles.Count < maxParticles; i++)
+            {
+                _particles.Add(new Particle { position = transform.position, velocity = transform.up * startSpeed, remainingLifetime = startLifetime, startLifetime = startLifetime, startColor = startColor });
+            }
+        }
+
+        public int GetParticles(Particle[] particles)
+        {
+            var count = Mathf.Min(particles.Length, _particles.Count);
+            for (var i = 0; i < count; i++) particles[i] = _particles[i];
+            return count;
+        }
+
+        public void SetParticles(Particle[] particles, int size)
+        {
+            _particles.Clear();
+            _particles.AddRange(particles.Take(size));
+        }
+
+        public int GetSafeCollisionEventSize() { return CollisionEvents.Values.Select(l => l.Count).DefaultIfEmpty(0).Max(); }
+
+        internal void Step(float dt)
+        {
+            if (_playing)
+            {
+                time += dt;
+                if (!loop && time >= duration) _playing = false;
+            }
+            for (var i = _particles.Count - 1; i >= 0; i--)
+            {
+                var p = _particles[i];
+                p.remainingLifetime -= dt;
+                if (p.remainingLifetime <= 0f)
+                {
+                    _particles.RemoveAt(i);
+                    continue;
+                }
+                p.velocity += Physics.gravity * gravityModifier * dt;
+                p.position += p.velocity * dt;
+                _particles[i] = p;
+            }
+        }
+    }
+
+    public static class ParticlePhysicsExtensions
+    {
+        /// <summary>The collisions of this frame with the object; they are set by the host.</summary>
+        public static int GetCollisionEvents(ParticleSystem ps, GameObject go, ParticleCollisionEvent[] collisionEvents)
+        {
+            if (!ps.CollisionEvents.TryGetValue(go, out var events)) return 0;
+            var count = Mathf.Min(events.Count, collisionEvents.Length);
+            for (var i = 0; i < count; i++) collisionEvents[i] = events[i];
+            return count;
+        }
+    }
+}
