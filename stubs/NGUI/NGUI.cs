@@ -208,7 +208,30 @@ public class UIPopupList : MonoBehaviour
     public static UIPopupList current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public List<string> items = new List<string>();
+    public List<object> itemData = new List<object>();
     [SerializeField] private string _value;
+
+    /// <summary>The data of the selected item.</summary>
+    public object data
+    {
+        get
+        {
+            var index = items.IndexOf(_value);
+            return index >= 0 && index < itemData.Count ? itemData[index] : null;
+        }
+    }
+
+    public void Clear()
+    {
+        items.Clear();
+        itemData.Clear();
+    }
+
+    public void AddItem(string text, object itemDataValue)
+    {
+        items.Add(text);
+        itemData.Add(itemDataValue);
+    }
 
     public string value
     {

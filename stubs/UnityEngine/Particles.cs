@@ -25,6 +25,18 @@ namespace UnityEngine
             public Color startColor;
         }
 
+        public struct MinMaxCurve
+        {
+            public float constantMin;
+            public float constantMax;
+
+            public MinMaxCurve(float constant)
+            {
+                constantMin = constant;
+                constantMax = constant;
+            }
+        }
+
         public struct EmissionModule
         {
             internal ParticleSystem System;
@@ -34,11 +46,20 @@ namespace UnityEngine
                 get { return System._emissionEnabled; }
                 set { System._emissionEnabled = value; }
             }
+
+            /// <summary>Particles a second while playing.</summary>
+            public MinMaxCurve rate
+            {
+                get { return System._rate; }
+                set { System._rate = value; }
+            }
         }
 
         private readonly List<Particle> _particles = new List<Particle>();
         internal readonly Dictionary<GameObject, List<ParticleCollisionEvent>> CollisionEvents = new Dictionary<GameObject, List<ParticleCollisionEvent>>();
         private bool _emissionEnabled = true;
+        private MinMaxCurve _rate = new MinMaxCurve(10f);
+        private float _toEmit;
         private bool _playing;
 
         public float startSpeed = 5f;
@@ -55,6 +76,12 @@ namespace UnityEngine
         public int particleCount { get { return _particles.Count; } }
 
         public void Play() { _playing = true; time = 0f; }
+
+        public void Play(bool withChildren)
+        {
+            Play();
+            if (withChildren) foreach (var child in GetComponentsInChildren<ParticleSystem>()) if (child != this) child.Play();
+        }
 
         public void Stop() { _playing = false; }
 
@@ -89,6 +116,12 @@ namespace UnityEngine
             if (_playing)
             {
                 time += dt;
+                if (_emissionEnabled)
+                {
+                    _toEmit += _rate.constantMax * dt;
+                    Emit((int)_toEmit);
+                    _toEmit -= (int)_toEmit;
+                }
                 if (!loop && time >= duration) _playing = false;
             }
             for (var i = _particles.Count - 1; i >= 0; i--)

@@ -248,6 +248,11 @@ namespace UnityEngine
             return RaycastAll(origin, direction, maxDistance, layerMask).Length > 0;
         }
 
+        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        {
+            return Raycast(ray.origin, ray.direction, maxDistance, layerMask);
+        }
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
@@ -271,6 +276,7 @@ namespace UnityEngine
         public Vector3 connectedAnchor;
         public Vector3 axis = Vector3.right;
         public bool enableCollision;
+        public bool enablePreprocessing = true;
     }
 
     public class FixedJoint : Joint { }

@@ -207,3 +207,16 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    /// <summary>A Substance material: its inputs are kept; textures are not generated here.</summary>
+    public class ProceduralMaterial : Material
+    {
+        private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
+
+        public void SetProceduralFloat(string inputName, float value) { _floats[inputName] = value; }
+        public float GetProceduralFloat(string inputName) { return _floats.TryGetValue(inputName, out var value) ? value : 0f; }
+        public void RebuildTexturesImmediately() { }
+    }
+}

@@ -18,3 +18,13 @@ public class tk2dBaseSprite : MonoBehaviour
 }
 
 public class tk2dSprite : tk2dBaseSprite { }
+
+public class tk2dSpriteAnimator : MonoBehaviour
+{
+    /// <summary>How far the current clip has played, in seconds.</summary>
+    public float ClipTime;
+
+    public virtual void LateUpdate() { UpdateAnimation(Time.deltaTime); }
+
+    public void UpdateAnimation(float deltaTime) { ClipTime += deltaTime; }
+}

@@ -1,4 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Nimbatus.Scripts.Characters.Player;
+using Assets.Nimbatus.Scripts.Controls;
 using Assets.Nimbatus.Scripts.World;
+using Assets.Nimbatus.Scripts.World.Missions;
+using Assets.Nimbatus.Scripts.WorldObjects;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.Persistence
@@ -37,7 +43,15 @@ namespace Assets.Nimbatus.Scripts.Persistence
 
         public static ERunningMode RunningMode;
 
+        public static NimbatusPlayer NimbatusPlayer;
+        public static SpaceShip SpaceShip;
+        public static CameraController Camera;
         public static WorldController WorldController;
+
+        /// <summary>
+        /// The templates of the objects a world holds, by UniqueId (Resources "WorldObjects").
+        /// </summary>
+        public static List<NimbatusWorldObject> WorldObjectCache = new List<NimbatusWorldObject>();
         public static LevelInformation LevelInformation = new LevelInformation();
         public static DroneSettings DroneSettings = new DroneSettings();
 
@@ -52,6 +66,16 @@ namespace Assets.Nimbatus.Scripts.Persistence
                 _timeScale = value;
                 Time.timeScale = value;
             }
+        }
+
+        public static void Initialize()
+        {
+            WorldObjectCache = Resources.LoadAll<NimbatusWorldObject>("WorldObjects").ToList();
+        }
+
+        public static void CleanUp()
+        {
+            WorldObjectCache.Clear();
         }
 
         public static void ResetToDefault()

@@ -1,6 +1,13 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
 using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.World.Missions;
+using Assets.Nimbatus.Scripts.World.Terrain;
+using Assets.Nimbatus.Scripts.WorldObjects;
+using Assets.Nimbatus.Scripts.WorldObjects.WorldLocations;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.World
@@ -12,6 +19,21 @@ namespace Assets.Nimbatus.Scripts.World
     public class WorldController : MonoBehaviour
     {
         private const string LevelFilename = "Level.nimbatusLevel";
+        private const string WorldObjectsFilename = "WorldObjects.nimbatusWorld";
+
+        public bool GenerateTerrain = true;
+        public NimbatusTerrain ForeGroundTerrain;
+        public NimbatusTerrain BackgroundTerrain;
+        public NimbatusClimateZoneManager ClimateZoneManager;
+        public NimbatusDataGenerator DataGenerator;
+        public WorldLocationManager WorldLocationManager;
+
+        /// <summary>
+        /// The mission of the planet that is being visited.
+        /// </summary>
+        public static PlanetaryMission Mission;
+
+        private readonly List<NimbatusWorldObject> _worldObjects = new List<NimbatusWorldObject>();
 
         public static string MapToLoad = "SaveGame";
         public static int Seed;
@@ -57,14 +79,118 @@ namespace Assets.Nimbatus.Scripts.World
                 Seed = Random.Range(0, int.MaxValue);
             }
             HasBeenGenerated = false;
+
+            if (GenerateTerrain)
+            {
+                RuntimeGlobals.IsGameLoading = true;
+                DataGenerator.Initialize();
+                ClimateZoneManager.Initialize();
+                if (WorldLocationManager != null)
+                {
+                    WorldLocationManager.Initialize();
+                }
+                CreateChunks(ForeGroundTerrain);
+                CreateChunks(BackgroundTerrain);
+                LoadWorldObjects();
+                RuntimeGlobals.IsGameLoading = false;
+            }
+            StartCoroutine(WakeUpWhenLoaded());
         }
 
+        /// <summary>
+        /// The chunks that cover the planet, so that its world objects are placed.
+        /// </summary>
+        private void CreateChunks(NimbatusTerrain terrain)
+        {
+            if (terrain == null)
+            {
+                return;
+            }
+            var radius = Mathf.CeilToInt((terrain.IsBackgroundTerrain ? DataGenerator.BackgroundRadius : DataGenerator.SphereRadius) / NimbatusTerrain.ChunkSize);
+            for (var x = -radius; x < radius; x++)
+            {
+                for (var y = -radius; y < radius; y++)
+                {
+                    terrain.GetChunkAtPosition(new Vector3(x, y) * NimbatusTerrain.ChunkSize);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The world's objects wake once the loading has ended.
+        /// </summary>
+        private IEnumerator WakeUpWhenLoaded()
+        {
+            while (RuntimeGlobals.IsGameLoading)
+            {
+                yield return null;
+            }
+            foreach (var worldObject in FindObjectsOfType<NimbatusObject>())
+            {
+                worldObject.WakeUp();
+            }
+        }
+
+        public void RegisterWorldObject(NimbatusWorldObject worldObject)
+        {
+            if (!_worldObjects.Contains(worldObject))
+            {
+                _worldObjects.Add(worldObject);
+            }
+        }
+
+        /// <summary>
+        /// The level record, the terrain, the world objects and the world location.
+        /// </summary>
         public void Save()
         {
             Directory.CreateDirectory(Chunkpath);
             using (var writer = new BinaryWriter(File.Open(Path.Combine(Chunkpath, LevelFilename), FileMode.Create)))
             {
                 RuntimeGlobals.LevelInformation.Save(writer);
+            }
+            if (!GenerateTerrain)
+            {
+                return;
+            }
+            ForeGroundTerrain.Save(Chunkpath);
+            if (BackgroundTerrain != null)
+            {
+                BackgroundTerrain.Save(Chunkpath);
+            }
+            var alive = _worldObjects.Where(o => o != null).ToList();
+            using (var writer = new BinaryWriter(File.Open(Path.Combine(Chunkpath, WorldObjectsFilename), FileMode.Create)))
+            {
+                writer.Write(alive.Count);
+                foreach (var worldObject in alive)
+                {
+                    worldObject.Save(writer);
+                }
+            }
+            if (WorldLocationManager != null)
+            {
+                WorldLocationManager.SaveLocation();
+            }
+        }
+
+        private void LoadWorldObjects()
+        {
+            var path = Path.Combine(Chunkpath, WorldObjectsFilename);
+            if (!File.Exists(path))
+            {
+                return;
+            }
+            using (var reader = new BinaryReader(File.OpenRead(path)))
+            {
+                var count = reader.ReadInt32();
+                for (var i = 0; i < count; i++)
+                {
+                    var worldObject = NimbatusWorldObject.LoadWorldObject(reader);
+                    if (worldObject != null)
+                    {
+                        RegisterWorldObject(worldObject);
+                    }
+                }
             }
         }
 

@@ -6,7 +6,6 @@ using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.Selection;
 using UnityEngine;
-using Assets.Nimbatus.Scripts.Common.Constants;
 
 namespace Assets.Nimbatus.GUI.DroneWorkshop.Scripts
 {
@@ -27,7 +26,7 @@ namespace Assets.Nimbatus.GUI.DroneWorkshop.Scripts
         public void Start()
         {
             _centerOnChild = GetComponent<UICenterOnChild>();
-            _slots = FillupItems<DroneBrain>.FillUp(Panel, Grid, ItemPrefab);
+            _slots = FillupItems<DroneBrain>.FillUp(Panel, Grid, ItemPrefab, false, false);
             _firstRun = true;
         }
 

@@ -1,7 +1,5 @@
 using Assets.Nimbatus.GUI.DroneWorkshop.Scripts;
-using Assets.Nimbatus.GUI.JetPack.Scripts;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts;
-using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneWeapons;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.Selection;
 using UnityEngine;
 

@@ -187,9 +187,9 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
             {
                 // An endboss can drop tier 5 and rolls tier 4 as often as tiers 2 and 3.
                 if (IsEndboss)
-                    ItemManager.UnlockRandomDroneItem(tier2Weight: 100, tier3Weight: 100, tier4Weight: 100, tier5Weight: 10);
+                    ItemManager.UnlockRandomDroneItem(additionalCommonChance: 100, additionalRareChance: 100, additionalEpicChance: 100, additionalLegendaryChance: 10);
                 else
-                    ItemManager.UnlockRandomDroneItem(tier2Weight: 100, tier3Weight: 100, tier4Weight: 10, tier5Weight: 0);
+                    ItemManager.UnlockRandomDroneItem(additionalCommonChance: 100, additionalRareChance: 100, additionalEpicChance: 10, additionalLegendaryChance: 0);
             }
 
             Destroy(gameObject);

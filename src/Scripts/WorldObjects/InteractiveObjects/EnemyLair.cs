@@ -6,7 +6,6 @@ using System.Linq;
 using Assets.Nimbatus.Scripts.Characters.Enemies;
 using Assets.Nimbatus.Scripts.Common.Helpers;
 using Assets.Nimbatus.Scripts.Persistence;
-using Assets.Nimbatus.Scripts.Persistence.Saving;
 using Assets.Nimbatus.Scripts.Statistics;
 using Assets.Nimbatus.Scripts.World;
 using Assets.Nimbatus.Scripts.World.Terrain;

@@ -6,7 +6,6 @@ using Assets.Nimbatus.Scripts.Characters.Enemies;
 using Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours;
 using Assets.Nimbatus.Scripts.Common.Helpers;
 using Assets.Nimbatus.Scripts.Persistence;
-using Assets.Nimbatus.Scripts.Persistence.Saving;
 using Assets.Nimbatus.Scripts.Starmap.Factions;
 using Assets.Nimbatus.Scripts.World;
 using UnityEngine;

@@ -38,6 +38,10 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
 
         private bool _isDragged;
 
+        public virtual void Start()
+        {
+        }
+
         /// <summary>
         /// While dragged the item follows the mouse.
         /// </summary>

@@ -1,4 +1,3 @@
-using Assets.Nimbatus.Scripts.Characters.Core;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Pickups

@@ -1,5 +1,3 @@
-using Assets.Nimbatus.Scripts.Persistence.Helpers;
-using Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.Core;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems
 {

@@ -1,7 +1,3 @@
-using Assets.Nimbatus.Scripts.Characters.Core;
-using Assets.Nimbatus.Scripts.WorldObjects.Core.Bases;
-using Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.Core;
-using Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.Core.DungeonObjects;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DungeonObjects

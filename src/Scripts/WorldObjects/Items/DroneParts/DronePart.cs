@@ -64,10 +64,6 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
             }
         }
 
-        public virtual void Start()
-        {
-        }
-
         private void HealthPool_HasDied(object sender, EventArgs e)
         {
             DronePartBreak();
