@@ -80,7 +80,7 @@ public class MenuOptionsTests : GameTest
         LoadScene("MainScene", () =>
         {
             new GameObject("Mode").AddComponent<SetRunningMode>().RunningMode = ERunningMode.Normal;
-            new GameObject("World").AddComponent<WorldController>();
+            new GameObject("World").AddComponent<WorldController>().GenerateTerrain = false;
             var menu = new GameObject("IngameMenu");
             menu.SetActive(false);
             var show = menu.AddComponent<ShowIngameMenu>();

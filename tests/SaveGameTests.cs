@@ -62,7 +62,7 @@ public class SaveGameTests : GameTest
     {
         EngineHost.RegisterScene("MainScene", () =>
         {
-            new GameObject("World").AddComponent<WorldController>();
+            new GameObject("World").AddComponent<WorldController>().GenerateTerrain = false;
             new GameObject("ExitButton").AddComponent<ExitToDroneSelection>();
         });
         LoadScene("MainMenuScene", MainMenuScene.Build);
