@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -12,19 +13,30 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+    /// <summary>What the game wrote; the engine logs an exception in a message here.</summary>
+    protected readonly StringWriter Output = new StringWriter();
+    private readonly TextWriter _console = Console.Out;
+
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        Console.SetOut(Output);
         EngineHost.Reset();
+        // A new start of the game: no save game is loaded yet.
+        var saveGames = typeof(Assets.Nimbatus.Scripts.Persistence.SaveGameManager);
+        saveGames.GetField("_current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        saveGames.GetProperty("HasBeenLoaded").SetValue(null, false);
     }
 
     public void Dispose()
     {
         EngineHost.Reset();
+        Console.SetOut(_console);
         if (Directory.Exists(DataDir))
         {
             Directory.Delete(DataDir, true);
         }
+        Xunit.Assert.DoesNotContain("Exception:", Output.ToString());
     }
 
     protected static void LoadScene(string name, Action builder)

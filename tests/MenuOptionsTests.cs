@@ -151,9 +151,7 @@ public class MenuOptionsTests : GameTest
     [Fact]
     public void WebLinksOpenTheirAddressesAndTheNewsletterSubscribesOnlyAnAddress()
     {
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
+        var output = Output;
         using (var server = new NewsletterServer())
         {
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
@@ -195,7 +193,6 @@ public class MenuOptionsTests : GameTest
             }
             finally
             {
-                Console.SetOut(console);
                 Environment.SetEnvironmentVariable("http_proxy", null);
             }
         }

@@ -113,6 +113,8 @@ namespace Assets.Nimbatus.Scripts.Persistence
             DroneNames.Clear();
             PlayerStates.Clear();
 
+            // The folder exists before the managers of the game write their files into it.
+            Directory.CreateDirectory(_current.Path);
             HasBeenLoaded = true;
             HasBeenSaved = false;
             Raise(GameLoaded);

@@ -131,10 +131,12 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
                         binWriter.Write(item.StackCount);
                         binWriter.Write(item.NeedsToBeGenerated);
 
-                        // Generation info is written for every item; LoadItemStates only reads it
-                        // back through GenerateItemFromTemplate when NeedsToBeGenerated is set, so
-                        // the two sides must agree on what each item type writes.
-                        item.WriteGenerationInfo(binWriter);
+                        // Generation info is written only for generated items, the ones for which
+                        // LoadItemStates reads it back through GenerateItemFromTemplate.
+                        if (item.NeedsToBeGenerated)
+                        {
+                            item.WriteGenerationInfo(binWriter);
+                        }
                     }
                 }
             }
@@ -334,19 +336,19 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
             var epicItems = GetLockedDroneItems(ERarity.Epic);
             var legendaryItems = GetLockedDroneItems(ERarity.Legendary);
 
-            // The roll is in 0..100 while the drop chances are fractions, so e.g.
-            // LegendaryDropChance 0.005 means a 0.005 in 100 chance. Tiers are tried from rarest
-            // down, and a tier with no locked items falls through to the next one for the same
-            // roll, so a roll of 0.3 with no rare items left can still give a common item.
+            // The roll is in 0..100, so the drop chances, fractions, count as percentages times
+            // 100: LegendaryDropChance 0.005 is a 0.5 in 100 chance, and the additional chances
+            // are percentages. Tiers are tried from rarest down, and a tier with no locked items
+            // falls through to the next one for the same roll.
             var random = UnityEngine.Random.Range(0f, 100f);
             NimbatusItem droppedItem = null;
-            if (random < ItemManager.LegendaryDropChance + additionalLegendaryChance)
+            if (random < ItemManager.LegendaryDropChance * 100f + additionalLegendaryChance)
                 droppedItem = legendaryItems.RandomItem<NimbatusItem, NimbatusItem>();
-            if (droppedItem == null && random < ItemManager.EpicDropChance + additionalEpicChance)
+            if (droppedItem == null && random < ItemManager.EpicDropChance * 100f + additionalEpicChance)
                 droppedItem = epicItems.RandomItem<NimbatusItem, NimbatusItem>();
-            if (droppedItem == null && random < ItemManager.RareDropChance + additionalRareChance)
+            if (droppedItem == null && random < ItemManager.RareDropChance * 100f + additionalRareChance)
                 droppedItem = rareItems.RandomItem<NimbatusItem, NimbatusItem>();
-            if (droppedItem == null && random < ItemManager.CommonDropChance + additionalCommonChance)
+            if (droppedItem == null && random < ItemManager.CommonDropChance * 100f + additionalCommonChance)
                 droppedItem = commonItems.RandomItem<NimbatusItem, NimbatusItem>();
 
             if (droppedItem != null)
@@ -386,6 +388,20 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
                 // with true only starting or unlocked items load. The id is always read, so the
                 // reader moves past it even when nothing is found.
                 var item = ItemCache.FirstOrDefault(wo => wo.UniqueId == id && (wo.IsStartingItem || wo.Unlocked || wo.Unlocked == unlockedOnly));
+                var skippedItem = item == null ? ItemCache.FirstOrDefault(wo => wo.UniqueId == id) : null;
+                if (skippedItem != null)
+                {
+                    // A known item that may not be loaded is still read, into a copy that is
+                    // thrown away, so the rest of the stream stays in step.
+                    var skipped = UnityEngine.Object.Instantiate(skippedItem);
+                    skipped.Load(reader);
+                    var skippedPart = skipped as DronePart;
+                    if (skippedPart != null)
+                    {
+                        skippedPart.Delete();
+                    }
+                    UnityEngine.Object.DestroyImmediate(skipped.gameObject);
+                }
                 if (item != null)
                 {
                     NimbatusItem instance;

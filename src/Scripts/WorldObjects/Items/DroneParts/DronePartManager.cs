@@ -90,10 +90,8 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
                     ActiveDroneType = "Drone1";
                 }
 
-                if (string.IsNullOrEmpty(DroneFileName))
-                {
-                    DroneFileName = ActiveDroneType;
-                }
+                // The file follows the active drone type, as SaveActiveDrone and RepairDrone do.
+                DroneFileName = ActiveDroneType;
                 #endregion Default values
 
                 // Demo mode always uses Drone1, whatever was set before.
