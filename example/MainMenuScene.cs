@@ -6,6 +6,8 @@ using Assets.Nimbatus.Scripts.Characters.Player;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Statistics;
+using Assets.Nimbatus.Scripts.Technology;
+using Assets.Nimbatus.Scripts.WorldObjects.Items;
 using UnityEngine;
 
 public static class MainMenuScene
@@ -17,6 +19,8 @@ public static class MainMenuScene
         managers.SetActive(false);
         managers.AddComponent<PlayerManager>();
         managers.AddComponent<StatisticManager>();
+        managers.AddComponent<ItemManager>();
+        managers.AddComponent<TechnologyManager>();
         managers.AddComponent<SetRunningMode>().RunningMode = ERunningMode.Menu;
         managers.AddComponent<DemoMode>().DemoModeActive = false;
         managers.AddComponent<PlayBackgroundMusic>().MusicId = "MenuMusic";
@@ -70,11 +74,16 @@ public static class MainMenuScene
         fillup.NavigationTargetClick = back.gameObject;
 
         var spaceShipPage = Page(navigatorObject, "SpaceShipPage");
-        var currency = Label<DisplayCurrency>(spaceShipPage, "Currency");
+        // The status of the loaded game shows once one is loaded.
+        var status = Child(spaceShipPage.gameObject, "Status").transform;
+        spaceShipPage.gameObject.AddComponent<ShowIfGameLoaded>().go = status.gameObject;
+        var currency = Label<DisplayCurrency>(status, "Currency");
         currency.Label = currency.GetComponent<UILabel>();
-        var level = Label<DisplayPlayerLevel>(spaceShipPage, "PlayerLevel");
+        var level = Label<DisplayPlayerLevel>(status, "PlayerLevel");
         level.Label = level.GetComponent<UILabel>();
-        var droneName = Label<DisplayDroneName>(spaceShipPage, "DroneName");
+        Label<DisplayItemOverview>(status, "ItemOverview");
+        Label<DisplayTechnologyOverview>(status, "TechnologyOverview");
+        var droneName = Label<DisplayDroneName>(status, "DroneName");
         droneName.DroneType = "Drone1";
         droneName.Label = droneName.GetComponent<UILabel>();
         Button<ContinueLastGame>(spaceShipPage, "ContinueButton", "Continue");

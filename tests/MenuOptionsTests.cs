@@ -5,7 +5,12 @@ using System.Linq;
 using Assets.Nimbatus.GUI.Common.Scripts;
 using Assets.Nimbatus.GUI.MainMenu;
 using Assets.Nimbatus.GUI.MainMenu.Scripts;
+using Assets.Nimbatus.Scripts.Common.Console;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
+using Assets.Nimbatus.Scripts.Controls;
+using Assets.Nimbatus.Scripts.World.Terrain;
+using Assets.Nimbatus.Scripts.WorldObjects.Items;
+using UnityStandardAssets.ImageEffects;
 using Assets.Nimbatus.Scripts.Logging;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.World;
@@ -129,6 +134,23 @@ public class MenuOptionsTests : GameTest
         Assert.True(RuntimeGlobals.IsGameLoading);
         EngineHost.Step();
         Assert.False(RuntimeGlobals.IsGameLoading);
+
+        // A loading scene keeps the flag up until the scene it loads is there.
+        EngineHost.RegisterScene("LoadingScene", () =>
+        {
+            var loader = new GameObject("Loader");
+            loader.SetActive(false);
+            loader.AddComponent<SceneLoader>().SceneName = "MainMenuScene";
+            loader.GetComponent<SceneLoader>().LoadCustomScene = true;
+            loader.SetActive(true);
+        });
+        NimbatusSceneManager.LoadScene("LoadingScene");
+        EngineHost.Step();
+        Assert.Equal("LoadingScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.True(RuntimeGlobals.IsGameLoading);
+        EngineHost.Frames(2);
+        Assert.Equal("MainMenuScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.False(RuntimeGlobals.IsGameLoading);
     }
 
     [Fact]
@@ -227,6 +249,59 @@ public class MenuOptionsTests : GameTest
         Assert.False(RuntimeGlobals.DemoMode);
         Assert.NotNull(GameObject.Find("FullGameOnly"));
         Assert.Equal(EMainMenuPage.Main, MainMenuNavigator.PageToLoad);
+    }
+
+    [Fact]
+    public void AConsoleLineRunsItsCommandWithTheMoneyAndItemsOfTheLoadedGame()
+    {
+        LoadScene("MainMenuScene", MainMenuScene.Build);
+        Click("NewGameButton");
+        Click("SaveNameButton");
+        // The menu is loaded again, so the command is registered a second time.
+        LoadScene("MainMenuScene", MainMenuScene.Build);
+
+        Assert.False(DeveloperConsole.Execute("Give me all my money"));
+        Assert.True(DeveloperConsole.Execute("give me all your money"));
+        EngineHost.Step();
+
+        Assert.Equal(10000, SaveGameManager.Currency);
+        Assert.All(ItemManager.ItemCache, item => Assert.True(item.Unlocked));
+        Assert.Equal("Items: [FF9900]13 / 13", Find<UILabel>("ItemOverview").text);
+    }
+
+    [Fact]
+    public void TheCamerasShowTheImageEffectsOfTheSettings()
+    {
+        var camera = new GameObject("Camera");
+        camera.SetActive(false);
+        camera.AddComponent<Camera>();
+        var bloom = camera.AddComponent<SENaturalBloomAndDirtyLens>();
+        var vignetting = camera.AddComponent<VignetteAndChromaticAberration>();
+        var fps = camera.AddComponent<FPSCounter>();
+        var shafts = camera.AddComponent<SunShafts>();
+        camera.AddComponent<ChangeShaftColor>();
+        var controller = camera.AddComponent<CameraController>();
+        controller.MinZoom = 5f;
+        controller.MaxZoom = 50f;
+        camera.SetActive(true);
+        GameSettings.BloomActive = true;
+        GameSettings.BloomIntensity = 8f;
+        GameSettings.VignettingActive = false;
+        NimbatusClimateZoneManager.SelectedBackgroundColor = Color.blue;
+
+        EngineHost.Step();
+        Assert.True(bloom.enabled);
+        Assert.Equal(0.8f, bloom.bloomIntensity, 3);
+        Assert.False(vignetting.enabled);
+        Assert.False(fps.enabled);
+        Assert.Equal(Color.blue, shafts.sunColor);
+        Assert.Same(controller, RuntimeGlobals.Camera);
+
+        DeveloperConsole.Execute("ToggleFPS");
+        DeveloperConsole.Execute("ToggleWireframe");
+        EngineHost.Step();
+        Assert.True(fps.enabled);
+        Assert.False(bloom.enabled);
     }
 
     [Fact]

@@ -43,6 +43,7 @@ namespace Assets.Nimbatus.Scripts.Controls
         public override void Awake()
         {
             base.Awake();
+            RuntimeGlobals.Camera = this;
 
             _bloomEffect = GetComponent<SENaturalBloomAndDirtyLens>();
             _vignetting = GetComponent<VignetteAndChromaticAberration>();

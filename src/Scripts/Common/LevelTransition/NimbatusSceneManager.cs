@@ -32,10 +32,16 @@ namespace Assets.Nimbatus.Scripts.Common.LevelTransition
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         }
 
+        /// <summary>
+        /// A loading scene's SceneLoader keeps the flag up until its own load is done.
+        /// </summary>
         private static void SceneLoaded(Scene scene, LoadSceneMode mode)
         {
             SceneManager.sceneLoaded -= SceneLoaded;
-            RuntimeGlobals.IsGameLoading = false;
+            if (UnityEngine.Object.FindObjectOfType<SceneLoader>() == null)
+            {
+                RuntimeGlobals.IsGameLoading = false;
+            }
         }
     }
 }
