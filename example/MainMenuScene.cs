@@ -76,6 +76,7 @@ public static class MainMenuScene
         var spaceShipPage = Page(navigatorObject, "SpaceShipPage");
         // The status of the loaded game shows once one is loaded.
         var status = Child(spaceShipPage.gameObject, "Status").transform;
+        status.gameObject.SetActive(false);
         spaceShipPage.gameObject.AddComponent<ShowIfGameLoaded>().go = status.gameObject;
         var currency = Label<DisplayCurrency>(status, "Currency");
         currency.Label = currency.GetComponent<UILabel>();
@@ -88,7 +89,12 @@ public static class MainMenuScene
         droneName.Label = droneName.GetComponent<UILabel>();
         Button<ContinueLastGame>(spaceShipPage, "ContinueButton", "Continue");
         Button<StartNewGame>(spaceShipPage, "NewWorldButton", "New World");
-        Button<StartTestDrive>(spaceShipPage, "TestDriveButton", "Test Drive");
+        var workshop = Button<SetActiveDrone>(status, "WorkshopButton", "Drone Workshop");
+        workshop.DroneName = "Drone1";
+        workshop.gameObject.AddComponent<LoadScene>().SceneName = "DroneWorkshopScene";
+        Button<LoadScene>(status, "WeaponWorkshopButton", "Weapon Workshop").SceneName = "WeaponWorkshopScene";
+        var testDrive = Button<StartTestDrive>(status, "TestDriveButton", "Test Drive");
+        testDrive.gameObject.AddComponent<HideWhenNoDroneAvailable>().DroneName = "Drone1";
         BackButton(spaceShipPage, EMainMenuPage.SpaceShip);
 
         var options = Page(navigatorObject, "OptionsPage");

@@ -128,4 +128,53 @@ public class DroneWorkshopTests : GameTest
         Assert.Equal("Hornet", Find<UILabel>("DroneName").text);
         Assert.Equal("Parts 6 / 500", Find<UILabel>("PartCount").text);
     }
+
+    [Fact]
+    public void TheListFollowsTheFilterAndADragIsCancelledOrRefusedAwayFromTheDrone()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        LoadScene("DroneWorkshopScene", DroneWorkshopScene);
+        var root = DronePartManager.ActiveRootDronePart;
+        string[] Listed() => Find<UIGrid>("PartList").GetComponentsInChildren<ItemSlot>().Select(slot => slot.Item.UniqueId).OrderBy(id => id).ToArray();
+        Assert.Equal(new[] { "Battery", "FuelTank", "HullPlate", "StarterBlaster" }, Listed());
+
+        Find<UIPopupList>("Filter").value = "Batteries";
+        EngineHost.Step();
+        Assert.Equal(new[] { "Battery" }, Listed());
+
+        // Far from the drone the part stays on the cursor; Escape then takes it away.
+        PlacePart("Battery", new Vector3(30f, 30f, 0f));
+        var dragged = DragAndDropHelper.DraggedItem;
+        Assert.NotNull(dragged);
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        Assert.Null(DragAndDropHelper.DraggedItem);
+        Assert.False(dragged.gameObject.activeSelf);
+        Assert.Equal(4, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
+
+        PlacePart("Battery", root.transform.position + new Vector3(0f, 0.5f, 0f));
+        Assert.Equal(5, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
+        Click("ResetButton");
+        Assert.Equal(4, DronePartManager.GetNumberOfDroneParts<DronePart>(DronePartManager.ActiveRootDronePart));
+    }
+
+    [Fact]
+    public void TheMenuOffersTheTestDriveOnceTheDroneWasBuilt()
+    {
+        EngineHost.RegisterScene("DroneWorkshopScene", DroneWorkshopScene);
+        LoadScene("MainMenuScene", MainMenuScene.Build);
+        Click("NewGameButton");
+        Click("SaveNameButton");
+        Assert.Null(GameObject.Find("TestDriveButton"));
+
+        Click("WorkshopButton");
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal("DroneWorkshopScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Click("SaveButton");
+        LoadScene("MainMenuScene", MainMenuScene.Build);
+
+        Assert.Equal("Drone1", DronePartManager.ActiveDroneType);
+        Assert.NotNull(GameObject.Find("TestDriveButton"));
+    }
 }

@@ -460,6 +460,8 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
                 // the others.
                 newWeapon.UniqueId = System.Guid.NewGuid().ToString();
                 newWeapon.InitializeWeapon(shootingModule.UniqueId, impactModule.UniqueId, upgradeModule.UniqueId, weaponTemplate.UniqueId, fixedRotation);
+                // The player owns what the workshop built, so it is listed and saved.
+                newWeapon.Unlocked = true;
                 ItemManager.AddItemToCache(newWeapon);
                 ItemManager.SaveItemStates();
                 return newWeapon;
