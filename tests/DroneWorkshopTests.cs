@@ -92,7 +92,7 @@ public class DroneWorkshopTests : GameTest
         SaveGameManager.StartNewGame("Pilot");
         LoadScene("DroneWorkshopScene", DroneWorkshopScene);
         var root = DronePartManager.ActiveRootDronePart;
-        Assert.Equal(4, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
+        Assert.Equal(5, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
         ItemManager.ItemCache.First(i => i.UniqueId == "TimeSlowBrain").Unlocked = true;
         Find<LoadDroneBrains>("BrainList").SendMessage("Start");
 
@@ -101,7 +101,7 @@ public class DroneWorkshopTests : GameTest
         var weapon = DronePartManager.GetAllDroneParts<Weapon>(root).First();
         PlacePart("StarterBlaster", weapon.transform.position + new Vector3(1f, 0f, 0f));
         var placedWeapon = (Weapon)Assets.Nimbatus.Scripts.WorldObjects.Items.Selection.ItemSelector.SelectedItem;
-        Assert.Equal(6, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
+        Assert.Equal(7, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
 
         Click("MainKey");
         EngineHost.SetKey(KeyCode.F, true);
@@ -121,12 +121,12 @@ public class DroneWorkshopTests : GameTest
         EngineHost.RunSeconds(0.5f);
 
         root = DronePartManager.ActiveRootDronePart;
-        Assert.Equal(6, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
+        Assert.Equal(7, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
         Assert.Equal(2, DronePartManager.GetNumberOfDroneParts<Weapon>(root));
         Assert.Contains(DronePartManager.GetAllDroneParts<Weapon>(root), w => w.MainKeyCode == KeyCode.F);
         Assert.Equal("TimeSlowBrain", root.DroneBrain.UniqueId);
         Assert.Equal("Hornet", Find<UILabel>("DroneName").text);
-        Assert.Equal("Parts 6 / 500", Find<UILabel>("PartCount").text);
+        Assert.Equal("Parts 7 / 500", Find<UILabel>("PartCount").text);
     }
 
     [Fact]
@@ -136,7 +136,7 @@ public class DroneWorkshopTests : GameTest
         LoadScene("DroneWorkshopScene", DroneWorkshopScene);
         var root = DronePartManager.ActiveRootDronePart;
         string[] Listed() => Find<UIGrid>("PartList").GetComponentsInChildren<ItemSlot>().Select(slot => slot.Item.UniqueId).OrderBy(id => id).ToArray();
-        Assert.Equal(new[] { "Battery", "FuelTank", "HullPlate", "StarterBlaster" }, Listed());
+        Assert.Equal(new[] { "Battery", "FuelTank", "HullPlate", "StarterBlaster", "Thruster" }, Listed());
 
         Find<UIPopupList>("Filter").value = "Batteries";
         EngineHost.Step();
@@ -151,12 +151,12 @@ public class DroneWorkshopTests : GameTest
         EngineHost.SetKey(KeyCode.Escape, false);
         Assert.Null(DragAndDropHelper.DraggedItem);
         Assert.False(dragged.gameObject.activeSelf);
-        Assert.Equal(4, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
+        Assert.Equal(5, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
 
         PlacePart("Battery", root.transform.position + new Vector3(0f, 0.5f, 0f));
-        Assert.Equal(5, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
+        Assert.Equal(6, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
         Click("ResetButton");
-        Assert.Equal(4, DronePartManager.GetNumberOfDroneParts<DronePart>(DronePartManager.ActiveRootDronePart));
+        Assert.Equal(5, DronePartManager.GetNumberOfDroneParts<DronePart>(DronePartManager.ActiveRootDronePart));
     }
 
     [Fact]

@@ -33,7 +33,7 @@ public class ItemTests : GameTest
     {
         Managers();
         SaveGameManager.StartNewGame("Alice");
-        Assert.Equal(new[] { "Battery", "FuelTank", "HullPlate", "NovaBrain", "RootDronePart", "StarterBlaster" },
+        Assert.Equal(new[] { "Battery", "FuelTank", "HullPlate", "NovaBrain", "RootDronePart", "StarterBlaster", "Thruster" },
             ItemManager.ItemCache.Where(i => i.Unlocked && (i is DronePart || i is Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains.DroneBrain)).Select(i => i.UniqueId).OrderBy(i => i));
 
         var unlocked = ItemManager.UnlockRandomDroneItem(additionalCommonChance: 100, additionalRareChance: 100);

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's physics: Rigidbody keeps velocity and moves its object by it
-// each fixed step; AddForce changes velocity. Colliders have a shape and a size, and Raycast,
-// OverlapSphere and CheckSphere test them geometrically. No solver: collisions and triggers are
-// not detected (the host sends OnCollisionEnter/OnTriggerEnter), joints only keep their values.
+// each fixed step; AddForce changes velocity; bodies joined by joints move as one. Colliders
+// have a shape and a size, and Raycast, OverlapSphere and CheckSphere test them geometrically.
+// Collisions and triggers are not detected: the host sends OnCollisionEnter/OnTriggerEnter.
 // Written for this project.
 using System.Collections.Generic;
 using System.Linq;
@@ -71,13 +71,17 @@ namespace UnityEngine
 
         public void Sleep() { velocity = angularVelocity = Vector3.zero; }
 
-        /// <summary>One fixed step: gravity, drag, then the move by the velocities.</summary>
-        internal void Step(float dt)
+        /// <summary>Gravity and drag of one fixed step.</summary>
+        internal void Accelerate(float dt)
         {
-            if (isKinematic || !gameObject.activeInHierarchy) return;
             if (useGravity) velocity += Physics.gravity * dt;
             velocity *= Mathf.Clamp01(1f - drag * dt);
             angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
+        }
+
+        /// <summary>The move by the velocities.</summary>
+        internal void Move(float dt)
+        {
             transform.position += velocity * dt;
             if (!freezeRotation && angularVelocity.sqrMagnitude > 0f)
             {
@@ -260,10 +264,46 @@ namespace UnityEngine
 
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
 
+        /// <summary>
+        /// One fixed step. Bodies joined by joints move as one: they share the mass-weighted mean
+        /// velocity, and a group that holds a kinematic body stays where it is. A body moves itself
+        /// unless a body of its group above it in the hierarchy carries it.
+        /// </summary>
         internal static void Step()
         {
-            foreach (var body in Object.FindObjectsOfType<Rigidbody>()) body.Step(Time.fixedDeltaTime);
-            foreach (var system in Object.FindObjectsOfType<ParticleSystem>()) system.Step(Time.fixedDeltaTime);
+            var dt = Time.fixedDeltaTime;
+            var bodies = Object.FindObjectsOfType<Rigidbody>();
+            var group = bodies.ToDictionary(b => b, b => b);
+            Rigidbody Find(Rigidbody b) { while (group[b] != b) b = group[b]; return b; }
+            foreach (var joint in Object.FindObjectsOfType<Joint>())
+            {
+                var own = joint.GetComponent<Rigidbody>();
+                if (own != null && joint.connectedBody != null && group.ContainsKey(own) && group.ContainsKey(joint.connectedBody))
+                {
+                    group[Find(own)] = Find(joint.connectedBody);
+                }
+            }
+            foreach (var body in bodies.Where(b => !b.isKinematic)) body.Accelerate(dt);
+            foreach (var members in bodies.GroupBy(Find).Select(g => g.ToList()))
+            {
+                if (members.Count < 2) continue;
+                var pinned = members.Any(b => b.isKinematic);
+                var mass = members.Sum(b => b.mass);
+                var velocity = pinned ? Vector3.zero : members.Aggregate(Vector3.zero, (sum, b) => sum + b.velocity * b.mass) / mass;
+                foreach (var body in members) body.velocity = velocity;
+            }
+            foreach (var body in bodies.Where(b => !b.isKinematic))
+            {
+                var root = Find(body);
+                var carried = false;
+                for (var t = body.transform.parent; t != null && !carried; t = t.parent)
+                {
+                    var above = t.GetComponent<Rigidbody>();
+                    carried = above != null && Find(above) == root;
+                }
+                if (!carried) body.Move(dt);
+            }
+            foreach (var system in Object.FindObjectsOfType<ParticleSystem>()) system.Step(dt);
         }
     }
 
