@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
 using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.Statistics;
 using Assets.Nimbatus.Scripts.World.Missions;
 using Assets.Nimbatus.Scripts.World.Terrain;
 using Assets.Nimbatus.Scripts.WorldObjects;
@@ -72,11 +73,17 @@ namespace Assets.Nimbatus.Scripts.World
                 using (var reader = new BinaryReader(File.OpenRead(levelPath)))
                 {
                     RuntimeGlobals.LevelInformation.Load(reader);
+                    StatisticManager.LoadLevelStatistics(reader);
                 }
             }
-            else if (!HasBeenGenerated)
+            else
             {
-                Seed = Random.Range(0, int.MaxValue);
+                // A new level starts its statistics anew.
+                StatisticManager.ResetLevelStatistics();
+                if (!HasBeenGenerated)
+                {
+                    Seed = Random.Range(0, int.MaxValue);
+                }
             }
             HasBeenGenerated = false;
 
@@ -121,10 +128,12 @@ namespace Assets.Nimbatus.Scripts.World
         /// </summary>
         private IEnumerator WakeUpWhenLoaded()
         {
-            while (RuntimeGlobals.IsGameLoading)
+            // A frame passes first, so that every object of the scene has started.
+            do
             {
                 yield return null;
             }
+            while (RuntimeGlobals.IsGameLoading);
             foreach (var worldObject in FindObjectsOfType<NimbatusObject>())
             {
                 worldObject.WakeUp();
@@ -148,6 +157,7 @@ namespace Assets.Nimbatus.Scripts.World
             using (var writer = new BinaryWriter(File.Open(Path.Combine(Chunkpath, LevelFilename), FileMode.Create)))
             {
                 RuntimeGlobals.LevelInformation.Save(writer);
+                StatisticManager.SaveLevelStatistics(writer);
             }
             if (!GenerateTerrain)
             {

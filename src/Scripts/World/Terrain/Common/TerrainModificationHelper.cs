@@ -16,10 +16,12 @@ namespace Assets.Nimbatus.Scripts.World.Terrain.Common
 				
 			// The terrain grid is 2D, so depth is flattened.
 			worldPos.z = 0;
+			// The loops span the sphere, whose radius is widened by 1.2.
+			var span = Mathf.CeilToInt(radius * 1.2f);
 
-			// Scans a square of 2r+1 cells per side, e.g. radius 3 covers 49 cells.
-			for (int x = -radius; x <= radius; x++)
-				for (int y = -radius; y <= radius; y++)
+			// Scans a square of 2 span + 1 cells per side, e.g. radius 3 covers 81 cells.
+			for (int x = -span; x <= span; x++)
+				for (int y = -span; y <= span; y++)
 				{
 					Vector3 innerWorldPos = worldPos + new Vector3(x, y);
 
@@ -57,12 +59,12 @@ namespace Assets.Nimbatus.Scripts.World.Terrain.Common
 				return;
 
 			worldPos.z = 0;
-			// Snaps the centre to an integer minus one. The cast truncates toward zero, so 5.7
-			// becomes 4 and -2.5 becomes -3.
-			worldPos.x = (int) worldPos.x - 1;
-			worldPos.y = (int) worldPos.y - 1;
-			for (int x = -radius; x <= radius; x++)
-				for (int y = -radius; y <= radius; y++)
+			var span = Mathf.CeilToInt(radius * 1.2f);
+			// Snaps the centre to the cell below it, minus one: 5.7 becomes 4 and -2.5 becomes -4.
+			worldPos.x = Mathf.Floor(worldPos.x) - 1;
+			worldPos.y = Mathf.Floor(worldPos.y) - 1;
+			for (int x = -span; x <= span; x++)
+				for (int y = -span; y <= span; y++)
 				{
 					Vector3 innerWorldPos = worldPos + new Vector3(x, y);
 

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Assets.Nimbatus.Scripts.Combat;
+using Assets.Nimbatus.Scripts.Common.Events;
 using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.Statistics;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
@@ -53,6 +55,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
             gameObject.tag = "DronePart";
             HealthPool = gameObject.AddMissingComponent<HealthPool>();
             HealthPool.HasDied += HealthPool_HasDied;
+            HealthPool.ValueChanged += HealthPool_ValueChanged;
             if (!IndividualJoint)
             {
                 Joint = gameObject.AddMissingComponent<FixedJoint>();
@@ -67,6 +70,17 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
         private void HealthPool_HasDied(object sender, EventArgs e)
         {
             DronePartBreak();
+        }
+
+        /// <summary>
+        /// The damage that the player's drone takes counts in the level statistics.
+        /// </summary>
+        private void HealthPool_ValueChanged(object sender, ValueChangedEventArgs e)
+        {
+            if (CanControlDrone && e.NewValue < e.LastValue)
+            {
+                StatisticManager.AddValue(EStatisticValue.DamageTaken, e.LastValue - e.NewValue);
+            }
         }
 
         public virtual void SetBroken(bool isBroken)

@@ -4,6 +4,7 @@ using System.Linq;
 using Assets.Nimbatus.Scripts.Common.Console;
 using Assets.Nimbatus.Scripts.Common.Helpers;
 using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.Statistics;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains;
 using Assets.Nimbatus.Scripts.World.Missions;
 using Assets.Nimbatus.Scripts.World.Terrain.Common;
@@ -144,6 +145,12 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
 
 		public void GameOver()
 		{
+			// The self-destruction and the broken core both call this; the game ends once.
+			if (RuntimeGlobals.IsGameOver)
+			{
+				return;
+			}
+
 			if (PlanetaryMissionManager.CurrentMission != null &&
 				RunningModeSpecifics.Has(ERunningModeSpecific.PlanetaryMissions))
 			{
@@ -159,6 +166,12 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
 
 			if (IsBroken == false && CanControlDrone)
 			{
+				// The level statistics count how long the drone has flown.
+				if (!RuntimeGlobals.IsGameOver)
+				{
+					StatisticManager.SetValue(EStatisticValue.TimeSurvived, Time.timeSinceLevelLoad, EStatisticValueGroup.Player, false, EStatisticUnitType.Time);
+				}
+
 				// Zero means the capacities are not read yet. For example, a max fuel of 200
 				// refills 1 unit per second, or 10 in drone races.
 				if (_maxFuelCapacity <= 0.0f)

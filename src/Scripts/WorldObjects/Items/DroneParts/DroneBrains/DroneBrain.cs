@@ -86,8 +86,10 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains
 					AudioController.Play(this.SkillSound);
 				}
 
-				// Stamped before activation, so the shared cooldown counts from the moment of use.
+				// Stamped before activation, so the shared cooldown counts from the moment of use;
+				// the remaining cooldown holds from now on, not from this brain's next Update.
 				LastSkillTime = Time.time;
+				RemainingCooldown = CoolDown;
 				ActivateSkill();
 			}
 		}

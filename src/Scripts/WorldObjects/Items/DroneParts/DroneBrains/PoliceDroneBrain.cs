@@ -35,7 +35,9 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains
 				this.Drones.Add(newObj);
 			}
 
-			// Flock averages are refreshed at a random interval between 0.1 and 0.25s.
+			// Flock averages are refreshed at a random interval between 0.1 and 0.25s, by one
+			// repeating call whatever the number of activations.
+			CancelInvoke("UpdateFlock");
 			InvokeRepeating("UpdateFlock", 0.0f, Random.Range(0.1f, 0.25f));
 		}
 
@@ -63,8 +65,11 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains
 					}
 				}
 
-				FlockCenter = center / activeDrones;
-				FlockVelocity = velocity / activeDrones;
+				if (activeDrones > 0)
+				{
+					FlockCenter = center / activeDrones;
+					FlockVelocity = velocity / activeDrones;
+				}
 			}
 		}
 

@@ -1,6 +1,7 @@
 using Assets.Nimbatus.GUI.Common.Scripts;
 using Assets.Nimbatus.Scripts.Combat;
 using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.Statistics;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactModules
@@ -120,6 +121,10 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactMo
 
 			if (UsedByEnemy || !playerHit)
 			{
+				if (!UsedByEnemy)
+				{
+					StatisticManager.AddValue(EStatisticValue.DamageDone, Damage * modifier);
+				}
 				go.SendMessage("TakeDamage", Damage*modifier, SendMessageOptions.DontRequireReceiver);
 				// The module passes itself so receivers can read Effect, EffectDuration and
 				// EffectGameObject.

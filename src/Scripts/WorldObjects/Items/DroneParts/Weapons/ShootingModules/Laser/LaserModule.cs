@@ -18,6 +18,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
 		/// The laser beams that are managed by this laser module
 		/// </summary>
 		public LaserBeam[] LaserBeams;
+		private bool _isReadyToShoot;
 
 		/// <summary>
 		/// The particle system shown while charging up
@@ -89,6 +90,8 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
 				return;
 			}
 
+			// One shot time for all beams, so that every beam of the laser fires.
+			_isReadyToShoot = IsReadyToShoot();
 			foreach (var beam in LaserBeams)
 			{
 				this.ShootLaser(beam, beam.transform.right);
@@ -124,7 +127,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
 					this.UsedByEnemy ? RuntimeGlobals.EnemyCollisionLayerMask : RuntimeGlobals.PlayerCollisionLayerMask,
 					chargeMultiplier: chargeMultiplier);
 
-				if (IsReadyToShoot())
+				if (_isReadyToShoot)
 				{
 					var damageMultiplier = 1f;
 					// When the attack interval is shorter than a frame, damage is scaled up to

@@ -187,15 +187,15 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
 
 			if (this._particleSystem != null)
 			{
-				// The wait is the longest of the trail time and the remaining particle time,
-				// capped by the explosion effect's duration. Example: trail 0.5, particles 0.8 and
-				// explosion 0.6 give 0.6.
+				// The wait is the longest of the trail time, the remaining particle time and the
+				// explosion effect's duration. Example: trail 0.5, particles 0.8 and explosion 0.6
+				// give 0.8.
 				timeUntilKill = Mathf.Max(timeUntilKill, this._particleSystem.duration - this._particleSystem.time);
 			}
 
 			if (ImpactModule.ExplosionParticleSystem != null)
 			{
-				timeUntilKill = Mathf.Min(timeUntilKill, ImpactModule.ExplosionParticleSystem.duration);
+				timeUntilKill = Mathf.Max(timeUntilKill, ImpactModule.ExplosionParticleSystem.duration);
 			}
 
 			var model = GetComponent<Renderer>();

@@ -185,9 +185,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
 			{
 				EnableChargeParticles(false);
 
-				// This branch runs every frame while not shooting, so stored charge keeps firing
-				// one volley per frame at 20 each. Example: 100 fires at 100, 80, 60 and 40, then
-				// stops at 20.
+				// Releasing a charge of more than 20 fires one volley, and the charge is spent.
 				if (ChargeUp && this._chargeAmount > 20)
 				{
 					PlaySound(ShootingSound);
@@ -205,7 +203,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
 						}
 					}
 
-					this._chargeAmount -= 20;
+					this._chargeAmount = 0;
 				}
 			}
 		}

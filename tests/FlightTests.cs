@@ -1,0 +1,156 @@
+using System.Linq;
+using Assets.Nimbatus.Scripts.Characters.Enemies.Weapons;
+using Assets.Nimbatus.Scripts.Characters.Player;
+using Assets.Nimbatus.Scripts.Combat;
+using Assets.Nimbatus.Scripts.Common.Console;
+using Assets.Nimbatus.Scripts.Common.LevelTransition;
+using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.Statistics;
+using Assets.Nimbatus.Scripts.Technology;
+using Assets.Nimbatus.Scripts.World;
+using Assets.Nimbatus.Scripts.WorldObjects.Items;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules.Projectile;
+using UnityEngine;
+using Xunit;
+
+public class FlightTests : GameTest
+{
+    /// <summary>The test flight area: the player's drone, a camera and no terrain.</summary>
+    public static void TestAreaScene()
+    {
+        var root = new GameObject("Scene");
+        root.SetActive(false);
+        T Add<T>(string name, GameObject parent = null) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent((parent ?? root).transform, false);
+            return go.AddComponent<T>();
+        }
+        Add<SetRunningMode>("Mode").RunningMode = ERunningMode.TestFlight;
+        Add<ItemManager>("Items").EnemyWeaponBase = Resources.Load<EnemyWeapon>("Enemies/EnemyWeapon");
+        Add<TechnologyManager>("Technology");
+        Add<StatisticManager>("Statistics");
+        Add<WorldController>("World").GenerateTerrain = false;
+        var camera = Add<Camera>("Main Camera");
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 0, -10);
+        var player = Add<Rigidbody>("Player");
+        player.useGravity = false;
+        player.gameObject.layer = 8;
+        player.gameObject.AddComponent<NimbatusPlayer>();
+        var drone = Add<DronePartManager>("Drone", player.gameObject);
+        Object.Instantiate(Resources.Load<RootDronePart>("Items/RootDronePart"), drone.transform).name = "RootDronePart";
+        root.SetActive(true);
+    }
+
+    /// <summary>A new pilot's test flight with the start drone, as the menu starts it.</summary>
+    private static void StartTestFlight()
+    {
+        DronePartManager.ActiveDroneType = "Drone1";
+        WorldController.MapToLoad = "TestDrive";
+        SaveGameManager.StartNewGame("Pilot");
+        LoadScene("TestAreaScene", TestAreaScene);
+    }
+
+    /// <summary>A thing to shoot at, with health, near the drone, which rests where it is.</summary>
+    private static HealthPool Target(Vector3 position)
+    {
+        RuntimeGlobals.NimbatusPlayer.Rigidbody.isKinematic = true;
+        var target = new GameObject("Target");
+        target.transform.position = position;
+        target.AddComponent<SphereCollider>().radius = 1f;
+        return target.AddComponent<HealthPool>();
+    }
+
+    /// <summary>Runs frames and, as the host does, tells each shot what it hits.</summary>
+    private static void Run(float seconds)
+    {
+        for (var frame = 0; frame < seconds / EngineHost.FrameStep; frame++)
+        {
+            EngineHost.Step();
+            foreach (var shot in Object.FindObjectsOfType<Projectile>().Where(p => p.Collider.enabled))
+            {
+                var hit = Physics.OverlapSphere(shot.transform.position, 0.5f).FirstOrDefault(c => c.GetComponent<HealthPool>() != null && c.GetComponentInParent<DronePart>() == null);
+                if (hit != null)
+                {
+                    var contact = new ContactPoint { point = shot.transform.position, normal = -shot.transform.right, thisCollider = shot.Collider, otherCollider = hit };
+                    shot.SendMessage("OnCollisionEnter", new Collision { collider = hit, contacts = new[] { contact } });
+                }
+            }
+        }
+    }
+
+    private static void Hold(KeyCode key, float seconds)
+    {
+        EngineHost.SetKey(key, true);
+        Run(seconds);
+        EngineHost.SetKey(key, false);
+        EngineHost.Step();
+    }
+
+    [Fact]
+    public void TheThrusterLiftsTheDroneOnFuelThatRefillsLater()
+    {
+        StartTestFlight();
+        var player = RuntimeGlobals.NimbatusPlayer;
+        var start = player.transform.position;
+        Assert.Equal(100f, FuelManager.GetCurrentCapacity(), 3);
+
+        Hold(KeyCode.W, 1f);
+
+        Assert.True(player.transform.position.y > start.y + 1f);
+        var fuel = FuelManager.GetCurrentCapacity();
+        Assert.InRange(fuel, 90f, 96f);
+        EngineHost.RunSeconds(2f);
+        Assert.True(FuelManager.GetCurrentCapacity() > fuel);
+        Assert.Same(player.transform, DronePartManager.ActiveRootDronePart.transform.parent.parent);
+    }
+
+    [Fact]
+    public void TheWeaponShootsAtTheMouseOnEnergyAndHitsTheTarget()
+    {
+        StartTestFlight();
+        var target = Target(new Vector3(8f, 0f, 0f));
+        EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+
+        Hold(KeyCode.Mouse0, 1f);
+
+        Assert.True(target.CurrentHealth < target.MaxHealth);
+        Assert.True(EnergyManager.GetCurrentCapacity() < EnergyManager.GetMaxCapacity());
+        Assert.True(StatisticManager.GetStatistic(EStatisticValue.ProjectilesFired).GetValue() >= 2);
+    }
+
+    [Fact]
+    public void TheBrainsSkillHitsWhatIsNearAndThenWaitsForItsCooldown()
+    {
+        StartTestFlight();
+        var target = Target(new Vector3(5f, 0f, 0f));
+
+        Hold(KeyCode.Space, 0.3f);
+        Assert.Equal(target.MaxHealth - 50f, target.CurrentHealth);
+        Hold(KeyCode.Space, 0.3f);
+        Assert.Equal(target.MaxHealth - 50f, target.CurrentHealth);
+        EngineHost.RunSeconds(5f);
+        Hold(KeyCode.Space, 0.3f);
+        Assert.Equal(target.MaxHealth - 100f, target.CurrentHealth);
+    }
+
+    [Fact]
+    public void SelfDestructionEndsTheGameOnceAndTheConsoleRepairsTheDrone()
+    {
+        StartTestFlight();
+        DronePartManager.SaveActiveDrone();
+        var parts = DronePartManager.GetNumberOfDroneParts<DronePart>(DronePartManager.ActiveRootDronePart);
+        DeveloperConsole.Execute("Repair Drone");
+        Assert.Equal(parts, DronePartManager.GetNumberOfDroneParts<DronePart>(DronePartManager.ActiveRootDronePart));
+
+        var target = Target(new Vector3(10f, 0f, 0f));
+        Hold(KeyCode.X, 0.1f);
+        Assert.True(DronePartManager.ActiveRootDronePart.IsBroken);
+        Assert.Equal(target.MaxHealth - 500f < 0 ? 0f : target.MaxHealth - 500f, target.CurrentHealth);
+        EngineHost.RunSeconds(3f);
+        Assert.True(RuntimeGlobals.IsGameOver);
+    }
+}
