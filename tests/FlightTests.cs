@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Nimbatus.GUI.TestFlightScene.Scripts;
 using Assets.Nimbatus.Scripts.Characters.Enemies.Weapons;
 using Assets.Nimbatus.Scripts.Characters.Player;
 using Assets.Nimbatus.Scripts.Combat;
@@ -10,7 +11,12 @@ using Assets.Nimbatus.Scripts.Technology;
 using Assets.Nimbatus.Scripts.World;
 using Assets.Nimbatus.Scripts.WorldObjects.Items;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.Dragging;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactModules;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.UpgradeModules;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules.Projectile;
 using UnityEngine;
 using Xunit;
@@ -152,5 +158,83 @@ public class FlightTests : GameTest
         Assert.Equal(target.MaxHealth - 500f < 0 ? 0f : target.MaxHealth - 500f, target.CurrentHealth);
         EngineHost.RunSeconds(3f);
         Assert.True(RuntimeGlobals.IsGameOver);
+    }
+
+    [Fact]
+    public void TwoWeaponsOnOneKeyBothHitAndTheTimeSlowBrainSharesTheCooldown()
+    {
+        StartTestFlight();
+        var root = DronePartManager.ActiveRootDronePart;
+        var laser = (Weapon)ItemManager.GetWeaponFromCache((Weapon)ItemManager.ItemTemplateCache.First(), (ShootingModule)ItemManager.ItemCache.First(i => i.UniqueId == "Laser"),
+            (ImpactModule)ItemManager.ItemCache.First(i => i.UniqueId == "KineticImpact"), (UpgradeModule)ItemManager.ItemCache.First(i => i.UniqueId == "NoUpgrade"), false);
+        var mounted = Object.Instantiate(laser);
+        mounted.gameObject.SetActive(true);
+        mounted.AttachTo(root);
+        mounted.transform.localPosition = new Vector3(1f, 1f, 0f);
+        EngineHost.Step();
+        mounted.ActivatePhysics();
+        var target = Target(new Vector3(8f, 0f, 0f));
+        EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+
+        Hold(KeyCode.Mouse0, 0.5f);
+
+        Assert.True(target.CurrentHealth <= target.MaxHealth - 30f);
+        Assert.True(StatisticManager.GetStatistic(EStatisticValue.DamageDone).GetValue() >= 30f);
+
+        // The Nova brain's skill puts the Time Slow brain's on cooldown too.
+        Hold(KeyCode.Space, 0.1f);
+        root.DroneBrain = (DroneBrain)ItemManager.ItemCache.First(i => i.UniqueId == "TimeSlowBrain");
+        EngineHost.Step();
+        Hold(KeyCode.Space, 0.1f);
+        Assert.Equal(1f, Time.timeScale);
+        EngineHost.RunSeconds(10f);
+        Hold(KeyCode.Space, 0.1f);
+        Assert.Equal(0.3f, Time.timeScale, 3);
+        EngineHost.RunSeconds(11f);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void TheTestFlightEndsWithItsStatisticsAHighScoreAndTheRewardOfTheTimeSurvived()
+    {
+        StartTestFlight();
+        var results = new GameObject("Results");
+        results.SetActive(false);
+        var reward = results.AddComponent<ShowReward>();
+        reward.ItemSlot = Object.Instantiate(Resources.Load<GameObject>("GUI/ItemSlot")).GetComponent<ItemSlot>();
+        reward.ItemDescriptionLabel = new GameObject("Description").AddComponent<UILabel>();
+        reward.NextRewardLabel = new GameObject("Next").AddComponent<UILabel>();
+        RewardLevel Level(string name, int time, ERarity rarity)
+        {
+            var level = new GameObject(name).AddComponent<RewardLevel>();
+            level.Name = name;
+            level.TimeNeeded = time;
+            level.RewardRarity = rarity;
+            return level;
+        }
+        reward.RewardLevels = new[] { Level("Bronze", 2, ERarity.Common), Level("Silver", 600, ERarity.Rare) };
+        results.AddComponent<SetHighScore>();
+        var grid = results.AddComponent<UIGrid>();
+        var fill = results.AddComponent<FillUpStatistics>();
+        fill.TargetGrid = grid;
+        fill.ControlPrefab = Resources.Load<GameObject>("GUI/StatisticRow");
+        results.SetActive(true);
+        var target = Target(new Vector3(8f, 0f, 0f));
+        EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+
+        Hold(KeyCode.Mouse0, 3f);
+        Hold(KeyCode.X, 3f);
+
+        Assert.True(RuntimeGlobals.IsGameOver);
+        var survived = StatisticManager.GetStatistic(EStatisticValue.TimeSurvived).GetValue();
+        Assert.InRange(survived, 3.5, 5.5);
+        Assert.Equal(survived, StatisticManager.GetStatistic(EStatisticValue.CombatSimulationHighscore).GetValue());
+        Assert.True(reward.ItemSlot.gameObject.activeSelf);
+        Assert.Equal(ERarity.Common, reward.ItemSlot.Item.Rarity);
+        Assert.True(reward.ItemSlot.Item.Unlocked);
+        Assert.Contains("600s", reward.NextRewardLabel.text);
+        var rows = grid.GetComponentsInChildren<ShowStatistics>();
+        Assert.Equal(System.Enum.GetValues(typeof(EStatisticValue)).Length - 1, rows.Length);
+        Assert.Matches(@"^[1-9]\d*\.\d$", rows.First(r => r.StatisticValue == EStatisticValue.DamageDone).ValueLabel.text);
     }
 }

@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
         var saveGames = typeof(Assets.Nimbatus.Scripts.Persistence.SaveGameManager);
         saveGames.GetField("_current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         saveGames.GetProperty("HasBeenLoaded").SetValue(null, false);
+        Assets.Nimbatus.Scripts.World.WorldController.MapToLoad = "SaveGame";
     }
 
     public void Dispose()

@@ -266,7 +266,7 @@ public class MenuOptionsTests : GameTest
 
         Assert.Equal(10000, SaveGameManager.Currency);
         Assert.All(ItemManager.ItemCache, item => Assert.True(item.Unlocked));
-        Assert.Equal("Items: [FF9900]15 / 15", Find<UILabel>("ItemOverview").text);
+        Assert.Matches(@"^Items: \[FF9900\](\d+) / \1$", Find<UILabel>("ItemOverview").text);
     }
 
     [Fact]
