@@ -237,4 +237,44 @@ public class FlightTests : GameTest
         Assert.Equal(System.Enum.GetValues(typeof(EStatisticValue)).Length - 1, rows.Length);
         Assert.Matches(@"^[1-9]\d*\.\d$", rows.First(r => r.StatisticValue == EStatisticValue.DamageDone).ValueLabel.text);
     }
+
+    [Fact]
+    public void TheOtherBrainsThrowABombCallAFlockAndRebuildTheDrone()
+    {
+        StartTestFlight();
+        var root = DronePartManager.ActiveRootDronePart;
+        DronePartManager.SaveActiveDrone();
+        var parts = DronePartManager.GetNumberOfDroneParts<DronePart>(root);
+        var target = Target(new Vector3(30f, 0f, 0f));
+        DroneBrain Brain(string id) => (DroneBrain)ItemManager.ItemCache.First(i => i.UniqueId == id);
+
+        root.DroneBrain = Brain("PirateBrain");
+        Hold(KeyCode.Space, 0.1f);
+        var bomb = Object.FindObjectOfType<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains.Weapons.SimpleProjectile>();
+        Assert.True(bomb.Rigidbody.velocity.x > 10f);
+        // A foe keeps close to the bomb until it goes off.
+        for (var frame = 0; frame < 150 && bomb.Collider.enabled; frame++)
+        {
+            target.transform.position = bomb.transform.position + new Vector3(3f, 0f, 0f);
+            EngineHost.Step();
+        }
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(target.MaxHealth - 100f, target.CurrentHealth);
+
+        // The brains share one cooldown, each counted with its own length.
+        EngineHost.RunSeconds(15f);
+        root.DroneBrain = Brain("PoliceBrain");
+        Hold(KeyCode.Space, 0.1f);
+        Assert.Equal(5, Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains.Weapons.AttackDrone>().Length);
+        EngineHost.RunSeconds(15f);
+        Hold(KeyCode.Space, 0.1f);
+        Assert.Equal(5, Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains.Weapons.AttackDrone>().Length);
+
+        EngineHost.RunSeconds(30f);
+        DronePartManager.GetAllDroneParts<DronePart>(root).First(p => p.UniqueId == "HullPlate").HealthPool.TakeDamage(1000f);
+        Assert.Equal(parts - 1, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
+        root.DroneBrain = Brain("RepairBrain");
+        Hold(KeyCode.Space, 0.1f);
+        Assert.Equal(parts, DronePartManager.GetNumberOfDroneParts<DronePart>(DronePartManager.ActiveRootDronePart));
+    }
 }
