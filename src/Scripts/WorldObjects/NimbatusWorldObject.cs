@@ -94,7 +94,9 @@ namespace Assets.Nimbatus.Scripts.WorldObjects
                 }
             }
             
-            // Null when no template or scene object has the id.
+            // Null when no template or scene object has the id; the object's position and
+            // rotation are still read, so the records after it stay in step.
+            reader.ReadBytes(7 * sizeof(float));
             return null;
         }
     }

@@ -21,7 +21,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects
             
             // Seeded from position, id and world seed, so the same spot always gets the same
             // decision across loads.
-            var prng = new Random((int)(v.x * v.y + id + WorldController.Seed));
+            var prng = new Random((int)v.x * 73856093 ^ (int)v.y * 19349663 ^ (id + WorldController.Seed));
             // Probability is a percentage.
             return prng.Next(0, 100) < Probability;
         }

@@ -63,6 +63,8 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
             // Dots are stored column by column: dot (i, j) sits at i * NumberOfDotsY + j, so with
             // 10 rows dot (3, 4) is index 34.
             var points = new Vector3[this.NumberOfDotsX * this.NumberOfDotsY];
+            // One generator from the world seed for all background dots, so their colours vary.
+            var seed = new Random(WorldController.Seed);
             var colors = new Color[this.NumberOfDotsX*this.NumberOfDotsY];
             for (var i = 0; i < this.NumberOfDotsX; i++)
             {
@@ -100,10 +102,6 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
                             }
                             else
                             {
-                                // Created afresh for each dot from the world seed, so if
-                                // RandomItem draws only from it, every such dot gets the same
-                                // colour.
-                                var seed = new Random(WorldController.Seed);
                                 var colorBack = this._materialGenerator.BackgroundColors.ToList().RandomItem<Color, Color>(seed);
                                 color = colorBack;
                             }

@@ -4,6 +4,7 @@ using System.Linq;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.World.Terrain.TerrainData;
 using Assets.Nimbatus.Scripts.WorldObjects;
+using Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.World.Terrain
@@ -81,6 +82,13 @@ namespace Assets.Nimbatus.Scripts.World.Terrain
             var chunk = GetChunkAtPosition(position);
             data.IsDirty = true;
             chunk.Data[Cell(position.x), Cell(position.y)] = data;
+
+            // Loose objects that lost the terrain under them fall.
+            foreach (var loose in chunk.WorldObjects.OfType<PhysicWorldTerrainObject>()
+                         .Where(o => o != null && o.Rigidbody.isKinematic && Vector2.Distance(o.transform.position, position) < 2f && !o.IsAttachedToTerrain()).ToList())
+            {
+                loose.DetachFromTerrain();
+            }
         }
 
         /// <summary>

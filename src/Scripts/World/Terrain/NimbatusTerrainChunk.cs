@@ -15,6 +15,11 @@ namespace Assets.Nimbatus.Scripts.World.Terrain
         internal NimbatusTerrainData[,] Data;
         private readonly List<NimbatusWorldObject> _worldObjects = new List<NimbatusWorldObject>();
 
+        internal IEnumerable<NimbatusWorldObject> WorldObjects
+        {
+            get { return _worldObjects; }
+        }
+
         /// <summary>
         /// The mean position of the enemies in the chunk.
         /// </summary>

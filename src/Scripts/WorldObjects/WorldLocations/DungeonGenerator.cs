@@ -216,7 +216,8 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
         /// <summary>
         /// Without level information the source is unseeded, and the layout then differs on every
         /// run. With it, the position is shifted by the world iteration so repeated world copies
-        /// map to one seed. For example, x 3, y 5, seed 7 gives seed 26.
+        /// map to one seed. For example, x 3, y 5, seed 7 gives seed 33; the origin gives the
+        /// world's seed.
         /// </summary>
         private System.Random GetRandom(Vector3 position)
         {
@@ -229,7 +230,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
                 worldPosition.x += RuntimeGlobals.LevelInformation.WorldIterationX * WorldController.IterationBorderX;
                 worldPosition.y += RuntimeGlobals.LevelInformation.WorldIterationY * WorldController.IterationBorderY;
 
-                rnd = new System.Random((int)(worldPosition.x * WorldController.Seed + worldPosition.y));
+                rnd = new System.Random((int)(worldPosition.x * WorldController.Seed + worldPosition.y) + WorldController.Seed);
             }
             return rnd;
         }

@@ -1,0 +1,180 @@
+using System.Linq;
+using Assets.Nimbatus.Scripts.Common.LevelTransition;
+using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.World;
+using Assets.Nimbatus.Scripts.World.Terrain;
+using Assets.Nimbatus.Scripts.World.Terrain.Common;
+using Assets.Nimbatus.Scripts.WorldObjects;
+using Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects;
+using Assets.Nimbatus.Scripts.WorldObjects.Items;
+using Assets.Nimbatus.Scripts.Technology;
+using UnityEngine;
+using Xunit;
+
+public class WorldTests : GameTest
+{
+    /// <summary>The planet level: a small planet, its terrains and the world controller.</summary>
+    public static void MainScene()
+    {
+        var root = new GameObject("Scene");
+        root.SetActive(false);
+        T Add<T>(string name, GameObject parent = null) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent((parent ?? root).transform, false);
+            return go.AddComponent<T>();
+        }
+        Add<SetRunningMode>("Mode").RunningMode = ERunningMode.Normal;
+        Add<ItemManager>("Items");
+        Add<TechnologyManager>("Technology");
+        Add<TerrainTaskManager>("Tasks");
+        var world = Add<WorldController>("World");
+        world.DataGenerator = world.gameObject.AddComponent<NimbatusDataGenerator>();
+        world.DataGenerator.SphereRadius = 48f;
+        world.DataGenerator.BackgroundRadius = 56f;
+        world.ClimateZoneManager = world.gameObject.AddComponent<NimbatusClimateZoneManager>();
+        NimbatusTerrain Terrain(string name, bool background)
+        {
+            var terrain = Add<NimbatusTerrain>(name, world.gameObject);
+            terrain.IsBackgroundTerrain = background;
+            terrain.DataGenerator = world.DataGenerator;
+            terrain.ClimateZoneManager = world.ClimateZoneManager;
+            return terrain;
+        }
+        world.ForeGroundTerrain = Terrain("Foreground", false);
+        world.BackgroundTerrain = Terrain("Background", true);
+        root.SetActive(true);
+    }
+
+    private static float[] Surface()
+    {
+        var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
+        return Enumerable.Range(0, 64).Select(i => terrain.GetData(new Vector3(i * 1.5f - 48f, 30f, 0f)).Value.Volume).ToArray();
+    }
+
+    [Fact]
+    public void TheSameSeedGivesTheSameWorldAndADigStaysAfterSaveAndLoad()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        WorldController.Seed = 11;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene", MainScene);
+        var first = Surface();
+        var objects = Object.FindObjectsOfType<WorldTerrainObject>().Select(o => o.UniqueId + o.transform.position).OrderBy(s => s).ToArray();
+        Assert.Contains(first, v => v > 0.5f);
+        Assert.Contains(first, v => v < 0.5f);
+        Assert.NotEmpty(objects);
+
+        WorldController.DeleteLevel("SaveGame");
+        WorldController.Seed = 11;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene", MainScene);
+        Assert.Equal(first, Surface());
+        Assert.Equal(objects, Object.FindObjectsOfType<WorldTerrainObject>().Select(o => o.UniqueId + o.transform.position).OrderBy(s => s).ToArray());
+
+        // A dig at the planet's centre, the surface changed as it was, and a save.
+        var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
+        Assert.True(terrain.GetData(Vector3.zero).Value.Volume > 0.5f);
+        TerrainModificationHelper.LerpRemoveTerrainSphere(terrain, Vector3.zero, 4, 0);
+        TerrainModificationHelper.LerpAddTerrainSphere(terrain, 1000, new Vector3(0f, 46f, 0f), 2, 0);
+        Assert.Equal(0f, terrain.GetData(Vector3.zero).Value.Volume);
+        RuntimeGlobals.WorldController.Save();
+
+        WorldController.Seed = 12;
+        WorldController.HasBeenGenerated = true;
+        WorldController.ContinueLastGame();
+        EngineHost.RunSeconds(1f);
+        Assert.Equal(11, WorldController.Seed);
+        terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
+        Assert.Equal(0f, terrain.GetData(Vector3.zero).Value.Volume);
+        Assert.Equal(1000, terrain.GetData(new Vector3(-1f, 45f, 0f)).Value.MaterialType);
+        Assert.Equal(objects, Object.FindObjectsOfType<WorldTerrainObject>().Select(o => o.UniqueId + o.transform.position).OrderBy(s => s).ToArray());
+
+        WorldController.DeleteLevel("SaveGame");
+        WorldController.Seed = 12;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene", MainScene);
+        Assert.NotEqual(first, Surface());
+    }
+
+    [Fact]
+    public void ALooseBoulderFallsAndACrystalBreaksByDamage()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        WorldController.Seed = 11;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene", MainScene);
+        var boulder = Object.FindObjectsOfType<PhysicWorldTerrainObject>().First();
+        var start = boulder.transform.position;
+        Assert.True(boulder.IsAttachedToTerrain());
+
+        TerrainModificationHelper.LerpRemoveTerrainSphere(RuntimeGlobals.WorldController.ForeGroundTerrain, start - new Vector3(0f, 1f, 0f), 2, 0);
+        EngineHost.RunSeconds(1f);
+
+        Assert.False(boulder.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(boulder.transform.position.magnitude < start.magnitude - 1f);
+
+        var crystal = Object.FindObjectsOfType<DestroyableTerrainObject>().First();
+        Assert.Equal(NimbatusTerrainClimateZoneType.Snow, RuntimeGlobals.WorldController.ClimateZoneManager.GetClimateZone(crystal.transform.position).ZoneType);
+        crystal.SendMessage("TakeDamage", 1000f);
+        EngineHost.Step();
+        Assert.True(crystal == null);
+    }
+
+    [Fact]
+    public void ThePreviewsDescribeTheSeedsZonesAndTheCameraFollowsItsTarget()
+    {
+        WorldController.Seed = 11;
+        var preview = new GameObject("Preview");
+        preview.SetActive(false);
+        preview.AddComponent<NimbatusDataGenerator>();
+        var zones = preview.AddComponent<NimbatusClimateZoneManager>();
+        var draw = preview.AddComponent<Assets.Nimbatus.GUI.MainMenu.Scripts.DrawTerrain>();
+        draw.NumberOfDotsX = 8;
+        draw.NumberOfDotsY = 8;
+        draw.Multiplier = 60f;
+        draw.OffsetX = -240f;
+        draw.OffsetY = -240f;
+        preview.SetActive(true);
+
+        draw.UpdateTerrain();
+
+        var active = zones.ActiveClimateZones;
+        Assert.Equal(2, active.Count);
+        Assert.DoesNotContain(NimbatusTerrainClimateZoneType.Lava, active);
+        Assert.Equal("Zones: " + string.Join(", ", active), draw.GetDescription());
+        var dots = GameObject.Find("Vector DotsPreview").GetComponent<Vectrosity.VectorPointsHolder>();
+        Assert.Equal(64, dots.Colors.Count);
+        Assert.True(dots.Colors.Distinct().Count() > 2);
+
+        var planet = new GameObject("Planet");
+        planet.SetActive(false);
+        var terrain = planet.AddComponent<NimbatusTerrain>();
+        terrain.DataGenerator = planet.AddComponent<NimbatusDataGenerator>();
+        terrain.DataGenerator.BackgroundRadius = 64f;
+        terrain.ClimateZoneManager = planet.AddComponent<NimbatusClimateZoneManager>();
+        var image = planet.AddComponent<Camera>().gameObject.AddComponent<Assets.Nimbatus.GUI.PlanetLocation.Scripts.GenerateTerrainImage>();
+        image.Terrain = planet.AddComponent<NimbatusStaticTerrain>();
+        planet.SetActive(true);
+        EngineHost.Step();
+        Assert.Equal(16, terrain.Chunks.Count());
+        Assert.True(planet.GetComponent<Camera>().enabled);
+        EngineHost.RunSeconds(1f);
+        Assert.False(planet.GetComponent<Camera>().enabled);
+
+        var target = new GameObject("Target");
+        target.transform.position = new Vector3(20f, 5f, 0f);
+        var camera = new GameObject("Camera");
+        camera.SetActive(false);
+        camera.AddComponent<Camera>().orthographicSize = 30f;
+        var controller = camera.AddComponent<Assets.Nimbatus.Scripts.Controls.CameraController>();
+        controller.Target = target;
+        controller.MinZoom = 10f;
+        controller.MaxZoom = 60f;
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        camera.SetActive(true);
+        EngineHost.RunSeconds(2f);
+        Assert.True(Vector2.Distance(camera.transform.position, target.transform.position) < 0.5f);
+        Assert.Equal(-10f, camera.transform.position.z);
+    }
+}
