@@ -44,7 +44,7 @@ public class FlightTests : GameTest
         camera.transform.position = new Vector3(0, 0, -10);
         var player = Add<Rigidbody>("Player");
         player.useGravity = false;
-        player.gameObject.layer = 8;
+        player.gameObject.layer = 9;
         player.gameObject.AddComponent<NimbatusPlayer>();
         var drone = Add<DronePartManager>("Drone", player.gameObject);
         Object.Instantiate(Resources.Load<RootDronePart>("Items/RootDronePart"), drone.transform).name = "RootDronePart";

@@ -37,7 +37,8 @@ public abstract class GameTest : IDisposable
         {
             Directory.Delete(DataDir, true);
         }
-        Xunit.Assert.DoesNotContain("Exception:", Output.ToString());
+        var output = Output.ToString();
+        Xunit.Assert.False(output.Contains("Exception:"), output);
     }
 
     protected static void LoadScene(string name, Action builder)

@@ -28,6 +28,7 @@ public class WorldTests : GameTest
         Add<ItemManager>("Items");
         Add<TechnologyManager>("Technology");
         Add<TerrainTaskManager>("Tasks");
+        Add<Assets.Nimbatus.Scripts.Characters.Enemies.EnemyManager>("Enemies");
         var world = Add<WorldController>("World");
         world.DataGenerator = world.gameObject.AddComponent<NimbatusDataGenerator>();
         world.DataGenerator.SphereRadius = 48f;
@@ -43,6 +44,11 @@ public class WorldTests : GameTest
         }
         world.ForeGroundTerrain = Terrain("Foreground", false);
         world.BackgroundTerrain = Terrain("Background", true);
+        var player = Add<Rigidbody>("Player");
+        player.useGravity = false;
+        player.gameObject.layer = 9;
+        player.transform.position = new Vector3(0f, 70f, 0f);
+        player.gameObject.AddComponent<Assets.Nimbatus.Scripts.Characters.Player.NimbatusPlayer>().UniqueId = "Player";
         root.SetActive(true);
     }
 

@@ -15,8 +15,8 @@ namespace Assets.Nimbatus.Scripts.Persistence
     /// </summary>
     public static class RuntimeGlobals
     {
-        private const int PlayerLayer = 8;
-        private const int EnemyLayer = 9;
+        private const int EnemyLayer = 8;
+        private const int PlayerLayer = 9;
 
         private static float _timeScale = 1f;
 

@@ -35,6 +35,8 @@ namespace Assets.Nimbatus.Scripts.World
         public static PlanetaryMission Mission;
 
         private readonly List<NimbatusWorldObject> _worldObjects = new List<NimbatusWorldObject>();
+        private readonly HashSet<NimbatusObject> _startedObjects = new HashSet<NimbatusObject>();
+        private readonly HashSet<NimbatusObject> _wokenObjects = new HashSet<NimbatusObject>();
 
         public static string MapToLoad = "SaveGame";
         public static int Seed;
@@ -101,7 +103,6 @@ namespace Assets.Nimbatus.Scripts.World
                 LoadWorldObjects();
                 RuntimeGlobals.IsGameLoading = false;
             }
-            StartCoroutine(WakeUpWhenLoaded());
         }
 
         /// <summary>
@@ -124,19 +125,30 @@ namespace Assets.Nimbatus.Scripts.World
         }
 
         /// <summary>
-        /// The world's objects wake once the loading has ended.
+        /// The world's objects wake once the loading has ended, each in the frame after its start,
+        /// the ones that come later too.
         /// </summary>
-        private IEnumerator WakeUpWhenLoaded()
+        public void Update()
         {
-            // A frame passes first, so that every object of the scene has started.
-            do
+            if (RuntimeGlobals.IsGameLoading)
             {
-                yield return null;
+                return;
             }
-            while (RuntimeGlobals.IsGameLoading);
             foreach (var worldObject in FindObjectsOfType<NimbatusObject>())
             {
-                worldObject.WakeUp();
+                if (_wokenObjects.Contains(worldObject))
+                {
+                    continue;
+                }
+                if (_startedObjects.Contains(worldObject))
+                {
+                    _wokenObjects.Add(worldObject);
+                    worldObject.WakeUp();
+                }
+                else
+                {
+                    _startedObjects.Add(worldObject);
+                }
             }
         }
 

@@ -27,6 +27,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
         protected NimbatusTerrainClimateZoneType ClimateZone;
 
         private bool _inPursuit = false;
+        private bool _hasDied;
         public bool InPursuit
         {
             // Pursuit reads as false while enemies are globally frozen, without losing the stored
@@ -325,6 +326,13 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
         
         public void Die()
         {
+            // The last part's death and the main part's both end here; the enemy dies once.
+            if (_hasDied)
+            {
+                return;
+            }
+            _hasDied = true;
+
             if (CurrentChunk != null)
             {
                 CurrentChunk.UnregisterWorldObject(this);

@@ -89,6 +89,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
 							// Keeping range just beyond the flocking distance lets the enemy fire
 							// from where it hovers.
 							weapon.AttackRange = flockingBehaviour.MinDistance + 5;
+							weapon.ShootingModule.Range = weapon.AttackRange;
 						}
 						weapon.EffectReceiver = EffectReceiver;
 						weapon.ShootingCheck = ShootingCheck;

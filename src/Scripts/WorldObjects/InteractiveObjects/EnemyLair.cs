@@ -94,7 +94,6 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects
         /// </summary>
         public IEnumerator CheckAndSpawnEnemy()
         {
-            _lastSpawnTime = 0;
             while (true)
             {
                 if (_currentNumberOfEnemies < MaxNumberOfEnemies &&

@@ -100,9 +100,8 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects
                     }
 
                     wavecount++;
-                    // Because the test is `>`, the level rises after WavesPerLevel + 1 waves. For
-                    // example, WavesPerLevel 2 raises it every 3 waves. The level is capped at 3.
-                    if (wavecount > WavesPerLevel)
+                    // The level rises after every WavesPerLevel waves, capped at 3.
+                    if (wavecount >= WavesPerLevel)
                     {
                         wavecount = 0;
                         currentLevel = (DifficultyLevel)Mathf.Min(3, (int)currentLevel + 1);

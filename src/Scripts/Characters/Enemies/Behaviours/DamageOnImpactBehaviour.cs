@@ -17,9 +17,9 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
         // 1·6/3 = 2, and koVector has magnitude 4.
         var targetVelocity = (col.rigidbody.mass * col.relativeVelocity) / (Rigidbody.mass + col.rigidbody.mass);
         var koVector = targetVelocity * Rigidbody.mass;
-        // This object's own collider takes the impact damage from the knock; the other body takes
-        // the fixed Damage.
-        col.contacts[0].thisCollider.gameObject.SendMessage("TakeDamage", koVector.magnitude, SendMessageOptions.DontRequireReceiver);
+        // The collider that was hit takes the impact damage from the knock; the other body takes
+        // the fixed Damage too.
+        col.contacts[0].otherCollider.gameObject.SendMessage("TakeDamage", koVector.magnitude, SendMessageOptions.DontRequireReceiver);
         col.gameObject.SendMessage("TakeDamage", Damage, SendMessageOptions.DontRequireReceiver);
         // Stamps the hit time so OnCollisionStay charges only for time after it.
         _lastDmgTime = Time.time;

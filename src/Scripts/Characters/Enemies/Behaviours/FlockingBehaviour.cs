@@ -135,7 +135,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
       {
         TargetPosition = RuntimeGlobals.NimbatusPlayer.transform.position - transform.position;
         Enemy.InPursuit = true;
-        var ray = new Ray(transform.position, transform.right);
+        var ray = new Ray(transform.position, transform.up);
         RaycastHit hit;
         var isBlocked = Physics.Raycast(ray, out hit, 3f, RuntimeGlobals.EnemyCollisionLayerMask);
         // Too close and not blocked within 3 units: the target is flipped and doubled, with a
@@ -148,7 +148,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
       }
       else
       {
-        TargetPosition = CenterPosition;
+        // Out of the player's reach the enemy heads home.
         Enemy.InPursuit = false;
       }
       // During a boss with planetary gravity, an enemy within 100 of the origin and over 15 from

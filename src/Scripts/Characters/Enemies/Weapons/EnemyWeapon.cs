@@ -120,6 +120,15 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Weapons
             }
         }
 
+        public void Start()
+        {
+            // The slot's difficulty scales this weapon's damage.
+            if (ImpactModule != null)
+            {
+                ImpactModule.Damage *= DamageModifier;
+            }
+        }
+
         public void Update()
         {
             if (CanControlDrone && !RuntimeGlobals.IsGamePaused)

@@ -103,7 +103,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.EventObjects
             var cols = Physics.OverlapSphere(transform.position, ImpactRadius * 2);
             foreach (var col in cols)
             {
-                col.gameObject.SendMessage("TakeDamage", 50, SendMessageOptions.DontRequireReceiver);
+                col.gameObject.SendMessage("TakeDamage", 50f, SendMessageOptions.DontRequireReceiver);
             }
             Die();
         }
