@@ -55,4 +55,83 @@ public class EnemyTests : GameTest
         Assert.Equal(killed + 1, StatisticManager.GetStatistic(EStatisticValue.EnemiesKilled).GetValue());
         Assert.Single(lair.Enemies);
     }
+
+    [Fact]
+    public void ABossOfALocationFightsInRangeLosesHealthThroughItsPartsAndDiesOnce()
+    {
+        DronePartManager.ActiveDroneType = "Drone1";
+        WorldController.MapToLoad = "TestDrive";
+        SaveGameManager.StartNewGame("Pilot");
+        LoadScene("TestAreaScene", () =>
+        {
+            FlightTests.TestAreaScene();
+            var managers = new GameObject("Bosses");
+            managers.SetActive(false);
+            var bosses = managers.AddComponent<BossManager>();
+            bosses.BossColors = new[] { Color.red };
+            var bar = new GameObject("BossHealthBar");
+            bar.AddComponent<TweenPosition>().to = Vector3.one;
+            bosses.BossHealthbar = bar.AddComponent<Assets.Nimbatus.GUI.MainScene.Scripts.ShowHealthBar>();
+            bosses.BossHealthbar.Bar = bar.AddComponent<UISprite>();
+            var music = managers.AddComponent<Assets.Nimbatus.GUI.MainScene.Scripts.PlayPlanetMusic>();
+            music.MusicId = "Planet";
+            music.BossMusicId = "Boss";
+            managers.AddComponent<Assets.Nimbatus.Scripts.World.Terrain.Common.TerrainTaskManager>();
+            managers.SetActive(true);
+            GameObject.Find("Main Camera").AddComponent<Assets.Nimbatus.Scripts.Controls.CameraController>();
+            Object.Instantiate(Resources.Load<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.WorldLocationObject>("Locations/Dungeon"), new Vector3(0f, 40f, 0f), Quaternion.identity);
+        });
+        var player = RuntimeGlobals.NimbatusPlayer;
+        player.Rigidbody.isKinematic = true;
+        player.transform.position = Vector3.zero;
+        EngineHost.RunSeconds(1f);
+
+        var boss = Object.FindObjectOfType<BossEnemy>();
+        Assert.NotNull(boss);
+        Assert.Same(boss, BossManager.ActiveBoss);
+        Assert.Equal("Boss", AudioController.CurrentMusic);
+        Assert.Equal(1f, GameObject.Find("BossHealthBar").GetComponent<TweenPosition>().tweenFactor);
+
+        var parts = boss.GetComponentsInChildren<BossEnemyPart>();
+        parts[0].SendMessage("TakeDamage", 500f);
+        Assert.Equal(boss.HealthPool.MaxHealth - 500f, boss.HealthPool.CurrentHealth);
+        player.transform.position = new Vector3(0f, -300f, 0f);
+        EngineHost.RunSeconds(1f);
+        Assert.Null(BossManager.ActiveBoss);
+        Assert.Equal(boss.HealthPool.MaxHealth, boss.HealthPool.CurrentHealth);
+        Assert.Equal(parts[0].HealthPool.MaxHealth, parts[0].HealthPool.CurrentHealth);
+        Assert.Equal("Planet", AudioController.CurrentMusic);
+
+        player.transform.position = Vector3.zero;
+        EngineHost.RunSeconds(1f);
+        var killed = StatisticManager.GetStatistic(EStatisticValue.BossesKilled).GetValue();
+        foreach (var part in parts)
+        {
+            part.SendMessage("TakeDamage", 100000f);
+        }
+        EngineHost.Step();
+        Assert.True(boss == null);
+        Assert.Equal(killed + 1, StatisticManager.GetStatistic(EStatisticValue.BossesKilled).GetValue());
+    }
+
+    [Fact]
+    public void CombatEffectsLastTheirDurationAndStackOnTheirTarget()
+    {
+        var target = new GameObject("Target");
+        var receiver = target.AddComponent<CombatEffectReceiver>();
+        receiver.IsActivated = true;
+        var impact = Object.Instantiate(Resources.Load<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactModules.ImpactModule>("Items/KineticImpact"));
+        impact.Effect = ECombatEffect.Freeze;
+        impact.EffectDuration = 2f;
+
+        target.SendMessage("ApplyEffect", impact);
+        EngineHost.RunSeconds(1f);
+        Assert.True(receiver.IsActive(ECombatEffect.Freeze));
+        target.SendMessage("ApplyEffect", impact);
+        EngineHost.RunSeconds(1.5f);
+        Assert.True(receiver.IsActive(ECombatEffect.Freeze));
+        Assert.False(receiver.IsActive(ECombatEffect.Poison));
+        EngineHost.RunSeconds(3f);
+        Assert.False(receiver.IsActive(ECombatEffect.Freeze));
+    }
 }

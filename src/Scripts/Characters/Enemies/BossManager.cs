@@ -113,6 +113,11 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
 
         private static void StartBossBattle(BossEnemy boss)
         {
+            // A nearer boss takes over: the battle of the one before ends.
+            if (ActiveBoss != null)
+            {
+                ActiveBoss.EndBattle();
+            }
             PlayPlanetMusic.StartBossMusic();
             ActiveBoss = boss;
             Instance.BossHealthbar.Initialize(ActiveBoss.HealthPool);
@@ -127,6 +132,10 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
                 // A boss that leaves range is healed to full, so a fight cannot be won by chipping
                 // at it across several approaches.
                 boss.HealthPool.Heal(boss.HealthPool.MaxHealth);
+                foreach (var part in boss.LiveParts)
+                {
+                    part.HealthPool.Heal(part.HealthPool.MaxHealth);
+                }
                 Instance.BossHealthbar.Hide();
                 ActiveBoss = null;
                 RuntimeGlobals.Camera.SecondTarget = null;

@@ -33,8 +33,8 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.BossBehaviours
             var time = 0f;
             while (time < Duration)
             {
-                // The sign of the z step picks the spin direction.
-                var eulerRot = Quaternion.Euler(0, 0, ClockWise ? Time.fixedDeltaTime * Speed : -Time.fixedDeltaTime * Speed); 
+                // The sign of the z step picks the spin direction; a negative step turns clockwise.
+                var eulerRot = Quaternion.Euler(0, 0, ClockWise ? -Time.fixedDeltaTime * Speed : Time.fixedDeltaTime * Speed); 
                 Boss.Rigidbody.MoveRotation(Boss.Rigidbody.rotation * eulerRot);
 
                 time += Time.fixedDeltaTime;
