@@ -29,6 +29,14 @@ public class WorldTests : GameTest
         Add<TechnologyManager>("Technology");
         Add<TerrainTaskManager>("Tasks");
         Add<Assets.Nimbatus.Scripts.Characters.Enemies.EnemyManager>("Enemies");
+        var bosses = Add<Assets.Nimbatus.Scripts.Characters.Enemies.BossManager>("Bosses");
+        bosses.BossColors = new[] { Color.red };
+        bosses.BossHealthbar = Add<Assets.Nimbatus.GUI.MainScene.Scripts.ShowHealthBar>("BossHealthBar");
+        bosses.BossHealthbar.gameObject.AddComponent<TweenPosition>();
+        bosses.BossHealthbar.Bar = bosses.BossHealthbar.gameObject.AddComponent<UISprite>();
+        var camera = Add<Camera>("Main Camera");
+        camera.tag = "MainCamera";
+        camera.gameObject.AddComponent<Assets.Nimbatus.Scripts.Controls.CameraController>().UniqueId = "Camera";
         var world = Add<WorldController>("World");
         world.DataGenerator = world.gameObject.AddComponent<NimbatusDataGenerator>();
         world.DataGenerator.SphereRadius = 48f;
@@ -40,8 +48,10 @@ public class WorldTests : GameTest
             terrain.IsBackgroundTerrain = background;
             terrain.DataGenerator = world.DataGenerator;
             terrain.ClimateZoneManager = world.ClimateZoneManager;
+            terrain.WorldLocationManager = world.WorldLocationManager;
             return terrain;
         }
+        world.WorldLocationManager = Add<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.WorldLocationManager>("Locations");
         world.ForeGroundTerrain = Terrain("Foreground", false);
         world.BackgroundTerrain = Terrain("Background", true);
         var player = Add<Rigidbody>("Player");
@@ -78,12 +88,13 @@ public class WorldTests : GameTest
         Assert.Equal(first, Surface());
         Assert.Equal(objects, Object.FindObjectsOfType<WorldTerrainObject>().Select(o => o.UniqueId + o.transform.position).OrderBy(s => s).ToArray());
 
-        // A dig at the planet's centre, the surface changed as it was, and a save.
+        // A dig inside the planet, the surface changed as it was, and a save.
+        var dig = new Vector3(0f, -32f, 0f);
         var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
-        Assert.True(terrain.GetData(Vector3.zero).Value.Volume > 0.5f);
-        TerrainModificationHelper.LerpRemoveTerrainSphere(terrain, Vector3.zero, 4, 0);
+        Assert.True(terrain.GetData(dig).Value.Volume > 0.5f);
+        TerrainModificationHelper.LerpRemoveTerrainSphere(terrain, dig, 4, 0);
         TerrainModificationHelper.LerpAddTerrainSphere(terrain, 1000, new Vector3(0f, 46f, 0f), 2, 0);
-        Assert.Equal(0f, terrain.GetData(Vector3.zero).Value.Volume);
+        Assert.Equal(0f, terrain.GetData(dig).Value.Volume);
         RuntimeGlobals.WorldController.Save();
 
         WorldController.Seed = 12;
@@ -92,7 +103,7 @@ public class WorldTests : GameTest
         EngineHost.RunSeconds(1f);
         Assert.Equal(11, WorldController.Seed);
         terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
-        Assert.Equal(0f, terrain.GetData(Vector3.zero).Value.Volume);
+        Assert.Equal(0f, terrain.GetData(dig).Value.Volume);
         Assert.Equal(1000, terrain.GetData(new Vector3(-1f, 45f, 0f)).Value.MaterialType);
         Assert.Equal(objects, Object.FindObjectsOfType<WorldTerrainObject>().Select(o => o.UniqueId + o.transform.position).OrderBy(s => s).ToArray());
 
@@ -182,5 +193,39 @@ public class WorldTests : GameTest
         EngineHost.RunSeconds(2f);
         Assert.True(Vector2.Distance(camera.transform.position, target.transform.position) < 0.5f);
         Assert.Equal(-10f, camera.transform.position.z);
+    }
+
+    [Fact]
+    public void TheBossLocationAndItsDungeonStandAtTheOriginAndKeepTheTerrainClear()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        WorldController.Seed = 11;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene", MainScene);
+        EngineHost.RunSeconds(1f);
+
+        var location = Object.FindObjectOfType<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator>();
+        for (var frame = 0; frame < 500 && location.IsRebuilding; frame++)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(Vector3.zero, location.transform.position);
+        Assert.False(location.IsRebuilding);
+        Assert.True(location.transform.childCount > 10);
+        Assert.Equal(0f, RuntimeGlobals.WorldController.ForeGroundTerrain.GetData(new Vector3(3f, 3f, 0f)).Value.Volume);
+        Assert.NotNull(Object.FindObjectOfType<Assets.Nimbatus.Scripts.Characters.Enemies.BossEnemy>());
+        var tiles = location.transform.Cast<Transform>().Where(t => t.GetComponent<Assets.Nimbatus.Scripts.Characters.Enemies.BossEnemy>() == null).Select(t => t.name + t.position).OrderBy(n => n).ToArray();
+
+        RuntimeGlobals.WorldController.Save();
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(WorldController.Chunkpath, "Location_0_0.location")));
+        WorldController.Seed = 12;
+        WorldController.ContinueLastGame();
+        EngineHost.RunSeconds(1f);
+        location = Object.FindObjectOfType<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator>();
+        for (var frame = 0; frame < 500 && location.IsRebuilding; frame++)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(tiles, location.transform.Cast<Transform>().Where(t => t.GetComponent<Assets.Nimbatus.Scripts.Characters.Enemies.BossEnemy>() == null).Select(t => t.name + t.position).OrderBy(n => n).ToArray());
     }
 }
