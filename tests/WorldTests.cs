@@ -26,6 +26,7 @@ public class WorldTests : GameTest
         }
         Add<SetRunningMode>("Mode").RunningMode = ERunningMode.Normal;
         Add<ItemManager>("Items");
+        Add<Assets.Nimbatus.Scripts.Characters.Player.PlayerManager>("Player Progress");
         Add<TechnologyManager>("Technology");
         Add<TerrainTaskManager>("Tasks");
         Add<Assets.Nimbatus.Scripts.Characters.Enemies.EnemyManager>("Enemies");
@@ -59,6 +60,8 @@ public class WorldTests : GameTest
         player.gameObject.layer = 9;
         player.transform.position = new Vector3(0f, 70f, 0f);
         player.gameObject.AddComponent<Assets.Nimbatus.Scripts.Characters.Player.NimbatusPlayer>().UniqueId = "Player";
+        var drone = Add<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DronePartManager>("Drone", player.gameObject);
+        Object.Instantiate(Resources.Load<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.RootDronePart>("Items/RootDronePart"), drone.transform).name = "RootDronePart";
         root.SetActive(true);
     }
 
@@ -195,6 +198,16 @@ public class WorldTests : GameTest
         Assert.Equal(-10f, camera.transform.position.z);
     }
 
+    /// <summary>The dungeon is laid out by a worker thread, then built tile by tile.</summary>
+    private static void WaitForTheDungeon(Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator location)
+    {
+        for (var frame = 0; frame < 2000 && (location.IsRebuilding || location.transform.childCount < 10); frame++)
+        {
+            EngineHost.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+    }
+
     [Fact]
     public void TheBossLocationAndItsDungeonStandAtTheOriginAndKeepTheTerrainClear()
     {
@@ -205,10 +218,7 @@ public class WorldTests : GameTest
         EngineHost.RunSeconds(1f);
 
         var location = Object.FindObjectOfType<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator>();
-        for (var frame = 0; frame < 500 && location.IsRebuilding; frame++)
-        {
-            EngineHost.Step();
-        }
+        WaitForTheDungeon(location);
         Assert.Equal(Vector3.zero, location.transform.position);
         Assert.False(location.IsRebuilding);
         Assert.True(location.transform.childCount > 10);
@@ -222,10 +232,7 @@ public class WorldTests : GameTest
         WorldController.ContinueLastGame();
         EngineHost.RunSeconds(1f);
         location = Object.FindObjectOfType<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator>();
-        for (var frame = 0; frame < 500 && location.IsRebuilding; frame++)
-        {
-            EngineHost.Step();
-        }
+        WaitForTheDungeon(location);
         Assert.Equal(tiles, location.transform.Cast<Transform>().Where(t => t.GetComponent<Assets.Nimbatus.Scripts.Characters.Enemies.BossEnemy>() == null).Select(t => t.name + t.position).OrderBy(n => n).ToArray());
     }
 }

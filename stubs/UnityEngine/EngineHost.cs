@@ -51,11 +51,15 @@ namespace UnityEngine
             foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>()) Messages.Send(behaviour, "OnApplicationQuit");
         }
 
-        /// <summary>Destroys every object and clears time, input, scenes and loaded resources.</summary>
+        /// <summary>
+        /// Destroys every object and clears time, input, scenes and loaded resources; the random
+        /// generator starts again from the same seed.
+        /// </summary>
         public static void Reset()
         {
             Runtime.Reset();
             Time.Reset();
+            Random.InitState(0);
             Input.Held.Clear();
             Input.EndFrame();
             Input.Axes.Clear();

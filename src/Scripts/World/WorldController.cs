@@ -5,6 +5,7 @@ using System.Linq;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Statistics;
+using Assets.Nimbatus.Scripts.World.Events;
 using Assets.Nimbatus.Scripts.World.Missions;
 using Assets.Nimbatus.Scripts.World.Terrain;
 using Assets.Nimbatus.Scripts.WorldObjects;
@@ -76,6 +77,10 @@ namespace Assets.Nimbatus.Scripts.World
                 {
                     RuntimeGlobals.LevelInformation.Load(reader);
                     StatisticManager.LoadLevelStatistics(reader);
+                    if (WorldEventManager.EventCache != null)
+                    {
+                        WorldEventManager.Load(reader);
+                    }
                 }
             }
             else
@@ -88,6 +93,12 @@ namespace Assets.Nimbatus.Scripts.World
                 }
             }
             HasBeenGenerated = false;
+
+            // The visited planet's mission runs in this level.
+            if (Mission != null && RunningModeSpecifics.Has(ERunningModeSpecific.PlanetaryMissions))
+            {
+                PlanetaryMissionManager.StartMission(Mission);
+            }
 
             if (GenerateTerrain)
             {
@@ -170,6 +181,10 @@ namespace Assets.Nimbatus.Scripts.World
             {
                 RuntimeGlobals.LevelInformation.Save(writer);
                 StatisticManager.SaveLevelStatistics(writer);
+                if (WorldEventManager.EventCache != null)
+                {
+                    WorldEventManager.Save(writer);
+                }
             }
             if (!GenerateTerrain)
             {

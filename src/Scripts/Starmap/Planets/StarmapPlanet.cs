@@ -32,6 +32,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Planets
 
 			Level = DifficultyLevelHelper.GetRandomDifficultyLevel(RandomGenerator);
 			Mission = PlanetaryMissionManager.GetRandomMission(RandomGenerator, Level);
+			Mission.Location = this;
 
 			Name = "Planet " + StringHelper.GenerateRandomName(StarmapManager.PlanetNames, 4, RandomGenerator);
 

@@ -83,10 +83,13 @@ namespace Assets.Nimbatus.Scripts.World.Events
 				// from overlapping its own events.
 				yield return new WaitForSeconds(UnityEngine.Random.Range(30, 90));
 
-				WorldEventType randomEvent = GetValidEvents().RandomItem<WorldEventType, WorldEventType>();
-				WorldEvent worldEvent = StartEvent(randomEvent, 0, 0);
-
-				yield return new WaitForSeconds(worldEvent.Duration);
+				// Without a valid event, or an event to start, the next try waits.
+				var validEvents = GetValidEvents();
+				WorldEvent worldEvent = validEvents.Count > 0 ? StartEvent(validEvents.RandomItem<WorldEventType, WorldEventType>(), 0, 0) : null;
+				if (worldEvent != null)
+				{
+					yield return new WaitForSeconds(worldEvent.Duration);
+				}
 			}
 		}
 
@@ -113,8 +116,9 @@ namespace Assets.Nimbatus.Scripts.World.Events
 				if (worldEvent.MinimumWorldHeight != 0 || worldEvent.MaximumWorldHeight != 0)
 				{
 					// check height when non-zero
+					// A maximum of 0 means no maximum.
 					if (worldPos.y < worldEvent.MinimumWorldHeight
-					    || worldPos.y > worldEvent.MaximumWorldHeight)
+					    || worldEvent.MaximumWorldHeight != 0 && worldPos.y > worldEvent.MaximumWorldHeight)
 						continue;
 				}
 
@@ -183,6 +187,8 @@ namespace Assets.Nimbatus.Scripts.World.Events
 			{
 				writer.Write((int) runningEvent.Type);
 				writer.Write(runningEvent.TimeTillStart);
+				// The extra duration the event was started with comes back too.
+				writer.Write(runningEvent.Duration - EventCache[runningEvent.Type].Duration);
 			}
 		}
 
@@ -196,10 +202,8 @@ namespace Assets.Nimbatus.Scripts.World.Events
 				{
 					int type = reader.ReadInt32();
 					float timeTillStart = reader.ReadSingle();
-
-					// Restored events get only the template duration, because the extra duration
-					// is not saved.
-					StartEvent((WorldEventType)type, timeTillStart, 0);
+					float extraDuration = reader.ReadSingle();
+					StartEvent((WorldEventType)type, timeTillStart, extraDuration);
 				}
 			}
 			catch (System.Exception e)

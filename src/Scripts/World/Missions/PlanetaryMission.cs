@@ -35,6 +35,11 @@ namespace Assets.Nimbatus.Scripts.World.Missions
 
         internal bool SpaceShipReached = false;
 
+        /// <summary>
+        /// The planet this mission belongs to.
+        /// </summary>
+        internal StarmapLocation Location;
+
         public void Scale(DifficultyLevel level)
         {
             // For level 0 this gives 1.0 and for level 2 it gives 2.0. A base reward of 150
@@ -115,7 +120,7 @@ namespace Assets.Nimbatus.Scripts.World.Missions
 
         public string GetDescription()
         {
-            if (StarmapManager.CurrentLocation.HasBeenCompleted)
+            if ((Location ?? StarmapManager.CurrentLocation).HasBeenCompleted)
                 return "Mission Complete";
 
             return LabelHelper.Grey + "Mission: " + LabelHelper.White + this.MissionTitle

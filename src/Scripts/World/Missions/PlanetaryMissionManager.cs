@@ -43,7 +43,9 @@ namespace Assets.Nimbatus.Scripts.World.Missions
 
             // Scale writes onto the mission object itself, so every holder of that object sees the
             // new reward and target.
-            PlanetaryMission mission = Missions.RandomItem<PlanetaryMission, PlanetaryMission>(randomGenerator);
+            // Each planet scales and finishes its own copy of the mission, kept across scenes.
+            PlanetaryMission mission = Object.Instantiate(Missions.RandomItem<PlanetaryMission, PlanetaryMission>(randomGenerator));
+            DontDestroyOnLoad(mission.gameObject);
             mission.Scale(level);
             return mission;
         }

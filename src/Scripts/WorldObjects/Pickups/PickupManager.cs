@@ -95,20 +95,17 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Pickups
         /// Speed is reset first and then every tracked effect is reapplied once per frame, whatever
         /// its count, so the boost ends the frame after its key is removed.
         /// </summary>
+        /// <summary>
+        /// Energy and fuel are added once, on pick-up; the speed lasts while its effect is active.
+        /// </summary>
         public void Update()
         {
-            // reset values before applying the effects again
-
-            ResetEffectValues();
-
-            // apply the pickup effect values
-
-            foreach (EPickupEffect pickupEffect in ActivePickupEffects.Keys)
+            if (!IsActive(EPickupEffect.IncreaseSpeed) && RuntimeGlobals.DroneSettings.SpeedModifier != 1.0f)
             {
-                ApplyEffectValue(pickupEffect);
+                ResetEffectValues();
             }
-
         }
+
         private void ApplyEffectValue(EPickupEffect pickupEffect)
         {
             switch (pickupEffect)

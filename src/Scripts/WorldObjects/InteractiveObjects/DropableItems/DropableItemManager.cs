@@ -19,7 +19,9 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems
 
         internal void Awake()
         {
+            Instance = this;
             SaveGameManager.GameLoaded += SaveGameManager_GameLoaded;
+            SaveGameManager.GameSaved += SaveGameManager_GameSaved;
             // If the load already happened, the event will not fire again, so the handler runs
             // now.
             if(SaveGameManager.HasBeenLoaded)
@@ -31,6 +33,12 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems
         public void OnDisable()
         {
             SaveGameManager.GameLoaded -= SaveGameManager_GameLoaded;
+            SaveGameManager.GameSaved -= SaveGameManager_GameSaved;
+        }
+
+        private void SaveGameManager_GameSaved(object sender, System.EventArgs e)
+        {
+            SaveItemStates();
         }
 
         private void SaveGameManager_GameLoaded(object sender, System.EventArgs e)
