@@ -179,8 +179,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public RequireComponent(Type type) { }
-        public RequireComponent(Type type, Type type2) { }
+        public readonly Type[] Types;
+        public RequireComponent(Type type) { Types = new[] { type }; }
+        public RequireComponent(Type type, Type type2) { Types = new[] { type, type2 }; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -179,6 +179,11 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            // The components that the type requires come first, as Unity adds them.
+            foreach (var required in componentType.GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>().SelectMany(r => r.Types))
+            {
+                if (GetComponent(required) == null) AddComponent(required);
+            }
             var component = (Component)Activator.CreateInstance(componentType, true);
             component.Attach(this);
             Components.Add(component);

@@ -45,7 +45,7 @@ namespace Assets.Nimbatus.Scripts.Starmap
             center.Initialize(current);
             center.transform.parent = transform;
             StarmapManager.CurrentLocation = center;
-            center.CurrentIteration = 1;
+            center.CurrentIteration = 0;
             center.InitializeFromSeed(current.Seed);
             center.NumberOfIterations = NumberOfIterations;
             center.InitializeDisplay();
@@ -57,7 +57,7 @@ namespace Assets.Nimbatus.Scripts.Starmap
                 for (var i = 0; i < locations.Count; i++)
                 {
                     var angle = 2f * Mathf.PI * i / locations.Count;
-                    var distance = (ring.Key - 1) * RingDistance;
+                    var distance = ring.Key * RingDistance;
                     locations[i].transform.position = transform.position + new Vector3(Mathf.Cos(angle), Mathf.Sin(angle)) * distance;
                     if (BorderPrefab != null)
                     {

@@ -149,6 +149,21 @@ namespace Assets.Nimbatus.Scripts.Starmap
         }
 
         /// <summary>
+        /// Gets the prefab of a shown location, carrying the location's state.
+        /// </summary>
+        public static StarmapLocation GetLocationPrefab(StarmapLocation location)
+        {
+            var prefab = LocationPrefabs.First(l => l.UniqueId == location.UniqueId);
+            if (prefab != location)
+            {
+                prefab.Initialize(location);
+                prefab.InitializeFromSeed(location.Seed);
+            }
+
+            return prefab;
+        }
+
+        /// <summary>
         /// Loads the current location.
         /// </summary>
         public static void LoadCurrentLocation()

@@ -109,12 +109,13 @@ namespace Assets.Nimbatus.Scripts.Starmap
             CurrentEventOutcome = null;
             CurrentEvent = null;
 
-            if (StarmapManager.SelectedLocation is StarmapPlanet)
+            // The location's prefab keeps its state, since the map's copies go with the scene.
+            StarmapManager.CurrentLocation = StarmapManager.GetLocationPrefab(StarmapManager.CurrentLocation);
+            if (StarmapManager.CurrentLocation is StarmapPlanet)
             {
-                (StarmapManager.SelectedLocation as StarmapPlanet).ActivatePlanetSettings();
+                (StarmapManager.CurrentLocation as StarmapPlanet).ActivatePlanetSettings();
             }
 
-            // This loads CurrentLocation's scene but applies the settings of SelectedLocation.
             NimbatusSceneManager.LoadScene(StarmapManager.CurrentLocation.LocationSceneName);
             Reset();
         }
@@ -135,10 +136,11 @@ namespace Assets.Nimbatus.Scripts.Starmap
                 return firstPriorityEvent;
             }
 
-            // Events are shuffled, and the first whose probability is at least rnd is taken. For
-            // example, with rnd 40 an event of probability 40 qualifies but one of 39 does not.
-            // The result is null when none qualify, which means no event occurs.
-            return TravelEvents.OrderBy(o => Random.Range(0, 100)).FirstOrDefault(e => rnd <= e.GetProbability());
+            // Events are shuffled, and the first whose probability is above rnd is taken. For
+            // example, with rnd 40 an event of probability 41 qualifies but one of 40 does not, so
+            // an event of probability 0 never fires. The result is null when none qualify, which
+            // means no event occurs.
+            return TravelEvents.OrderBy(o => Random.Range(0, 100)).FirstOrDefault(e => rnd < e.GetProbability());
         }
 
         /// <summary>
@@ -172,8 +174,8 @@ namespace Assets.Nimbatus.Scripts.Starmap
                 MissionControlNavigator.Instance.NavigateTowards(EMissionControlPage.Travel);
 
                 // The selection becomes the current location before the save and planet settings,
-                // so both refer to the destination.
-                StarmapManager.CurrentLocation = StarmapManager.SelectedLocation;
+                // so both refer to the destination; its prefab keeps it past the scene change.
+                StarmapManager.CurrentLocation = StarmapManager.GetLocationPrefab(StarmapManager.SelectedLocation);
                 WorldController.DeleteSaveGame();
 
                 if (StarmapManager.CurrentLocation is StarmapPlanet)
@@ -182,6 +184,8 @@ namespace Assets.Nimbatus.Scripts.Starmap
                 }
 
                 SaveGameManager.IncreaseTravelDistance();
+                SaveGameManager.RemoveCurrency(StarmapManager.TravelFee);
+                SaveGameManager.SaveGame();
 
                 TravelDescription = "Traveling to " + LabelHelper.Orange + StarmapManager.SelectedLocation.Name + LabelHelper.White + " ...";
                 CurrentEvent = Instance.GetRandomTravelEvent();
@@ -216,6 +220,7 @@ namespace Assets.Nimbatus.Scripts.Starmap
             Instance.TravelProgressSprite.fillAmount = 0.5f;
             yield return Instance.StartCoroutine(Instance.UpdateTravelProgress(1.0f));
 
+            StarmapManager.CurrentLocation = StarmapManager.GetLocationPrefab(StarmapManager.CurrentLocation);
             NimbatusSceneManager.LoadScene(StarmapManager.CurrentLocation.LocationSceneName);
             // Reset runs after LoadScene is requested, so event state is cleared for the next
             // journey.

@@ -27,8 +27,8 @@ namespace Assets.Nimbatus.GUI.CommHub.Scripts
                 var earnedThisLevel = currentExp - currentLevelExp;
 
                 // Fraction of the current level earned. For thresholds of 100 and 300 with 150
-                // experience: 50 / 200 = 0.25.
-                var percent = 1.0f/spanNeededForNextLevel*earnedThisLevel;
+                // experience: 50 / 200 = 0.25. Below the first threshold the bar is empty.
+                var percent = Mathf.Clamp01(1.0f/spanNeededForNextLevel*earnedThisLevel);
 
                 CurrentExpDisplaySprite.fillAmount = percent;
             }

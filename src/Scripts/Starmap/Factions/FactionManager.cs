@@ -54,10 +54,8 @@ namespace Assets.Nimbatus.Scripts.Starmap.Factions
 
 		protected override void LoadFromFile(BinaryReader reader)
 		{
-			// The file replaces all entries; factions missing from the file are dropped until
-			// PreLoad adds them again.
-			ReputationDictionary.Clear();
-
+			// The file's entries replace the defaults that PreLoad added; factions missing from the
+			// file keep them.
 			var count = reader.ReadInt32();
 
 			for (var i = 0; i < count; i++)
@@ -66,8 +64,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Factions
 
 				var value = reader.ReadSingle();
 
-				// A repeated key in the file throws here.
-				ReputationDictionary.Add(key, value);
+				ReputationDictionary[key] = value;
 			}
 		}
 

@@ -14,6 +14,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Events.OutcomeEffects
 
 		public override void Apply()
 		{
+			UnlockedItem = null;
 			var rnd = Random.Range(0, 100);
 			// Chance is a percentage: 0 never unlocks, 100 or more always does.
 			if (rnd < Chance)

@@ -23,7 +23,8 @@ namespace Assets.Nimbatus.Scripts.Starmap.Events.OutcomeEffects
 		{
 			// Shows the requested amount, not the clamped one stored by Apply.
 			var color = Reputation > 0 ? LabelHelper.Orange + "+ " : LabelHelper.Red;
-			return color + Reputation + " " + FactionManager.Instance.GetFactionInfo(Faction).Name + " Reputation";
+			var faction = FactionManager.Instance.GetFactionInfo(Faction);
+			return color + Reputation + " " + (faction != null ? faction.Name : Faction.ToString()) + " Reputation";
 		}
 
 		public override bool IsApplicable()

@@ -1,0 +1,174 @@
+using System.Linq;
+using Assets.Nimbatus.GUI.CommHub.Scripts;
+using Assets.Nimbatus.GUI.MissionControl.Scripts;
+using Assets.Nimbatus.Scripts.Characters.Player;
+using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.Starmap;
+using Assets.Nimbatus.Scripts.Starmap.Factions;
+using Assets.Nimbatus.Scripts.Statistics;
+using Assets.Nimbatus.Scripts.WorldObjects.Items;
+using UnityEngine;
+using Xunit;
+
+public class StarmapTests : GameTest
+{
+    /// <summary>Mission control: the managers, the map, its pages and the comm hub.</summary>
+    public static void MissionControlScene()
+    {
+        var root = new GameObject("Scene");
+        root.SetActive(false);
+        T Add<T>(string name, GameObject parent = null) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent((parent ?? root).transform, false);
+            return go.AddComponent<T>();
+        }
+        TweenPosition[] Page(string name) { return new[] { Add<TweenPosition>(name) }; }
+        UILabel Label(string name, GameObject parent = null) { return Add<UILabel>(name, parent); }
+        Add<PlayerManager>("Player Progress");
+        Add<ItemManager>("Items");
+        Add<StatisticManager>("Statistics");
+        Add<FactionManager>("Factions");
+        Add<StarmapManager>("Starmap Manager");
+        var travel = Add<StarmapTravelManager>("Travel");
+        travel.TravelProgressSprite = Add<UISprite>("TravelProgress");
+        travel.SpaceShip = Add<Transform>("TravelShip");
+
+        var navigator = Add<MissionControlNavigator>("MissionControl");
+        navigator.MainPageObjects = Page("MainPage");
+        navigator.TravelPageObjects = Page("TravelPage");
+        navigator.TravelEventPageObjects = Page("TravelEventPage");
+        navigator.TravelEventOutcomePageObjects = Page("OutcomePage");
+        navigator.DroneSelectionPageObjects = Page("DroneSelectionPage");
+        navigator.GameOverPageObjects = Page("GameOverPage");
+
+        // The map's prefabs: templates kept under an inactive holder, as a prefab stays out of the scene.
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var map = Add<DisplayStarmap>("Starmap");
+        map.LinkPrefab = Add<StarmapLocationLink>("Link", prefabs);
+        map.BorderPrefab = Add<StarmapLocationBorder>("Border", prefabs);
+        map.BorderPrefab.BorderSprite = map.BorderPrefab.gameObject.AddComponent<tk2dSprite>();
+        var details = Add<ShowStarmapLocationDetails>("LocationDetails");
+        details.gameObject.AddComponent<TweenPosition>();
+        details.LocationNameLabel = Label("LocationName");
+
+        var travelEvent = Add<DisplayTravelEvent>("TravelEvent");
+        travelEvent.TitleLabel = Label("EventTitle");
+        travelEvent.TextLabel = Label("EventText");
+        travelEvent.DecisionRows = Enumerable.Range(1, 3).Select(i =>
+        {
+            var row = Add<SelectEventDecision>("Decision" + i);
+            row.DescriptionLabel = row.gameObject.AddComponent<UILabel>();
+            row.AdditionalLabel = Label("Additional", row.gameObject);
+            return row;
+        }).ToArray();
+        var outcome = Add<DisplayEventOutcome>("Outcome");
+        outcome.TitleLabel = Label("OutcomeTitle");
+        outcome.DescriptionLabel = Label("OutcomeDescription");
+        outcome.EffectsLabel = Label("OutcomeEffects");
+
+        Add<CommHubNavigator>("CommHub").MainPageObjects = Page("CommHubPage");
+        var factions = Add<FillupFactionList>("Factions List");
+        factions.ItemGrid = factions.gameObject.AddComponent<UIGrid>();
+        factions.ItemPanel = factions.gameObject.AddComponent<UIScrollView>();
+        factions.ItemPrefab = Resources.Load<GameObject>("GUI/ReputationRow");
+        var level = Add<DisplayPlayerLevel>("PlayerLevel");
+        level.LevelLabel = level.gameObject.AddComponent<UILabel>();
+        level.CurrentExpDisplaySprite = level.gameObject.AddComponent<UISprite>();
+        root.SetActive(true);
+    }
+
+    /// <summary>A saved game with credits whose current location is the planet of the seed.</summary>
+    private static void SavedGameAt(int seed)
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        SaveGameManager.AddCurrency(500);
+        StarmapManager.PlanetNames = null;
+        StarmapManager.LocationPrefabs = null;
+        new GameObject("Loader").AddComponent<StarmapManager>();
+        var planet = StarmapManager.LocationPrefabs.First(l => l.UniqueId == "Planet");
+        planet.InitializeFromSeed(seed);
+        StarmapManager.CurrentLocation = planet;
+        SaveGameManager.SaveGame();
+        foreach (var location in StarmapManager.LocationPrefabs)
+        {
+            EngineHost.RegisterScene(location.LocationSceneName, () => { });
+        }
+        LoadScene("MissionControlScene", MissionControlScene);
+    }
+
+    [Fact]
+    public void TheMapShowsTheCurrentLocationAndDescribesTheSelectedNeighbour()
+    {
+        SavedGameAt(7);
+        var center = StarmapManager.CurrentLocation;
+        Assert.Equal(0, center.CurrentIteration);
+        Assert.StartsWith("Planet ", center.Name);
+        var neighbours = StarmapLocation.AllLocations.Where(l => l.CurrentIteration == 1).ToList();
+        Assert.InRange(neighbours.Count, 2, 5);
+        Assert.All(neighbours, n => Assert.Equal(new[] { center }, n.GetNeighbourLocations()));
+        Assert.Equal(center.Name, Find<UILabel>("LocationName").text);
+
+        neighbours[1].SendMessage("OnClick");
+        neighbours[1].SendMessage("OnTooltip", true);
+        EngineHost.Step();
+        Assert.Equal(neighbours[1].Name, Find<UILabel>("LocationName").text);
+        Assert.StartsWith(neighbours[1].Name, UITooltip.ShownText);
+        Assert.Equal(DisplayStarmap.Instance.SelectedColor, neighbours[1].GetComponentInChildren<StarmapLocationBorder>().BorderSprite.color);
+        Assert.Same(center, StarmapManager.CurrentLocation);
+        Assert.Same(center, neighbours[1].GetComponentInChildren<StarmapLocationLink>().EndLocation);
+        Assert.Equal(DisplayStarmap.Instance.SelectedColor, neighbours[1].GetComponentInChildren<StarmapLocationLink>().GetComponent<LineRenderer>().material.color);
+    }
+
+    [Fact]
+    public void TravelGoesThroughAnEventWhoseDecisionChangesReputationAndArrives()
+    {
+        SavedGameAt(7);
+        var destination = StarmapLocation.AllLocations.First(l => l.CurrentIteration == 1);
+        destination.SendMessage("OnClick");
+        Random.InitState(3);
+        StarmapTravelManager.StartTravel();
+        EngineHost.RunSeconds(2f);
+
+        Assert.Equal(EMissionControlPage.TravelEvent, MissionControlNavigator.CurrentPage);
+        Assert.Equal("A Drifting Wreck", Find<UILabel>("EventTitle").text);
+        Assert.Contains("2.) [-]Report it to the police", Find<SelectEventDecision>("Decision2").DescriptionLabel.text.Replace(Assets.Nimbatus.GUI.Common.Scripts.LabelHelper.White, "[-]"));
+        Assert.False(Find<DisplayTravelEvent>("TravelEvent").DecisionRows[2].gameObject.activeSelf);
+        Click("Decision2");
+        Assert.Equal(EMissionControlPage.TravelEventOutcome, MissionControlNavigator.CurrentPage);
+        Assert.Equal(50f, FactionManager.Instance.GetReputation(EFactionType.Police));
+        Assert.Equal(500 - StarmapManager.TravelFee, SaveGameManager.Currency);
+        Assert.Contains("+ 50 Police Reputation", Find<UILabel>("OutcomeEffects").text);
+
+        StarmapTravelManager.ContinueTravel();
+        EngineHost.RunSeconds(2f);
+        Assert.Equal(destination.LocationSceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        var name = StarmapManager.CurrentLocation.Name;
+        Assert.Equal(destination.UniqueId, StarmapManager.CurrentLocation.UniqueId);
+        SaveGameManager.SaveGame();
+        StarmapManager.CurrentLocation = null;
+        LoadScene("MissionControlScene", MissionControlScene);
+        Assert.Equal(name, Find<UILabel>("LocationName").text);
+    }
+
+    [Fact]
+    public void TheCommHubListsEachFactionsReputationKeptWithTheSaveGame()
+    {
+        SavedGameAt(7);
+        Assert.Equal(1000f, FactionManager.Instance.AddReputation(EFactionType.Pirates, 1200f));
+        Assert.Equal(0f, FactionManager.Instance.AddReputation(EFactionType.Police, -30f));
+        SaveGameManager.SaveGame();
+        SaveGameManager.LoadGame(SaveGameManager.GetSaveGameFolderPath());
+        LoadScene("MissionControlScene", MissionControlScene);
+
+        var rows = Object.FindObjectsOfType<ReputationDisplay>().ToDictionary(r => r.FactionLabel.text);
+        Assert.Equal(new[] { "Pirates", "Police" }, rows.Keys.OrderBy(k => k));
+        Assert.Equal("1000 / 1000", rows["Pirates"].ProgressLabel.text);
+        Assert.Equal(1f, rows["Pirates"].ReputationProgressSprite.fillAmount);
+        Assert.Equal("0 / 1000", rows["Police"].ProgressLabel.text);
+        Assert.EndsWith("Police Brain", rows["Police"].ItemSlot.Label.text);
+        Assert.Equal("1", Find<DisplayPlayerLevel>("PlayerLevel").LevelLabel.text);
+        Assert.Equal(0f, Find<DisplayPlayerLevel>("PlayerLevel").CurrentExpDisplaySprite.fillAmount);
+    }
+}
