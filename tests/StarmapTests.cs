@@ -1,6 +1,12 @@
 using System.Linq;
 using Assets.Nimbatus.GUI.CommHub.Scripts;
 using Assets.Nimbatus.GUI.MissionControl.Scripts;
+using Assets.Nimbatus.GUI.TravelEvent.Scripts;
+using Assets.Nimbatus.Scripts.Characters.Enemies;
+using Assets.Nimbatus.Scripts.Common.LevelTransition;
+using Assets.Nimbatus.Scripts.Starmap.Events;
+using Assets.Nimbatus.Scripts.World;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts;
 using Assets.Nimbatus.Scripts.Characters.Player;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Starmap;
@@ -150,6 +156,7 @@ public class StarmapTests : GameTest
         StarmapManager.CurrentLocation = null;
         LoadScene("MissionControlScene", MissionControlScene);
         Assert.Equal(name, Find<UILabel>("LocationName").text);
+        Assert.Equal(50f, FactionManager.Instance.GetReputation(EFactionType.Police));
     }
 
     [Fact]
@@ -170,5 +177,84 @@ public class StarmapTests : GameTest
         Assert.EndsWith("Police Brain", rows["Police"].ItemSlot.Label.text);
         Assert.Equal("1", Find<DisplayPlayerLevel>("PlayerLevel").LevelLabel.text);
         Assert.Equal(0f, Find<DisplayPlayerLevel>("PlayerLevel").CurrentExpDisplaySprite.fillAmount);
+    }
+
+    [Fact]
+    public void AFightDecisionGoesThroughTheWaveFightWhoseResultPicksTheOutcome()
+    {
+        SavedGameAt(7);
+        StarmapLocation.AllLocations.First(l => l.CurrentIteration == 1).SendMessage("OnClick");
+        Random.InitState(1);
+        StarmapTravelManager.StartTravel();
+        EngineHost.RunSeconds(2f);
+        Assert.Equal("Pirate Toll", Find<UILabel>("EventTitle").text);
+        Click("Decision2");
+        Assert.Equal(EMissionControlPage.DroneSelection, MissionControlNavigator.CurrentPage);
+
+        // The drone selection's launch loads the decision's scene with the chosen drone.
+        DronePartManager.ActiveDroneType = "Drone1";
+        WorldController.MapToLoad = "TestDrive";
+        LoadScene(StarmapTravelManager.CurrentEventDecision.CustomSceneName, () =>
+        {
+            FlightTests.TestAreaScene();
+            new GameObject("Enemies").AddComponent<EnemyManager>();
+            new GameObject("Factions").AddComponent<FactionManager>();
+            var intro = new GameObject("Intro").AddComponent<IntroDisplayManager>();
+            intro.Tween = intro.gameObject.AddComponent<TweenPosition>();
+            intro.TitleLabel = intro.gameObject.AddComponent<UILabel>();
+            intro.TextLabel = new GameObject("IntroText").AddComponent<UILabel>();
+            var waves = new GameObject("Waves");
+            waves.SetActive(false);
+            var attack = waves.AddComponent<WaveAttackManager>();
+            attack.TotalWaveCount = 1;
+            attack.TimePerWave = 60f;
+            attack.SpawnTransforms = new[] { new GameObject("Spawn").transform };
+            attack.SpawnTransforms[0].position = new Vector3(30f, 0f, 0f);
+            waves.SetActive(true);
+            new GameObject("ContinueButton").AddComponent<ContinueTravel>();
+        });
+        RuntimeGlobals.NimbatusPlayer.Rigidbody.isKinematic = true;
+        var enemies = Object.FindObjectsOfType<Enemy>();
+        Assert.NotEmpty(enemies);
+        Assert.Equal("Wave 1 / 1 incoming", Find<UILabel>("IntroText").text);
+        foreach (var enemy in enemies)
+        {
+            enemy.GetComponentsInChildren<EnemyPart>().First(p => p.PartType == EnemyPartType.Body).SendMessage("TakeDamage", 1000f);
+        }
+        EngineHost.RunSeconds(1f);
+        Assert.True(StarmapTravelManager.WasCurrentEventSuccessful);
+
+        var credits = SaveGameManager.Currency;
+        Click("ContinueButton");
+        EngineHost.RunSeconds(1f);
+        Assert.Equal(EMissionControlPage.TravelEventOutcome, MissionControlNavigator.CurrentPage);
+        Assert.Equal("Pirates Beaten", Find<UILabel>("OutcomeTitle").text);
+        Assert.InRange(SaveGameManager.Currency, credits + 100, credits + 199);
+        Assert.Equal(50f, FactionManager.Instance.GetReputation(EFactionType.Police));
+        Assert.DoesNotContain("Pirates Reputation", Find<UILabel>("OutcomeEffects").text);
+    }
+
+    [Fact]
+    public void InDebtTheCollectorsComeFirstAndADecisionBeyondTheCreditsIsRefused()
+    {
+        SavedGameAt(7);
+        SaveGameManager.RemoveCurrency(SaveGameManager.Currency - 40);
+        StarmapLocation.AllLocations.First(l => l.CurrentIteration == 1).SendMessage("OnClick");
+        StarmapTravelManager.StartTravel();
+        EngineHost.RunSeconds(2f);
+        Assert.Equal(-10, SaveGameManager.Currency);
+        Assert.Equal("Debt Collectors", Find<UILabel>("EventTitle").text);
+
+        var toll = Resources.Load<GameObject>("StarMap/TravelEvents/PirateToll").transform.Find("Pay").GetComponent<Assets.Nimbatus.Scripts.Starmap.Events.DecisionTypes.EventDecision>();
+        var row = Find<SelectEventDecision>("Decision1");
+        row.Decision = toll;
+        row.OnClick();
+        Assert.Equal(EMissionControlPage.TravelEvent, MissionControlNavigator.CurrentPage);
+        Assert.Contains("[Not enough Credits]", toll.GetAdditionalText());
+        // The next frame shows the event's own decision again.
+        EngineHost.Step();
+        Click("Decision1");
+        Assert.Equal("Debt Worked Off", Find<UILabel>("OutcomeTitle").text);
+        Assert.Equal(90, SaveGameManager.Currency);
     }
 }

@@ -4,6 +4,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Events
 	using System.Collections.Generic;
 	using Starmap.Events.OutcomeEffects;
 	using System.Linq;
+	using Persistence;
 	using UnityEngine;
 
 	/// <summary>
@@ -24,9 +25,13 @@ namespace Assets.Nimbatus.Scripts.Starmap.Events
 			get { return GetComponents<OutcomeEffect>().ToList(); }
 		}
 
+		/// <summary>
+		/// Applies the effects and saves them, since the travel goes on to another scene.
+		/// </summary>
 		public	void ApplyOutcome()
 		{
 			foreach (var effect in Effects) effect.Apply();
+			SaveGameManager.SaveGame();
 		}
 	}
 }
