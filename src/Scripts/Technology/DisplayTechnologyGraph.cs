@@ -123,8 +123,7 @@ namespace Assets.Nimbatus.Scripts.Technology
                             _position[thisVert] = TechnologyNodeDictionary[thisVert.Data].transform.position;
                         }
 
-                        TechnologyNodeDictionary[thisVert.Data].transform.position = _position[thisVert];
-                        Vector3.Lerp(TechnologyNodeDictionary[thisVert.Data].transform.position, new Vector3(_position[thisVert].x, _position[thisVert].y, 0), 1f);
+                        TechnologyNodeDictionary[thisVert.Data].transform.position = Vector3.Lerp(TechnologyNodeDictionary[thisVert.Data].transform.position, new Vector3(_position[thisVert].x, _position[thisVert].y, 0), 1f);
                     }
                 }
 

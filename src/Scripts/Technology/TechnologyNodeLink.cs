@@ -22,15 +22,13 @@ namespace Assets.Nimbatus.Scripts.Technology
         /// </summary>
         public void Update()
         {
-            // The colour fields are assigned the other way round from their names: a researched
-            // end node gets NotResearchedColor.
             if (TechnologyManager.HasBeenResearched(EndNode.Technology.TechnologyType))
             {
-                _lineRenderer.material.color = NotResearchedColor;
+                _lineRenderer.material.color = ResearchedColor;
             }
             else
             {
-                _lineRenderer.material.color = ResearchedColor;
+                _lineRenderer.material.color = NotResearchedColor;
             }
             _lineRenderer.SetPosition(0, StartNode.transform.position);
             _lineRenderer.SetPosition(1, EndNode.transform.position);

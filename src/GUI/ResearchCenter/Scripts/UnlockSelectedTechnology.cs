@@ -53,11 +53,13 @@ namespace Assets.Nimbatus.GUI.ResearchCenter.Scripts
 
         public void OnClick()
         {
-            // Credits are checked again on click. The label text alone does not block a purchase.
+            // Credits are checked again on click. The label text alone does not block a purchase;
+            // the research needs the parents, and what it bought is saved.
             if (TechnologyManager.SelectedTechnology != null
-                && SaveGameManager.HasEnoughCurrency(TechnologyManager.SelectedTechnology.Price))
+                && SaveGameManager.HasEnoughCurrency(TechnologyManager.SelectedTechnology.Price)
+                && TechnologyManager.ResearchTechnology(TechnologyManager.SelectedTechnology))
             {
-                TechnologyManager.SelectedTechnology.Unlock();
+                SaveGameManager.SaveGame();
             }
         }
 

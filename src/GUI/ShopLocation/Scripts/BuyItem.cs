@@ -20,7 +20,10 @@ namespace Assets.Nimbatus.GUI.ShopLocation.Scripts
                 // Mission control loads one second after the purchase. Invoke finds
                 // LoadMissionControl by name, so renaming it breaks this.
                 shop.BuySelectedItem();
-                this.Invoke("LoadMissionControl", 1f);
+                if (shop.HasBeenBought)
+                {
+                    this.Invoke("LoadMissionControl", 1f);
+                }
             }
         }
 

@@ -1,0 +1,222 @@
+using System.Linq;
+using Assets.Nimbatus.GUI.MainMenu.Scripts;
+using Assets.Nimbatus.GUI.PlanetLocation.Scripts;
+using Assets.Nimbatus.GUI.ResearchCenter.Scripts;
+using Assets.Nimbatus.GUI.ShopLocation.Scripts;
+using Assets.Nimbatus.Scripts.Characters.Player;
+using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.Starmap;
+using Assets.Nimbatus.Scripts.Starmap.Planets;
+using Assets.Nimbatus.Scripts.Starmap.Shops;
+using Assets.Nimbatus.Scripts.Technology;
+using Assets.Nimbatus.Scripts.World.Terrain;
+using Assets.Nimbatus.Scripts.WorldObjects.Items;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.Dragging;
+using UnityEngine;
+using Xunit;
+
+public class LocationTests : GameTest
+{
+    private static GameObject _root;
+
+    private static T Add<T>(string name, GameObject parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent((parent ?? _root).transform, false);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>A scene's objects wake together once it is complete.</summary>
+    private static void Scene(string name, System.Action build)
+    {
+        LoadScene(name, () =>
+        {
+            _root = new GameObject("Scene");
+            _root.SetActive(false);
+            Add<ItemManager>("Items");
+            Add<PlayerManager>("Player Progress");
+            Add<StarmapManager>("Starmap");
+            build();
+            _root.SetActive(true);
+        });
+    }
+
+    /// <summary>A new game with credits, at the location of the kind, seeded.</summary>
+    private static T At<T>(int seed, int credits) where T : StarmapLocation
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        SaveGameManager.AddCurrency(credits);
+        StarmapManager.PlanetNames = null;
+        StarmapManager.LocationPrefabs = null;
+        new GameObject("Loader").AddComponent<StarmapManager>();
+        var location = StarmapManager.LocationPrefabs.OfType<T>().First();
+        location.SetDefaultSettings();
+        location.InitializeFromSeed(seed);
+        StarmapManager.CurrentLocation = location;
+        StarmapManager.SaveCurrentLocation();
+        EngineHost.RegisterScene("MissionControlScene", () => { });
+        return location;
+    }
+
+    private static void ShopLocationScene()
+    {
+        Add<ShopLocationNavigator>("ShopNavigator").MainPageObjects = new[] { Add<TweenPosition>("MainPage") };
+        var items = Add<DisplayItems>("ShopItems");
+        items.ItemGrid = items.gameObject.AddComponent<UIGrid>();
+        items.ItemPanel = items.gameObject.AddComponent<UIScrollView>();
+        items.ItemSlotPrefab = Resources.Load<ItemSlot>("GUI/ShopItemSlot");
+        items.ShopLabel = Add<UILabel>("ShopLabel");
+        var selected = Add<ShowSelectedItem>("SelectedItem");
+        selected.gameObject.AddComponent<TweenPosition>();
+        selected.TitleLabel = selected.gameObject.AddComponent<UILabel>();
+        selected.BuyLabel = Add<UILabel>("BuyLabel");
+        Add<BuyItem>("BuyButton");
+    }
+
+    [Fact]
+    public void BuyingAShopItemNeedsTheCreditsLowersThemAndUnlocksItOnce()
+    {
+        var shop = At<StarmapShop>(5, 0);
+        Scene("ShopLocationScene", ShopLocationScene);
+        var slots = Object.FindObjectsOfType<SelectItem>();
+        Assert.Equal(3, slots.Length);
+        Assert.Equal("You can buy one of these rare Items", Find<UILabel>("ShopLabel").text);
+        Click(slots[0].name);
+        var item = StarmapShop.SelectedItem;
+        Assert.False(item.Unlocked);
+        Assert.Equal(item.Name, Find<UILabel>("SelectedItem").text);
+        Assert.Equal("Not enough credits to buy", Find<UILabel>("BuyLabel").text);
+
+        Click("BuyButton");
+        EngineHost.RunSeconds(1f);
+        Assert.Equal("ShopLocationScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.False(item.Unlocked);
+
+        SaveGameManager.AddCurrency(item.Price + 10);
+        Click("BuyButton");
+        Click("BuyButton");
+        Assert.True(item.Unlocked);
+        Assert.Equal(10, SaveGameManager.Currency);
+        Assert.Equal("Item Transfer Completed.", Find<UILabel>("ShopLabel").text);
+        EngineHost.RunSeconds(1f);
+        Assert.Equal("MissionControlScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.True(shop.HasBeenCompleted);
+    }
+
+    private static void ResearchCenterScene()
+    {
+        Add<TechnologyManager>("Technology");
+        var templates = new GameObject("Templates");
+        templates.SetActive(false);
+        var graph = Add<DisplayTechnologyGraph>("TechnologyGraph");
+        graph.TechnologyNodePrefab = Add<TechnologyNode>("Node", templates);
+        graph.TechnologyNodePrefab.BorderSprite = Add<tk2dSprite>("Border", graph.TechnologyNodePrefab.gameObject);
+        graph.TechnologyNodePrefab.SelectedColor = Color.yellow;
+        graph.TechnologyNodePrefab.AvailableColor = Color.white;
+        graph.TechnologyNodePrefab.LinkPrefab = Add<TechnologyNodeLink>("Link", templates);
+        graph.TechnologyNodePrefab.LinkPrefab.ResearchedColor = Color.green;
+        graph.TechnologyNodePrefab.LinkPrefab.NotResearchedColor = Color.grey;
+        var detail = Add<ShowTechnologyDetail>("TechnologyDetail");
+        detail.gameObject.AddComponent<TweenPosition>();
+        detail.TechnologyTitle = detail.gameObject.AddComponent<UILabel>();
+        detail.TechnologyDescription = Add<UILabel>("Description");
+        detail.TechnologyIcon = Add<tk2dSprite>("Icon");
+        var buy = Add<UnlockSelectedTechnology>("BuyTechnology");
+        buy.gameObject.AddComponent<TweenPosition>();
+        buy.BuyLabel = buy.gameObject.AddComponent<UILabel>();
+    }
+
+    [Fact]
+    public void ResearchNeedsTheParentsAndTheCreditsAndStaysResearchedAfterAReload()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        SaveGameManager.AddCurrency(500);
+        Scene("ResearchCenterScene", ResearchCenterScene);
+        TechnologyNode Node(string name) { return Object.FindObjectsOfType<TechnologyNode>().FirstOrDefault(n => n.Technology.Name == name); }
+        Assert.NotNull(Node("Reflective Bullets"));
+        Assert.Null(Node("Piercing Bullets"));
+
+        TechnologyManager.SelectedTechnology = TechnologyManager.TechnologyNodes[ETechnology.PiercingBullets];
+        Click("BuyTechnology");
+        Assert.False(TechnologyManager.HasBeenResearched(ETechnology.PiercingBullets));
+        Assert.Equal(500, SaveGameManager.Currency);
+
+        Node("Reflective Bullets").OnPress(true);
+        Node("Reflective Bullets").OnPress(false);
+        EngineHost.Step();
+        Assert.Equal("Bullets that bounce off terrain.", Find<UILabel>("Description").text);
+        Assert.Contains("300 Credits", Find<UILabel>("BuyTechnology").text);
+        Click("BuyTechnology");
+        Click("BuyTechnology");
+        Assert.True(TechnologyManager.HasBeenResearched(ETechnology.ReflectiveBullets));
+        Assert.Equal(200, SaveGameManager.Currency);
+        var piercing = Node("Piercing Bullets");
+        Assert.NotNull(piercing);
+        Assert.Equal(Color.grey, piercing.Links.Single().GetComponent<LineRenderer>().material.color);
+        Assert.True(Vector3.Distance(piercing.transform.position, Node("Reflective Bullets").transform.position) < 5f);
+
+        SaveGameManager.LoadGame(SaveGameManager.GetSaveGameFolderPath());
+        Assert.True(TechnologyManager.HasBeenResearched(ETechnology.ReflectiveBullets));
+        Assert.False(TechnologyManager.HasBeenResearched(ETechnology.PiercingBullets));
+        Assert.Equal(200, SaveGameManager.Currency);
+    }
+
+    private static UILabel Label<T>(string name) where T : Component
+    {
+        var label = Add<UILabel>(name);
+        label.gameObject.AddComponent<T>();
+        return label;
+    }
+
+    private static void PlanetLocationScene()
+    {
+        var navigator = Add<PlanetLocationNavigator>("PlanetNavigator");
+        navigator.MainPageObjects = new[] { Add<TweenPosition>("MainPage") };
+        navigator.DroneSelectionObjects = new[] { Add<TweenPosition>("DroneSelectionPage") };
+        var name = Label<DisplayLocationName>("LocationName");
+        name.GetComponent<DisplayLocationName>().Label = name;
+        var reward = Label<DisplayMissionReward>("MissionReward");
+        reward.GetComponent<DisplayMissionReward>().Label = reward;
+        var image = Add<Camera>("TerrainCamera").gameObject.AddComponent<GenerateTerrainImage>();
+        var terrain = Add<NimbatusTerrain>("PreviewTerrain");
+        terrain.DataGenerator = terrain.gameObject.AddComponent<NimbatusDataGenerator>();
+        terrain.DataGenerator.SphereRadius = 20f;
+        terrain.DataGenerator.BackgroundRadius = 24f;
+        terrain.ClimateZoneManager = terrain.gameObject.AddComponent<NimbatusClimateZoneManager>();
+        image.Terrain = terrain.gameObject.AddComponent<NimbatusStaticTerrain>();
+        Add<GoToDroneSelection>("LaunchButton").Page = EPlanetLocationPage.DroneSelection;
+        Add<NavigateToPlanetLocationPage>("BackButton").Page = EPlanetLocationPage.Main;
+        Add<ExitToMissionControl>("ExitButton");
+    }
+
+    [Fact]
+    public void TheMenusRandomPlanetIsVisitedAndItsScreenDescribesAndPreviewsIt()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        StarmapManager.PlanetNames = null;
+        StarmapManager.LocationPrefabs = null;
+        EngineHost.RegisterScene("PlanetLocationScene", () => Scene("PlanetLocationScene", PlanetLocationScene));
+        EngineHost.RegisterScene("MissionControlScene", () => { });
+        Scene("MainMenuScene", () => Add<VisitRandomPlanetLocation>("VisitPlanet"));
+        Click("VisitPlanet");
+        EngineHost.RunSeconds(1f);
+
+        var planet = (StarmapPlanet)StarmapManager.CurrentLocation;
+        Assert.Equal("PlanetLocationScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.StartsWith("Planet ", planet.Name);
+        Assert.Equal(planet.Name, Find<UILabel>("LocationName").text);
+        Assert.Contains("No Reward", Find<UILabel>("MissionReward").text);
+        Assert.Contains("Risk Level: ", planet.GetDescription());
+        Assert.Equal(planet.Seed, Assets.Nimbatus.Scripts.World.WorldController.Seed);
+        Assert.Equal(planet.Mission.TargetValue, Assets.Nimbatus.Scripts.World.WorldController.Mission.TargetValue);
+        Assert.NotEmpty(Object.FindObjectsOfType<NimbatusTerrainChunk>());
+        Assert.False(Find<Camera>("TerrainCamera").enabled);
+
+        Click("LaunchButton");
+        Assert.Equal(EPlanetLocationPage.DroneSelection, PlanetLocationNavigator.CurrentPage);
+        Click("BackButton");
+        Assert.Equal(EPlanetLocationPage.Main, PlanetLocationNavigator.CurrentPage);
+        Click("ExitButton");
+        Assert.Equal("MissionControlScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+}
