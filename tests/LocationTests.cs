@@ -1,12 +1,17 @@
 using System.Linq;
 using Assets.Nimbatus.GUI.MainMenu.Scripts;
 using Assets.Nimbatus.GUI.PlanetLocation.Scripts;
+using Assets.Nimbatus.GUI.RaceLocation.Scripts;
 using Assets.Nimbatus.GUI.ResearchCenter.Scripts;
 using Assets.Nimbatus.GUI.ShopLocation.Scripts;
 using Assets.Nimbatus.Scripts.Characters.Player;
+using Assets.Nimbatus.Scripts.Common.LevelTransition;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Starmap;
 using Assets.Nimbatus.Scripts.Starmap.Planets;
+using Assets.Nimbatus.Scripts.Starmap.Races;
+using Assets.Nimbatus.Scripts.Starmap.Races.Opponents;
+using Assets.Nimbatus.Scripts.Starmap.Races.RacetrackGeneration;
 using Assets.Nimbatus.Scripts.Starmap.Shops;
 using Assets.Nimbatus.Scripts.Technology;
 using Assets.Nimbatus.Scripts.World.Terrain;
@@ -218,5 +223,108 @@ public class LocationTests : GameTest
         Assert.Equal(EPlanetLocationPage.Main, PlanetLocationNavigator.CurrentPage);
         Click("ExitButton");
         Assert.Equal("MissionControlScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    private static void RaceLocationScene()
+    {
+        var navigator = Add<RaceLocationNavigator>("RaceNavigator");
+        navigator.MainPageObjects = new[] { Add<TweenPosition>("MainPage") };
+        navigator.DemoMainPageObjects = new TweenPosition[0];
+        navigator.DroneSelectionObjects = new[] { Add<TweenPosition>("DroneSelectionPage") };
+        var slider = Add<UISlider>("BetSlider");
+        slider.gameObject.AddComponent<RaceBetSlider>().DisplayLabel = Add<UILabel>("BetLabel");
+        Add<PlaceRacingBet>("PlaceBetButton");
+        var rewards = Label<DisplayRaceRewards>("RaceRewards");
+        rewards.GetComponent<DisplayRaceRewards>().Label = rewards;
+        Add<GoToRaceDroneSelection>("ChooseDroneButton").Page = ERaceLocationPage.DroneSelection;
+        Add<LoadRaceScene>("StartRaceButton");
+    }
+
+    private static void RacingScene()
+    {
+        Add<SetRunningMode>("Mode").RunningMode = ERunningMode.DroneRace;
+        var track = Add<RaceTrackManager>("RaceTrack");
+        track.TrackPartSet = Resources.Load<TrackPartTileSet>("RaceTrack/TileSet");
+        track.RacerColors = new[] { Color.red, Color.green, Color.blue, Color.yellow };
+        var countdown = Add<StartRaceCountdown>("Countdown");
+        countdown.CountDownTween = countdown.gameObject.AddComponent<TweenPosition>();
+        countdown.CountdownLabel = countdown.gameObject.AddComponent<UILabel>();
+        countdown.Countdown = 3;
+        var board = Label<DisplayLeaderBoard>("LeaderBoard").GetComponent<DisplayLeaderBoard>();
+        board.Label = board.GetComponent<UILabel>();
+        board.PositionTween = board.gameObject.AddComponent<TweenPosition>();
+        var time = Label<DisplayRaceTime>("RaceTime").GetComponent<DisplayRaceTime>();
+        time.Label = time.GetComponent<UILabel>();
+        time.PositionTween = time.gameObject.AddComponent<TweenPosition>();
+        var reward = Label<DisplayRaceReward>("RaceReward").GetComponent<DisplayRaceReward>();
+        reward.Label = reward.GetComponent<UILabel>();
+        var picture = Add<Camera>("TrackCamera");
+        picture.orthographic = true;
+        picture.gameObject.AddComponent<TakeRaceTrackPicture>().RaceTrack = track;
+    }
+
+    [Fact]
+    public void ARaceWithABetRunsFromTheCountdownToTheFinishWithItsPlaceAndPayout()
+    {
+        var race = At<StarmapRaceLocation>(4, 300);
+        EngineHost.RegisterScene("RacingScene", () =>
+        {
+            FlightTests.TestAreaScene();
+            Scene("RacingScene", RacingScene);
+        });
+        Scene("RaceLocationScene", RaceLocationScene);
+        Find<UISlider>("BetSlider").value = 0.5f;
+        EngineHost.Step();
+        Assert.Equal(100, race.Bet);
+        Assert.Contains("1. Place: [ff9900]300 Credits", Find<UILabel>("RaceRewards").text.Replace(Assets.Nimbatus.GUI.Common.Scripts.LabelHelper.Orange, "[ff9900]"));
+        Click("PlaceBetButton");
+        Click("PlaceBetButton");
+        Assert.Equal(200, SaveGameManager.Currency);
+        Click("ChooseDroneButton");
+        Assert.Equal(ERaceLocationPage.DroneSelection, RaceLocationNavigator.CurrentPage);
+
+        Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DronePartManager.ActiveDroneType = "Drone1";
+        Click("StartRaceButton");
+        EngineHost.RunSeconds(1f);
+        var track = Object.FindObjectOfType<RaceTrackManager>();
+        Assert.Equal(race.RaceLength + 1, track.CurrentParts.Count);
+        Assert.Equal(4, Object.FindObjectsOfType<RaceOpponent>().Length);
+        Assert.True(RuntimeGlobals.IsMovementBlocked);
+        Assert.False(race.IsRunning);
+
+        EngineHost.RunSeconds(4f);
+        Assert.True(race.IsRunning);
+        Assert.False(RuntimeGlobals.IsMovementBlocked);
+        var player = RuntimeGlobals.NimbatusPlayer;
+        player.Rigidbody.isKinematic = true;
+        EngineHost.RunSeconds(3f);
+        Assert.All(Object.FindObjectsOfType<RaceOpponent>(), o => Assert.NotNull(o.CurrentWayPoint));
+        Assert.EndsWith(" / 5", Find<UILabel>("LeaderBoard").text);
+        Assert.EndsWith("s", Find<UILabel>("RaceTime").text);
+
+        var finish = track.CurrentParts.Last.Value;
+        player.transform.position = finish.transform.position;
+        finish.SendMessage("OnTriggerEnter", DronePartCollider());
+        EngineHost.Step();
+        Assert.Equal(1, race.FinishPlace);
+        Assert.Equal(500, SaveGameManager.Currency);
+        Assert.Equal(100, PlayerManager.Instance.Experience);
+        Assert.Contains("300 Credits", Find<UILabel>("RaceReward").text);
+
+        StarmapManager.SaveCurrentLocation();
+        race.FinishPlace = 0;
+        StarmapManager.LoadCurrentLocation();
+        Assert.Equal(LabelHelperOrange() + "1. Place !", race.GetEndScreenStatusText());
+        Assert.Equal(300, race.CalculateReward());
+    }
+
+    private static Collider DronePartCollider()
+    {
+        return Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DronePartManager.ActiveRootDronePart.GetComponent<Collider>();
+    }
+
+    private static string LabelHelperOrange()
+    {
+        return Assets.Nimbatus.GUI.Common.Scripts.LabelHelper.Orange;
     }
 }

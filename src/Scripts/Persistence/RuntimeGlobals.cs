@@ -89,6 +89,7 @@ namespace Assets.Nimbatus.Scripts.Persistence
             TimeScale = 1f;
             LevelInformation = new LevelInformation();
             DroneSettings = new DroneSettings();
+            SaveGameManager.HasBeenSaved = false;
         }
     }
 }

@@ -30,7 +30,11 @@ namespace Assets.Nimbatus.Scripts.Persistence
         public static event EventHandler SaveGameAdded;
 
         public static bool HasBeenLoaded { get; private set; }
-        public static bool HasBeenSaved { get; private set; }
+        /// <summary>
+        /// Whether the game was saved while this scene ran; a scene change clears it, so what a
+        /// scene's managers hold is saved when it unloads unsaved.
+        /// </summary>
+        public static bool HasBeenSaved { get; internal set; }
 
         public static int Currency { get; private set; }
 

@@ -9,14 +9,20 @@ namespace Assets.Nimbatus.GUI.RaceLocation.Scripts
     {
         #region Methods
         
+        private bool _hasBeenPlaced;
+
         public void OnClick()
         {
             if (StarmapManager.CurrentLocation is StarmapRaceLocation)
             {
                 var race = StarmapManager.CurrentLocation as StarmapRaceLocation;
                 // The amount is whatever the bet slider last set. The slider caps it at the lower
-                // of credits and the maximum bet.
-                SaveGameManager.RemoveCurrency(race.Bet);
+                // of credits and the maximum bet; a bet is placed once and only when affordable.
+                if (!_hasBeenPlaced && SaveGameManager.HasEnoughCurrency(race.Bet))
+                {
+                    SaveGameManager.RemoveCurrency(race.Bet);
+                    _hasBeenPlaced = true;
+                }
             }
         }
 

@@ -28,8 +28,8 @@ namespace Assets.Nimbatus.GUI.RaceLocation.Scripts
             if (race != null)
             {
                 // This maps the existing bet back to 0..1 against the cap min(credits, maximum
-                // bet). For example, bet 50 with cap 200 gives 0.25.
-                this._slider.value = 1f / Mathf.Min(SaveGameManager.Currency, race.MaximumBet) * race.Bet;
+                // bet), at least 1. For example, bet 50 with cap 200 gives 0.25.
+                this._slider.value = 1f / Mathf.Max(1, Mathf.Min(SaveGameManager.Currency, race.MaximumBet)) * race.Bet;
             }
         }
 

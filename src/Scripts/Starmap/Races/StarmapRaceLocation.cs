@@ -181,6 +181,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races
 			writer.Write(Bet);
 		    writer.Write(StartTime);
 		    writer.Write(FinishTime);
+		    writer.Write(FinishPlace);
 		}
 
 		public override void Load(BinaryReader reader)
@@ -191,6 +192,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races
             Bet = reader.ReadInt32();
 		    StartTime = reader.ReadSingle();
 		    FinishTime = reader.ReadSingle();
+		    FinishPlace = reader.ReadInt32();
 		}
 
 		public override void Initialize(StarmapLocation location)
@@ -205,6 +207,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races
 
                 StartTime = loaded.StartTime;
                 FinishTime = loaded.FinishTime;
+                FinishPlace = loaded.FinishPlace;
 
             }
 		}

@@ -51,7 +51,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.Opponents
 
         public override void FixedUpdate()
         {
-            base.Update();
+            base.FixedUpdate();
             if (!RuntimeGlobals.IsGamePaused && !RuntimeGlobals.IsGameLoading && !RuntimeGlobals.FreezeGame && !RuntimeGlobals.IsMovementBlocked)
             {
                 if (_race.IsRunning)

@@ -205,7 +205,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.RacetrackGeneration
 			part.transform.parent = transform;
 			// Centres the grid on the manager. With RaceLength 30 and TileSize 10, cell (15,15)
 			// sits at offset 0 and cell (0,0) at -150. RaceLength/2 is integer division.
-			part.transform.position = transform.position + new Vector3(x* TrackPartSet.TileSize, y* TrackPartSet.TileSize, transform.position.z) - new Vector3(RaceLength/2* TrackPartSet.TileSize, RaceLength/2* TrackPartSet.TileSize, 0);
+			part.transform.position = transform.position + new Vector3(x* TrackPartSet.TileSize, y* TrackPartSet.TileSize, 0) - new Vector3(RaceLength/2* TrackPartSet.TileSize, RaceLength/2* TrackPartSet.TileSize, 0);
 
 			return part;
 		}
