@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Nimbatus.GUI.BossLocation.Scripts;
 using Assets.Nimbatus.GUI.MainMenu.Scripts;
 using Assets.Nimbatus.GUI.PlanetLocation.Scripts;
 using Assets.Nimbatus.GUI.RaceLocation.Scripts;
@@ -326,5 +327,24 @@ public class LocationTests : GameTest
     private static string LabelHelperOrange()
     {
         return Assets.Nimbatus.GUI.Common.Scripts.LabelHelper.Orange;
+    }
+
+    [Fact]
+    public void TheBossLocationOpensOnItsMainPageAndSlidesToDroneSelection()
+    {
+        At<Assets.Nimbatus.Scripts.Starmap.Boss.StarmapBossLocation>(1, 0);
+        Scene("BossLocationScene", () =>
+        {
+            var navigator = Add<BossLocationNavigator>("BossNavigator");
+            navigator.MainPageObjects = new[] { Add<TweenPosition>("MainPage") };
+            navigator.DroneSelectionObjects = new[] { Add<TweenPosition>("DroneSelectionPage") };
+            Add<NavigateToBossLocationPage>("ChooseDroneButton").Page = EBossLocationPage.DroneSelection;
+            Add<NavigateToBossLocationPage>("BackButton").Page = EBossLocationPage.Main;
+        });
+        Assert.Equal(EBossLocationPage.Main, BossLocationNavigator.CurrentPage);
+        Click("ChooseDroneButton");
+        Assert.Equal(EBossLocationPage.DroneSelection, BossLocationNavigator.CurrentPage);
+        Click("BackButton");
+        Assert.Equal(EBossLocationPage.Main, BossLocationNavigator.CurrentPage);
     }
 }
