@@ -35,7 +35,12 @@ public class LocationTests : GameTest
     /// <summary>A scene's objects wake together once it is complete.</summary>
     private static void Scene(string name, System.Action build)
     {
-        LoadScene(name, () =>
+        LoadScene(name, Builder(build));
+    }
+
+    private static System.Action Builder(System.Action build)
+    {
+        return () =>
         {
             _root = new GameObject("Scene");
             _root.SetActive(false);
@@ -44,7 +49,7 @@ public class LocationTests : GameTest
             Add<StarmapManager>("Starmap");
             build();
             _root.SetActive(true);
-        });
+        };
     }
 
     /// <summary>A new game with credits, at the location of the kind, seeded.</summary>
@@ -201,7 +206,7 @@ public class LocationTests : GameTest
         SaveGameManager.StartNewGame("Pilot");
         StarmapManager.PlanetNames = null;
         StarmapManager.LocationPrefabs = null;
-        EngineHost.RegisterScene("PlanetLocationScene", () => Scene("PlanetLocationScene", PlanetLocationScene));
+        EngineHost.RegisterScene("PlanetLocationScene", Builder(PlanetLocationScene));
         EngineHost.RegisterScene("MissionControlScene", () => { });
         Scene("MainMenuScene", () => Add<VisitRandomPlanetLocation>("VisitPlanet"));
         Click("VisitPlanet");
@@ -267,13 +272,17 @@ public class LocationTests : GameTest
     [Fact]
     public void ARaceWithABetRunsFromTheCountdownToTheFinishWithItsPlaceAndPayout()
     {
-        var race = At<StarmapRaceLocation>(4, 300);
+        At<StarmapRaceLocation>(4, 300);
         EngineHost.RegisterScene("RacingScene", () =>
         {
             FlightTests.TestAreaScene();
-            Scene("RacingScene", RacingScene);
+            Builder(RacingScene)();
         });
-        Scene("RaceLocationScene", RaceLocationScene);
+        EngineHost.RegisterScene("RaceLocationScene", Builder(RaceLocationScene));
+        Scene("MainMenuScene", () => Add<VisitRandomRaceLocation>("VisitRace"));
+        Click("VisitRace");
+        var race = (StarmapRaceLocation)StarmapManager.CurrentLocation;
+        Assert.Equal("RaceLocationScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Find<UISlider>("BetSlider").value = 0.5f;
         EngineHost.Step();
         Assert.Equal(100, race.Bet);
@@ -290,6 +299,7 @@ public class LocationTests : GameTest
         var track = Object.FindObjectOfType<RaceTrackManager>();
         Assert.Equal(race.RaceLength + 1, track.CurrentParts.Count);
         Assert.Equal(4, Object.FindObjectsOfType<RaceOpponent>().Length);
+        Assert.True(Find<Camera>("TrackCamera").orthographicSize > track.TrackPartSet.TileSize);
         Assert.True(RuntimeGlobals.IsMovementBlocked);
         Assert.False(race.IsRunning);
 
