@@ -76,6 +76,30 @@ public class EventTests : GameTest
     }
 
     [Fact]
+    public void SnowHurtsWhatItsParticlesTouchAndABossAttackRingsThePlanet()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        PlanetLevel(11);
+        WorldEventManager.StartEvent(WorldEventType.Snow, 0f);
+        EngineHost.Step();
+        var snow = Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules.Thrower.ParticleImpact>().Single();
+        Assert.True(snow.transform.position.y > RuntimeGlobals.NimbatusPlayer.transform.position.y + 90f);
+        var target = new GameObject("Target").AddComponent<SphereCollider>();
+        var health = target.gameObject.AddComponent<Assets.Nimbatus.Scripts.Combat.HealthPool>();
+        snow.GetComponent<ParticleSystem>().CollisionEvents[target.gameObject] = new System.Collections.Generic.List<ParticleCollisionEvent>
+        {
+            new ParticleCollisionEvent { colliderComponent = target, intersection = target.transform.position, normal = Vector3.up }
+        };
+        snow.SendMessage("OnParticleCollision", target.gameObject);
+        Assert.True(health.CurrentHealth < health.MaxHealth);
+
+        Assert.True(DeveloperConsole.Execute("StartEvent HarvesterAttack 0"));
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(3, Object.FindObjectsOfType<Assets.Nimbatus.Scripts.Characters.Enemies.BossEnemy>().Count(b => Mathf.Abs(b.transform.position.magnitude - 150f) < 1f));
+        Assert.Null(WorldEventManager.GetWorldEvent(WorldEventType.HarvesterAttack));
+    }
+
+    [Fact]
     public void AReachedMissionPaysOnceWhenTheDroneLandsAtTheSpaceShip()
     {
         SaveGameManager.StartNewGame("Pilot");
