@@ -18,14 +18,7 @@ public class DroneWorkshopTests : GameTest
     /// <summary>The drone workshop as the game's scene holds it.</summary>
     public static void DroneWorkshopScene()
     {
-        var root = new GameObject("Scene");
-        root.SetActive(false);
-        T Add<T>(string name, GameObject parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent((parent ?? root).transform, false);
-            return go.AddComponent<T>();
-        }
+        var root = NewSceneRoot();
         Add<SetRunningMode>("Mode").RunningMode = ERunningMode.DroneCustomization;
         Add<ItemManager>("Items");
         Add<TechnologyManager>("Technology");

@@ -26,14 +26,7 @@ public class FlightTests : GameTest
     /// <summary>The test flight area: the player's drone, a camera and no terrain.</summary>
     public static void TestAreaScene()
     {
-        var root = new GameObject("Scene");
-        root.SetActive(false);
-        T Add<T>(string name, GameObject parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent((parent ?? root).transform, false);
-            return go.AddComponent<T>();
-        }
+        var root = NewSceneRoot();
         Add<SetRunningMode>("Mode").RunningMode = ERunningMode.TestFlight;
         Add<ItemManager>("Items").EnemyWeaponBase = Resources.Load<EnemyWeapon>("Enemies/EnemyWeapon");
         Add<TechnologyManager>("Technology");

@@ -41,6 +41,27 @@ public abstract class GameTest : IDisposable
         Xunit.Assert.False(output.Contains("Exception:"), output);
     }
 
+    /// <summary>
+    /// The inactive root of the scene being built: its objects wake together, with their fields
+    /// set, when the builder activates it, as in a loaded scene.
+    /// </summary>
+    protected static GameObject SceneRoot;
+
+    protected static GameObject NewSceneRoot()
+    {
+        SceneRoot = new GameObject("Scene");
+        SceneRoot.SetActive(false);
+        return SceneRoot;
+    }
+
+    /// <summary>A new object with the component, under the parent or else the scene's root.</summary>
+    protected static T Add<T>(string name, GameObject parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent((parent ?? SceneRoot).transform, false);
+        return go.AddComponent<T>();
+    }
+
     protected static void LoadScene(string name, Action builder)
     {
         EngineHost.RegisterScene(name, builder);

@@ -78,14 +78,11 @@ public class ItemTests : GameTest
         LoadScene("WeaponWorkshopScene", () =>
         {
             Managers();
-            var root = new GameObject("Scene");
-            root.SetActive(false);
+            var root = NewSceneRoot();
             var slot = Resources.Load<GameObject>("GUI/ItemSlot");
             UICenterOnChild List<T>(string name) where T : MonoBehaviour
             {
-                var go = new GameObject(name);
-                go.transform.SetParent(root.transform, false);
-                go.AddComponent<UIGrid>();
+                var go = Add<UIGrid>(name).gameObject;
                 go.AddComponent<UIScrollView>();
                 var center = go.AddComponent<UICenterOnChild>();
                 var loader = go.AddComponent<T>();
@@ -94,8 +91,7 @@ public class ItemTests : GameTest
                 loader.GetType().GetField("ItemPrefab").SetValue(loader, slot);
                 return center;
             }
-            var generate = new GameObject("GenerateButton").AddComponent<GenerateWeapon>();
-            generate.transform.SetParent(root.transform, false);
+            var generate = Add<GenerateWeapon>("GenerateButton");
             generate.ShootingGridCenter = List<LoadShootingModules>("ShootingModules");
             generate.ImpactGridCenter = List<LoadImpactModules>("ImpactModules");
             generate.UpdateGridCenter = List<LoadUpgradeModules>("UpgradeModules");

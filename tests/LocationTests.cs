@@ -23,15 +23,6 @@ using Xunit;
 
 public class LocationTests : GameTest
 {
-    private static GameObject _root;
-
-    private static T Add<T>(string name, GameObject parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent((parent ?? _root).transform, false);
-        return go.AddComponent<T>();
-    }
-
     /// <summary>A scene's objects wake together once it is complete.</summary>
     private static void Scene(string name, System.Action build)
     {
@@ -42,13 +33,12 @@ public class LocationTests : GameTest
     {
         return () =>
         {
-            _root = new GameObject("Scene");
-            _root.SetActive(false);
+            var root = NewSceneRoot();
             Add<ItemManager>("Items");
             Add<PlayerManager>("Player Progress");
             Add<StarmapManager>("Starmap");
             build();
-            _root.SetActive(true);
+            root.SetActive(true);
         };
     }
 

@@ -21,14 +21,7 @@ public class StarmapTests : GameTest
     /// <summary>Mission control: the managers, the map, its pages and the comm hub.</summary>
     public static void MissionControlScene()
     {
-        var root = new GameObject("Scene");
-        root.SetActive(false);
-        T Add<T>(string name, GameObject parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent((parent ?? root).transform, false);
-            return go.AddComponent<T>();
-        }
+        var root = NewSceneRoot();
         TweenPosition[] Page(string name) { return new[] { Add<TweenPosition>(name) }; }
         UILabel Label(string name, GameObject parent = null) { return Add<UILabel>(name, parent); }
         Add<PlayerManager>("Player Progress");

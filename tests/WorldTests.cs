@@ -16,14 +16,7 @@ public class WorldTests : GameTest
     /// <summary>The planet level: a small planet, its terrains and the world controller.</summary>
     public static void MainScene()
     {
-        var root = new GameObject("Scene");
-        root.SetActive(false);
-        T Add<T>(string name, GameObject parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent((parent ?? root).transform, false);
-            return go.AddComponent<T>();
-        }
+        var root = NewSceneRoot();
         Add<SetRunningMode>("Mode").RunningMode = ERunningMode.Normal;
         Add<ItemManager>("Items");
         Add<Assets.Nimbatus.Scripts.Characters.Player.PlayerManager>("Player Progress");
