@@ -5,13 +5,20 @@ using Assets.Nimbatus.GUI.MainMenu.Scripts;
 using Assets.Nimbatus.Scripts.Characters.Player;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
 using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.Starmap;
 using Assets.Nimbatus.Scripts.Statistics;
 using Assets.Nimbatus.Scripts.Technology;
 using Assets.Nimbatus.Scripts.WorldObjects.Items;
+using Assets.Nimbatus.Scripts.World.Terrain;
 using UnityEngine;
+using UnityStandardAssets.ImageEffects;
+using static Scene;
 
 public static class MainMenuScene
 {
+    /// <summary>The demo build's menu: set by the start's --demo.</summary>
+    public static bool Demo;
+
     public static void Build()
     {
         // Objects wake when the scene is complete, with their fields set, as in a loaded scene.
@@ -21,9 +28,29 @@ public static class MainMenuScene
         managers.AddComponent<StatisticManager>();
         managers.AddComponent<ItemManager>();
         managers.AddComponent<TechnologyManager>();
+        managers.AddComponent<StarmapManager>();
         managers.AddComponent<SetRunningMode>().RunningMode = ERunningMode.Menu;
-        managers.AddComponent<DemoMode>().DemoModeActive = false;
+        managers.AddComponent<DemoMode>().DemoModeActive = Demo;
         managers.AddComponent<PlayBackgroundMusic>().MusicId = "MenuMusic";
+
+        // The menu's camera tints its sun shafts; a second one renders the planet preview.
+        var camera = new GameObject("Menu Camera");
+        camera.SetActive(false);
+        camera.AddComponent<Camera>().tag = "MainCamera";
+        camera.AddComponent<SunShafts>();
+        camera.AddComponent<ChangeShaftColor>();
+        var previewCamera = Child(camera, "PreviewCamera");
+        previewCamera.AddComponent<Camera>().targetTexture = new RenderTexture(256, 256, 16);
+        previewCamera.AddComponent<DisableOnStart>();
+        var preview = Child(previewCamera, "PlanetPreview");
+        preview.AddComponent<NimbatusDataGenerator>();
+        preview.AddComponent<NimbatusClimateZoneManager>();
+        var draw = preview.AddComponent<DrawTerrain>();
+        draw.NumberOfDotsX = 16;
+        draw.NumberOfDotsY = 16;
+        draw.Multiplier = 8f;
+        draw.OffsetX = -64f;
+        draw.OffsetY = -64f;
 
         var root = new GameObject("UI Root");
         root.SetActive(false);
@@ -38,7 +65,8 @@ public static class MainMenuScene
         spaceShip.Page = EMainMenuPage.SpaceShip;
         Button<NavigateToPage>(main, "OptionsButton", "Options").Page = EMainMenuPage.Options;
         Button<NavigateToPage>(main, "CreditsButton", "Credits").Page = EMainMenuPage.Credits;
-        Button<ExitGame>(main, "ExitButton", "Exit");
+        // A demo kiosk is not left.
+        Button<ExitGame>(main, "ExitButton", "Exit").gameObject.AddComponent<DisableInDemoMode>();
         Button<OpenWebsite>(main, "WebsiteLink", "Website").Url = "https://www.example.com/game";
         var email = Button<OpenEmailClient>(main, "FeedbackLink", "Feedback");
         email.Email = "feedback@example.com";
@@ -88,6 +116,10 @@ public static class MainMenuScene
         droneName.DroneType = "Drone1";
         droneName.Label = droneName.GetComponent<UILabel>();
         Button<ContinueLastGame>(spaceShipPage, "ContinueButton", "Continue");
+        var loadWorld = Button<LoadWorld>(status, "LoadWorldButton", "Load World");
+        loadWorld.WorldToLoad = "SaveGame";
+        loadWorld.NameLabel = loadWorld.GetComponent<UILabel>();
+        Button<LoadScene>(status, "MissionControlButton", "Mission Control").SceneName = "MissionControlScene";
         Button<StartNewGame>(spaceShipPage, "NewWorldButton", "New World");
         var workshop = Button<SetActiveDrone>(status, "WorkshopButton", "Drone Workshop");
         workshop.DroneName = "Drone1";
@@ -113,33 +145,29 @@ public static class MainMenuScene
         Child(credits.gameObject, "Text").AddComponent<UILabel>().text = "Made with the game's own scripts";
         BackButton(credits, EMainMenuPage.Credits);
 
+        // The demo's pages: its missions are a random planet or race, the meteor simulation and
+        // the presentation.
+        var demoMain = Page(navigatorObject, "DemoMainPage");
+        Button<NavigateToPage>(demoMain, "DemoMissionsButton", "Missions").Page = EMainMenuPage.DemoMissionSelection;
+        Button<NavigateToPage>(demoMain, "DemoOptionsButton", "Options").Page = EMainMenuPage.Options;
+        var demoMissions = Page(navigatorObject, "DemoMissionSelectionPage");
+        Button<VisitRandomPlanetLocation>(demoMissions, "VisitPlanetButton", "Planet");
+        Button<VisitRandomRaceLocation>(demoMissions, "VisitRaceButton", "Race");
+        Button<StartMeteorSimulation>(demoMissions, "MeteorSimulationButton", "Meteor Simulation");
+        Button<StartPresentationMode>(demoMissions, "PresentationButton", "Presentation");
+        BackButton(demoMissions, EMainMenuPage.DemoMissionSelection);
+
         navigator.MainPageObjects = new[] { main };
+        navigator.DemoMainPageObjects = new[] { demoMain };
+        navigator.DemoMissionSelectionPageObjects = new[] { demoMissions };
         navigator.PlayerSelectionPageObjects = new[] { playerSelection };
         navigator.LoadGamePageObjects = new[] { loadGamePage };
         navigator.SpaceShipPageObjects = new[] { spaceShipPage };
         navigator.OptionsPageObjects = new[] { options };
         navigator.CreditsPageObjects = new[] { credits };
         managers.SetActive(true);
+        camera.SetActive(true);
         root.SetActive(true);
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    /// <summary>A page slides in from below the screen.</summary>
-    private static TweenPosition Page(GameObject parent, string name)
-    {
-        var tween = Child(parent, name).AddComponent<TweenPosition>();
-        tween.from = new Vector3(0f, -2000f, 0f);
-        tween.to = Vector3.zero;
-        tween.duration = 0.3f;
-        tween.transform.localPosition = tween.from;
-        tween.enabled = false;
-        return tween;
     }
 
     /// <summary>An NGUI control with the game's component that keeps it in the settings.</summary>
@@ -148,20 +176,6 @@ public static class MainMenuScene
         var control = Child(page.gameObject, name);
         control.AddComponent<TControl>();
         control.AddComponent<TSetting>();
-    }
-
-    private static T Label<T>(Component page, string name) where T : Component
-    {
-        var label = Child(page.gameObject, name);
-        label.AddComponent<UILabel>();
-        return label.AddComponent<T>();
-    }
-
-    private static T Button<T>(Component page, string name, string text) where T : Component
-    {
-        var button = Child(page.gameObject, name);
-        button.AddComponent<UILabel>().text = text;
-        return button.AddComponent<T>();
     }
 
     private static BackToMainMenu BackButton(Component page, EMainMenuPage activePage)

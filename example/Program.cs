@@ -2,12 +2,15 @@
 // game's components, loads it and runs frames, driven by typed lines:
 //   click <object>   sends OnClick, as NGUI does for a click
 //   type <text>      types the text and presses Return
-//   key <KeyCode>    presses and releases a key
+//   key <KeyCode> [seconds]  presses a key, or holds it for that long
 //   set <object> <value>  moves a slider to the value, or picks a popup list's item
 //   console <line>   runs the line in the developer console
 //   wait <seconds>   runs frames, in real time
-//   show             prints the menu page and the active objects with their label texts
+//   show [object]    prints the menu page and the active objects with their label texts, or
+//                    that object's subtree with each object's position
 //   quit             ends
+// With --demo the menu is the demo build's. The newsletter form's requests go to the stand-in
+// server on this machine (stubs/Newsletter), unless http_proxy is set already.
 using System;
 using System.Linq;
 using Assets.Nimbatus.GUI.Common.Scripts;
@@ -19,9 +22,15 @@ using UnityEngine;
 
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
-        EngineHost.RegisterScene("MainMenuScene", MainMenuScene.Build);
+        MainMenuScene.Demo = args.Contains("--demo");
+        var newsletter = new NewsletterServer();
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy")))
+        {
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + newsletter.Port);
+        }
+        RegisterScenes();
         NimbatusSceneManager.LoadScene("MainMenuScene");
         EngineHost.RunSeconds(1f);
         Show();
@@ -29,74 +38,131 @@ public static class Program
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
         {
-            var parts = line.Trim().Split(new[] { ' ' }, 2);
-            var argument = parts.Length > 1 ? parts[1] : string.Empty;
-            switch (parts[0])
+            try
             {
-                case "click":
-                    var target = Find(argument);
-                    if (target == null)
-                    {
-                        Console.WriteLine("No active object " + argument);
-                        break;
-                    }
-                    target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                    EngineHost.RunSeconds(0.5f);
+                if (!Run(line))
+                {
                     break;
-                case "type":
-                    EngineHost.Type(argument + "\n");
-                    EngineHost.Step();
-                    break;
-                case "key":
-                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), argument);
-                    EngineHost.SetKey(key, true);
-                    EngineHost.Step();
-                    EngineHost.SetKey(key, false);
-                    EngineHost.RunSeconds(0.5f);
-                    break;
-                case "set":
-                    var setting = argument.Split(new[] { ' ' }, 2);
-                    var control = Find(setting[0]);
-                    if (control != null && control.GetComponent<UISlider>() != null)
-                    {
-                        control.GetComponent<UISlider>().value = float.Parse(setting[1], System.Globalization.CultureInfo.InvariantCulture);
-                    }
-                    else if (control != null && control.GetComponent<UIPopupList>() != null)
-                    {
-                        control.GetComponent<UIPopupList>().value = setting[1];
-                    }
-                    EngineHost.Step();
-                    break;
-                case "console":
-                    if (!DeveloperConsole.Execute(argument))
-                    {
-                        Console.WriteLine("No console command " + argument);
-                    }
-                    EngineHost.Step();
-                    break;
-                case "wait":
-                    // Frames in real time, so that what runs outside the game (a web request) keeps pace.
-                    var frames = (int)(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture) / EngineHost.FrameStep);
-                    for (var i = 0; i < frames && !EngineHost.QuitRequested; i++)
-                    {
-                        EngineHost.Step();
-                        System.Threading.Thread.Sleep((int)(EngineHost.FrameStep * 1000));
-                    }
-                    break;
-                case "show":
-                    Show();
-                    break;
-                case "quit":
-                    EngineHost.Quit();
-                    return;
-                case "":
-                    break;
-                default:
-                    Console.WriteLine("Commands: click <object>, type <text>, key <KeyCode>, set <object> <value>, console <line>, wait <seconds>, show, quit");
-                    break;
+                }
+            }
+            catch (Exception e)
+            {
+                // Logged as the engine logs an exception in a message; the program goes on.
+                Debug.LogException(e);
             }
         }
         EngineHost.Quit();
+    }
+
+    /// <summary>Every scene that the game loads, each built by its file under example/.</summary>
+    public static void RegisterScenes()
+    {
+        EngineHost.RegisterScene("MainMenuScene", MainMenuScene.Build);
+        EngineHost.RegisterScene("MainScene", MainScene.Build);
+        EngineHost.RegisterScene("PresentationScene", MainScene.Build);
+        EngineHost.RegisterScene("MeteorSimulationScene", MainScene.BuildMeteorSimulation);
+        EngineHost.RegisterScene("DroneWorkshopScene", DroneWorkshopScene.Build);
+        EngineHost.RegisterScene("WeaponWorkshopScene", WeaponWorkshopScene.Build);
+        EngineHost.RegisterScene("TestAreaScene", TestAreaScene.Build);
+        EngineHost.RegisterScene("MissionControlScene", MissionControlScene.Build);
+        EngineHost.RegisterScene("PlanetLocationScene", PlanetLocationScene.Build);
+        EngineHost.RegisterScene("ShopLocationScene", ShopLocationScene.Build);
+        EngineHost.RegisterScene("RaceLocationScene", RaceLocationScene.Build);
+        EngineHost.RegisterScene("RacingScene", RacingScene.Build);
+        EngineHost.RegisterScene("ResearchCenterScene", ResearchCenterScene.Build);
+        EngineHost.RegisterScene("BossLocationScene", BossLocationScene.Build);
+        EngineHost.RegisterScene("WaveAttackScene", WaveAttackScene.Build);
+        EngineHost.RegisterScene("LoadingScene", LoadingScene.Build);
+    }
+
+    /// <summary>Runs one typed line; false once it asks to quit.</summary>
+    private static bool Run(string line)
+    {
+        var parts = line.Trim().Split(new[] { ' ' }, 2);
+        var argument = parts.Length > 1 ? parts[1] : string.Empty;
+        switch (parts[0])
+        {
+            case "click":
+                var target = Find(argument);
+                if (target == null)
+                {
+                    Console.WriteLine("No active object " + argument);
+                    break;
+                }
+                target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                EngineHost.RunSeconds(0.5f);
+                break;
+            case "type":
+                EngineHost.Type(argument + "\n");
+                EngineHost.Step();
+                break;
+            case "key":
+                var keyArguments = argument.Split(' ');
+                var key = (KeyCode)Enum.Parse(typeof(KeyCode), keyArguments[0]);
+                EngineHost.SetKey(key, true);
+                if (keyArguments.Length > 1)
+                {
+                    EngineHost.RunSeconds(float.Parse(keyArguments[1], System.Globalization.CultureInfo.InvariantCulture));
+                }
+                else
+                {
+                    EngineHost.Step();
+                }
+                EngineHost.SetKey(key, false);
+                EngineHost.RunSeconds(0.5f);
+                break;
+            case "set":
+                var setting = argument.Split(new[] { ' ' }, 2);
+                var control = Find(setting[0]);
+                if (control != null && control.GetComponent<UISlider>() != null)
+                {
+                    control.GetComponent<UISlider>().value = float.Parse(setting[1], System.Globalization.CultureInfo.InvariantCulture);
+                }
+                else if (control != null && control.GetComponent<UIPopupList>() != null)
+                {
+                    control.GetComponent<UIPopupList>().value = setting[1];
+                }
+                EngineHost.Step();
+                break;
+            case "console":
+                if (!DeveloperConsole.Execute(argument))
+                {
+                    Console.WriteLine("No console command " + argument);
+                }
+                EngineHost.Step();
+                break;
+            case "wait":
+                // Frames in real time, so that what runs outside the game (a web request) keeps pace.
+                var frames = (int)(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture) / EngineHost.FrameStep);
+                for (var i = 0; i < frames && !EngineHost.QuitRequested; i++)
+                {
+                    EngineHost.Step();
+                    System.Threading.Thread.Sleep((int)(EngineHost.FrameStep * 1000));
+                }
+                break;
+            case "show":
+                if (argument.Length == 0)
+                {
+                    Show();
+                }
+                else if (Find(argument) == null)
+                {
+                    Console.WriteLine("No active object " + argument);
+                }
+                else
+                {
+                    Print(Find(argument).transform, 1, true);
+                }
+                break;
+            case "quit":
+                return false;
+            case "":
+                break;
+            default:
+                Console.WriteLine("Commands: click <object>, type <text>, key <KeyCode> [seconds], set <object> <value>, console <line>, wait <seconds>, show [object], quit");
+                break;
+        }
+        return true;
     }
 
     /// <summary>An active object by name, or by the end of its path ("Page/Button").</summary>
@@ -118,11 +184,11 @@ public static class Program
                           + (MainMenuNavigator.Instance != null ? ", page: " + MainMenuNavigator.CurrentPage : string.Empty));
         foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
         {
-            Print(root, 1);
+            Print(root, 1, false);
         }
     }
 
-    private static void Print(Transform t, int depth)
+    private static void Print(Transform t, int depth, bool positions)
     {
         if (!t.gameObject.activeInHierarchy)
         {
@@ -138,12 +204,13 @@ public static class Program
                           + (label != null ? ": " + label.text.Replace("\n", " ") : string.Empty)
                           + (toggle != null ? (toggle.value ? " (on)" : " (off)") : string.Empty)
                           + (slider != null ? " (" + slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")" : string.Empty)
-                          + (popup != null ? " (" + popup.value + ")" : string.Empty));
+                          + (popup != null ? " (" + popup.value + ")" : string.Empty)
+                          + (positions ? " at " + t.position : string.Empty));
         if (tween == null || tween.tweenFactor > 0f)
         {
             foreach (Transform child in t)
             {
-                Print(child, depth + 1);
+                Print(child, depth + 1, positions);
             }
         }
     }

@@ -15,55 +15,6 @@ using Xunit;
 
 public class DroneWorkshopTests : GameTest
 {
-    /// <summary>The drone workshop as the game's scene holds it.</summary>
-    public static void DroneWorkshopScene()
-    {
-        var root = NewSceneRoot();
-        Add<SetRunningMode>("Mode").RunningMode = ERunningMode.DroneCustomization;
-        Add<ItemManager>("Items");
-        Add<TechnologyManager>("Technology");
-        var camera = Add<Camera>("Main Camera");
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 0, -10);
-        var drone = Add<DronePartManager>("Drone");
-        Object.Instantiate(Resources.Load<RootDronePart>("Items/RootDronePart"), drone.transform).name = "RootDronePart";
-        Add<NimbatusItemDropSurface>("DropSurface");
-
-        var filter = Add<UIPopupList>("Filter");
-        filter.gameObject.AddComponent<FilterDropDown>();
-        var parts = Add<LoadDroneParts>("PartList");
-        parts.Grid = parts.gameObject.AddComponent<UIGrid>();
-        parts.Panel = parts.gameObject.AddComponent<UIScrollView>();
-        parts.ItemPrefab = Resources.Load<GameObject>("GUI/ItemSlot");
-        parts.Filter = filter.GetComponent<FilterDropDown>();
-
-        Add<DisplayItemStats>("Stats").Label = root.transform.Find("Stats").gameObject.AddComponent<UILabel>();
-        var keys = Add<TweenPosition>("KeySelector");
-        var show = keys.gameObject.AddComponent<ShowKeySelector>();
-        show.SingleKeyTween = Add<TweenPosition>("SingleKey", keys.gameObject);
-        show.DualKeyTween = Add<TweenPosition>("DualKey", keys.gameObject);
-        var mainKey = Add<BoxCollider>("MainKey", keys.gameObject).gameObject.AddComponent<BindedKeySelector>();
-        mainKey.MainKey = true;
-        mainKey.KeyLabel = mainKey.gameObject.AddComponent<UILabel>();
-
-        var brains = Add<UIGrid>("BrainList");
-        var loadBrains = brains.gameObject.AddComponent<LoadDroneBrains>();
-        brains.gameObject.AddComponent<UICenterOnChild>();
-        loadBrains.Grid = brains;
-        loadBrains.Panel = brains.gameObject.AddComponent<UIScrollView>();
-        loadBrains.ItemPrefab = parts.ItemPrefab;
-
-        var name = Add<UILabel>("DroneName");
-        var input = name.gameObject.AddComponent<SimpleInputLabel>();
-        input.Label = name;
-        name.gameObject.AddComponent<InputDroneName>().Input = input;
-        Add<UILabel>("PartCount").gameObject.AddComponent<ShowNumberOfDroneParts>();
-        Add<UILabel>("WeaponCount").gameObject.AddComponent<ShowNumberOfWeapons>();
-        Add<SaveDrone>("SaveButton");
-        Add<LoadDefaultDrone>("ResetButton");
-        root.SetActive(true);
-    }
-
     private static Vector3 ScreenPoint(Vector3 world)
     {
         return Camera.main.WorldToScreenPoint(world);
@@ -83,7 +34,7 @@ public class DroneWorkshopTests : GameTest
     public void ABuiltDroneWithItsBindingBrainAndNameComesBackAfterAReload()
     {
         SaveGameManager.StartNewGame("Pilot");
-        LoadScene("DroneWorkshopScene", DroneWorkshopScene);
+        LoadScene("DroneWorkshopScene");
         var root = DronePartManager.ActiveRootDronePart;
         Assert.Equal(5, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
         ItemManager.ItemCache.First(i => i.UniqueId == "TimeSlowBrain").Unlocked = true;
@@ -126,7 +77,7 @@ public class DroneWorkshopTests : GameTest
     public void TheListFollowsTheFilterAndADragIsCancelledOrRefusedAwayFromTheDrone()
     {
         SaveGameManager.StartNewGame("Pilot");
-        LoadScene("DroneWorkshopScene", DroneWorkshopScene);
+        LoadScene("DroneWorkshopScene");
         var root = DronePartManager.ActiveRootDronePart;
         string[] Listed() => Find<UIGrid>("PartList").GetComponentsInChildren<ItemSlot>().Select(slot => slot.Item.UniqueId).OrderBy(id => id).ToArray();
         Assert.Equal(new[] { "Battery", "FuelTank", "HullPlate", "StarterBlaster", "Thruster" }, Listed());
@@ -155,8 +106,7 @@ public class DroneWorkshopTests : GameTest
     [Fact]
     public void TheMenuOffersTheTestDriveOnceTheDroneWasBuilt()
     {
-        EngineHost.RegisterScene("DroneWorkshopScene", DroneWorkshopScene);
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
         Click("NewGameButton");
         Click("SaveNameButton");
         Assert.Null(GameObject.Find("TestDriveButton"));
@@ -165,7 +115,7 @@ public class DroneWorkshopTests : GameTest
         EngineHost.RunSeconds(0.2f);
         Assert.Equal("DroneWorkshopScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Click("SaveButton");
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
 
         Assert.Equal("Drone1", DronePartManager.ActiveDroneType);
         Assert.NotNull(GameObject.Find("TestDriveButton"));

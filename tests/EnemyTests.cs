@@ -19,15 +19,11 @@ public class EnemyTests : GameTest
         DronePartManager.ActiveDroneType = "Drone1";
         WorldController.MapToLoad = "TestDrive";
         SaveGameManager.StartNewGame("Pilot");
-        LoadScene("TestAreaScene", () =>
-        {
-            FlightTests.TestAreaScene();
-            new GameObject("Enemies").AddComponent<EnemyManager>();
-            var lair = Object.Instantiate(Resources.Load<EnemyLair>("WorldObjects/EnemyLair"), new Vector3(25f, 0f, 0f), Quaternion.identity);
-            lair.name = "Lair";
-        });
+        LoadScene("TestAreaScene");
         RuntimeGlobals.NimbatusPlayer.Rigidbody.isKinematic = true;
-        return Object.FindObjectOfType<EnemyLair>();
+        var lair = Object.Instantiate(Resources.Load<EnemyLair>("WorldObjects/EnemyLair"), new Vector3(25f, 0f, 0f), Quaternion.identity);
+        EngineHost.RunSeconds(0.5f);
+        return lair;
     }
 
     [Fact]
@@ -59,28 +55,11 @@ public class EnemyTests : GameTest
     [Fact]
     public void ABossOfALocationFightsInRangeLosesHealthThroughItsPartsAndDiesOnce()
     {
-        DronePartManager.ActiveDroneType = "Drone1";
-        WorldController.MapToLoad = "TestDrive";
+        // The world's boss location stands at the origin, inside the planet.
         SaveGameManager.StartNewGame("Pilot");
-        LoadScene("TestAreaScene", () =>
-        {
-            FlightTests.TestAreaScene();
-            var managers = new GameObject("Bosses");
-            managers.SetActive(false);
-            var bosses = managers.AddComponent<BossManager>();
-            bosses.BossColors = new[] { Color.red };
-            var bar = new GameObject("BossHealthBar");
-            bar.AddComponent<TweenPosition>().to = Vector3.one;
-            bosses.BossHealthbar = bar.AddComponent<Assets.Nimbatus.GUI.MainScene.Scripts.ShowHealthBar>();
-            bosses.BossHealthbar.Bar = bar.AddComponent<UISprite>();
-            var music = managers.AddComponent<Assets.Nimbatus.GUI.MainScene.Scripts.PlayPlanetMusic>();
-            music.MusicId = "Planet";
-            music.BossMusicId = "Boss";
-            managers.AddComponent<Assets.Nimbatus.Scripts.World.Terrain.Common.TerrainTaskManager>();
-            managers.SetActive(true);
-            GameObject.Find("Main Camera").AddComponent<Assets.Nimbatus.Scripts.Controls.CameraController>();
-            Object.Instantiate(Resources.Load<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.WorldLocationObject>("Locations/Dungeon"), new Vector3(0f, 40f, 0f), Quaternion.identity);
-        });
+        WorldController.Seed = 11;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene");
         var player = RuntimeGlobals.NimbatusPlayer;
         player.Rigidbody.isKinematic = true;
         player.transform.position = Vector3.zero;
@@ -89,7 +68,7 @@ public class EnemyTests : GameTest
         var boss = Object.FindObjectOfType<BossEnemy>();
         Assert.NotNull(boss);
         Assert.Same(boss, BossManager.ActiveBoss);
-        Assert.Equal("Boss", AudioController.CurrentMusic);
+        Assert.Equal("BossMusic", AudioController.CurrentMusic);
         Assert.Equal(1f, GameObject.Find("BossHealthBar").GetComponent<TweenPosition>().tweenFactor);
 
         var parts = boss.GetComponentsInChildren<BossEnemyPart>();
@@ -100,7 +79,7 @@ public class EnemyTests : GameTest
         Assert.Null(BossManager.ActiveBoss);
         Assert.Equal(boss.HealthPool.MaxHealth, boss.HealthPool.CurrentHealth);
         Assert.Equal(parts[0].HealthPool.MaxHealth, parts[0].HealthPool.CurrentHealth);
-        Assert.Equal("Planet", AudioController.CurrentMusic);
+        Assert.Equal("PlanetMusic", AudioController.CurrentMusic);
 
         player.transform.position = Vector3.zero;
         EngineHost.RunSeconds(1f);

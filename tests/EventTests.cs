@@ -21,13 +21,7 @@ public class EventTests : GameTest
     {
         WorldController.Seed = seed;
         WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene", () =>
-        {
-            WorldTests.MainScene();
-            new GameObject("Events").AddComponent<WorldEventManager>();
-            new GameObject("Pickups").AddComponent<PickupManager>();
-            new GameObject("Drops").AddComponent<DropableItemManager>();
-        });
+        LoadScene("MainScene");
     }
 
     private static int OpenCells()
@@ -111,16 +105,8 @@ public class EventTests : GameTest
         mission.Location = planet;
         WorldController.Mission = mission;
         PlanetLevel(11);
-        var ship = new GameObject("SpaceShip");
-        ship.SetActive(false);
-        ship.AddComponent<SpaceShip>().LandingZone = new GameObject("LandingZone").AddComponent<SpaceShipLandingZone>();
-        ship.SetActive(true);
-        var status = new GameObject("MissionStatus").AddComponent<DisplayMissionStatus>();
-        status.StatusLabel = status.gameObject.AddComponent<UILabel>();
-        status.ProgressLabel = new GameObject("Progress").AddComponent<UILabel>();
-        status.EndLabel = new GameObject("End").AddComponent<UILabel>();
-        status.RewardLabel = new GameObject("Reward").AddComponent<UILabel>();
-        EngineHost.Step();
+        var ship = Object.FindObjectOfType<SpaceShip>().gameObject;
+        var status = Find<DisplayMissionStatus>("MissionStatus");
         Assert.Same(mission, PlanetaryMissionManager.CurrentMission);
         Assert.Equal(mission.StatusText, status.StatusLabel.text);
         Assert.Equal("0 / " + mission.TargetValue, status.ProgressLabel.text);

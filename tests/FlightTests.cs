@@ -23,34 +23,13 @@ using Xunit;
 
 public class FlightTests : GameTest
 {
-    /// <summary>The test flight area: the player's drone, a camera and no terrain.</summary>
-    public static void TestAreaScene()
-    {
-        var root = NewSceneRoot();
-        Add<SetRunningMode>("Mode").RunningMode = ERunningMode.TestFlight;
-        Add<ItemManager>("Items").EnemyWeaponBase = Resources.Load<EnemyWeapon>("Enemies/EnemyWeapon");
-        Add<TechnologyManager>("Technology");
-        Add<StatisticManager>("Statistics");
-        Add<WorldController>("World").GenerateTerrain = false;
-        var camera = Add<Camera>("Main Camera");
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 0, -10);
-        var player = Add<Rigidbody>("Player");
-        player.useGravity = false;
-        player.gameObject.layer = 9;
-        player.gameObject.AddComponent<NimbatusPlayer>();
-        var drone = Add<DronePartManager>("Drone", player.gameObject);
-        Object.Instantiate(Resources.Load<RootDronePart>("Items/RootDronePart"), drone.transform).name = "RootDronePart";
-        root.SetActive(true);
-    }
-
     /// <summary>A new pilot's test flight with the start drone, as the menu starts it.</summary>
     private static void StartTestFlight()
     {
         DronePartManager.ActiveDroneType = "Drone1";
         WorldController.MapToLoad = "TestDrive";
         SaveGameManager.StartNewGame("Pilot");
-        LoadScene("TestAreaScene", TestAreaScene);
+        LoadScene("TestAreaScene");
     }
 
     /// <summary>A thing to shoot at, with health, near the drone, which rests where it is.</summary>
@@ -191,42 +170,22 @@ public class FlightTests : GameTest
     public void TheTestFlightEndsWithItsStatisticsAHighScoreAndTheRewardOfTheTimeSurvived()
     {
         StartTestFlight();
-        var results = new GameObject("Results");
-        results.SetActive(false);
-        var reward = results.AddComponent<ShowReward>();
-        reward.ItemSlot = Object.Instantiate(Resources.Load<GameObject>("GUI/ItemSlot")).GetComponent<ItemSlot>();
-        reward.ItemDescriptionLabel = new GameObject("Description").AddComponent<UILabel>();
-        reward.NextRewardLabel = new GameObject("Next").AddComponent<UILabel>();
-        RewardLevel Level(string name, int time, ERarity rarity)
-        {
-            var level = new GameObject(name).AddComponent<RewardLevel>();
-            level.Name = name;
-            level.TimeNeeded = time;
-            level.RewardRarity = rarity;
-            return level;
-        }
-        reward.RewardLevels = new[] { Level("Bronze", 2, ERarity.Common), Level("Silver", 600, ERarity.Rare) };
-        results.AddComponent<SetHighScore>();
-        var grid = results.AddComponent<UIGrid>();
-        var fill = results.AddComponent<FillUpStatistics>();
-        fill.TargetGrid = grid;
-        fill.ControlPrefab = Resources.Load<GameObject>("GUI/StatisticRow");
-        results.SetActive(true);
+        var reward = Object.FindObjectOfType<ShowReward>();
         var target = Target(new Vector3(8f, 0f, 0f));
         EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
 
-        Hold(KeyCode.Mouse0, 3f);
+        Hold(KeyCode.Mouse0, 31f);
         Hold(KeyCode.X, 3f);
 
         Assert.True(RuntimeGlobals.IsGameOver);
         var survived = StatisticManager.GetStatistic(EStatisticValue.TimeSurvived).GetValue();
-        Assert.InRange(survived, 3.5, 5.5);
+        Assert.InRange(survived, 31.5, 33.5);
         Assert.Equal(survived, StatisticManager.GetStatistic(EStatisticValue.CombatSimulationHighscore).GetValue());
         Assert.True(reward.ItemSlot.gameObject.activeSelf);
         Assert.Equal(ERarity.Common, reward.ItemSlot.Item.Rarity);
         Assert.True(reward.ItemSlot.Item.Unlocked);
-        Assert.Contains("600s", reward.NextRewardLabel.text);
-        var rows = grid.GetComponentsInChildren<ShowStatistics>();
+        Assert.Contains("120s", reward.NextRewardLabel.text);
+        var rows = Find<UIGrid>("Statistics").GetComponentsInChildren<ShowStatistics>();
         Assert.Equal(System.Enum.GetValues(typeof(EStatisticValue)).Length - 1, rows.Length);
         Assert.Matches(@"^[1-9]\d*\.\d$", rows.First(r => r.StatisticValue == EStatisticValue.DamageDone).ValueLabel.text);
     }

@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
         saveGames.GetField("_current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         saveGames.GetProperty("HasBeenLoaded").SetValue(null, false);
         Assets.Nimbatus.Scripts.World.WorldController.MapToLoad = "SaveGame";
+        MainMenuScene.Demo = false;
     }
 
     public void Dispose()
@@ -41,30 +42,10 @@ public abstract class GameTest : IDisposable
         Xunit.Assert.False(output.Contains("Exception:"), output);
     }
 
-    /// <summary>
-    /// The inactive root of the scene being built: its objects wake together, with their fields
-    /// set, when the builder activates it, as in a loaded scene.
-    /// </summary>
-    protected static GameObject SceneRoot;
-
-    protected static GameObject NewSceneRoot()
+    /// <summary>Loads the scene as the game does, built by the start's builder.</summary>
+    protected static void LoadScene(string name)
     {
-        SceneRoot = new GameObject("Scene");
-        SceneRoot.SetActive(false);
-        return SceneRoot;
-    }
-
-    /// <summary>A new object with the component, under the parent or else the scene's root.</summary>
-    protected static T Add<T>(string name, GameObject parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent((parent ?? SceneRoot).transform, false);
-        return go.AddComponent<T>();
-    }
-
-    protected static void LoadScene(string name, Action builder)
-    {
-        EngineHost.RegisterScene(name, builder);
+        Program.RegisterScenes();
         Assets.Nimbatus.Scripts.Common.LevelTransition.NimbatusSceneManager.LoadScene(name);
         EngineHost.RunSeconds(1f);
     }

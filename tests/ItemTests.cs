@@ -75,32 +75,7 @@ public class ItemTests : GameTest
         Item("Laser").Unlocked = true;
         Item("DiggingImpact").Unlocked = true;
         ItemManager.SaveItemStates();
-        LoadScene("WeaponWorkshopScene", () =>
-        {
-            Managers();
-            var root = NewSceneRoot();
-            var slot = Resources.Load<GameObject>("GUI/ItemSlot");
-            UICenterOnChild List<T>(string name) where T : MonoBehaviour
-            {
-                var go = Add<UIGrid>(name).gameObject;
-                go.AddComponent<UIScrollView>();
-                var center = go.AddComponent<UICenterOnChild>();
-                var loader = go.AddComponent<T>();
-                loader.GetType().GetField("Grid").SetValue(loader, go.GetComponent<UIGrid>());
-                loader.GetType().GetField("Panel").SetValue(loader, go.GetComponent<UIScrollView>());
-                loader.GetType().GetField("ItemPrefab").SetValue(loader, slot);
-                return center;
-            }
-            var generate = Add<GenerateWeapon>("GenerateButton");
-            generate.ShootingGridCenter = List<LoadShootingModules>("ShootingModules");
-            generate.ImpactGridCenter = List<LoadImpactModules>("ImpactModules");
-            generate.UpdateGridCenter = List<LoadUpgradeModules>("UpgradeModules");
-            generate.FixedToggle = new GameObject("Fixed").AddComponent<UIToggle>();
-            generate.ResultItemSlot = Object.Instantiate(slot).GetComponent<ItemSlot>();
-            generate.ResultItemSlot.name = "Result";
-            new GameObject("SaveButton").AddComponent<SaveWeapons>().ItemSlot = generate.ResultItemSlot;
-            root.SetActive(true);
-        });
+        LoadScene("WeaponWorkshopScene");
         var weapons = ItemManager.ItemCache.OfType<Weapon>().Count();
 
         // The centred modules of the starting weapon give the starting weapon again.

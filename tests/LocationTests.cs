@@ -23,25 +23,6 @@ using Xunit;
 
 public class LocationTests : GameTest
 {
-    /// <summary>A scene's objects wake together once it is complete.</summary>
-    private static void Scene(string name, System.Action build)
-    {
-        LoadScene(name, Builder(build));
-    }
-
-    private static System.Action Builder(System.Action build)
-    {
-        return () =>
-        {
-            var root = NewSceneRoot();
-            Add<ItemManager>("Items");
-            Add<PlayerManager>("Player Progress");
-            Add<StarmapManager>("Starmap");
-            build();
-            root.SetActive(true);
-        };
-    }
-
     /// <summary>A new game with credits, at the location of the kind, seeded.</summary>
     private static T At<T>(int seed, int credits) where T : StarmapLocation
     {
@@ -55,30 +36,14 @@ public class LocationTests : GameTest
         location.InitializeFromSeed(seed);
         StarmapManager.CurrentLocation = location;
         StarmapManager.SaveCurrentLocation();
-        EngineHost.RegisterScene("MissionControlScene", () => { });
         return location;
-    }
-
-    private static void ShopLocationScene()
-    {
-        Add<ShopLocationNavigator>("ShopNavigator").MainPageObjects = new[] { Add<TweenPosition>("MainPage") };
-        var items = Add<DisplayItems>("ShopItems");
-        items.ItemGrid = items.gameObject.AddComponent<UIGrid>();
-        items.ItemPanel = items.gameObject.AddComponent<UIScrollView>();
-        items.ItemSlotPrefab = Resources.Load<ItemSlot>("GUI/ShopItemSlot");
-        items.ShopLabel = Add<UILabel>("ShopLabel");
-        var selected = Add<ShowSelectedItem>("SelectedItem");
-        selected.gameObject.AddComponent<TweenPosition>();
-        selected.TitleLabel = selected.gameObject.AddComponent<UILabel>();
-        selected.BuyLabel = Add<UILabel>("BuyLabel");
-        Add<BuyItem>("BuyButton");
     }
 
     [Fact]
     public void BuyingAShopItemNeedsTheCreditsLowersThemAndUnlocksItOnce()
     {
         var shop = At<StarmapShop>(5, 0);
-        Scene("ShopLocationScene", ShopLocationScene);
+        LoadScene("ShopLocationScene");
         var slots = Object.FindObjectsOfType<SelectItem>();
         Assert.Equal(3, slots.Length);
         Assert.Equal("You can buy one of these rare Items", Find<UILabel>("ShopLabel").text);
@@ -104,35 +69,12 @@ public class LocationTests : GameTest
         Assert.True(shop.HasBeenCompleted);
     }
 
-    private static void ResearchCenterScene()
-    {
-        Add<TechnologyManager>("Technology");
-        var templates = new GameObject("Templates");
-        templates.SetActive(false);
-        var graph = Add<DisplayTechnologyGraph>("TechnologyGraph");
-        graph.TechnologyNodePrefab = Add<TechnologyNode>("Node", templates);
-        graph.TechnologyNodePrefab.BorderSprite = Add<tk2dSprite>("Border", graph.TechnologyNodePrefab.gameObject);
-        graph.TechnologyNodePrefab.SelectedColor = Color.yellow;
-        graph.TechnologyNodePrefab.AvailableColor = Color.white;
-        graph.TechnologyNodePrefab.LinkPrefab = Add<TechnologyNodeLink>("Link", templates);
-        graph.TechnologyNodePrefab.LinkPrefab.ResearchedColor = Color.green;
-        graph.TechnologyNodePrefab.LinkPrefab.NotResearchedColor = Color.grey;
-        var detail = Add<ShowTechnologyDetail>("TechnologyDetail");
-        detail.gameObject.AddComponent<TweenPosition>();
-        detail.TechnologyTitle = detail.gameObject.AddComponent<UILabel>();
-        detail.TechnologyDescription = Add<UILabel>("Description");
-        detail.TechnologyIcon = Add<tk2dSprite>("Icon");
-        var buy = Add<UnlockSelectedTechnology>("BuyTechnology");
-        buy.gameObject.AddComponent<TweenPosition>();
-        buy.BuyLabel = buy.gameObject.AddComponent<UILabel>();
-    }
-
     [Fact]
     public void ResearchNeedsTheParentsAndTheCreditsAndStaysResearchedAfterAReload()
     {
         SaveGameManager.StartNewGame("Pilot");
         SaveGameManager.AddCurrency(500);
-        Scene("ResearchCenterScene", ResearchCenterScene);
+        LoadScene("ResearchCenterScene");
         TechnologyNode Node(string name) { return Object.FindObjectsOfType<TechnologyNode>().FirstOrDefault(n => n.Technology.Name == name); }
         Assert.NotNull(Node("Reflective Bullets"));
         Assert.Null(Node("Piercing Bullets"));
@@ -162,44 +104,14 @@ public class LocationTests : GameTest
         Assert.Equal(200, SaveGameManager.Currency);
     }
 
-    private static UILabel Label<T>(string name) where T : Component
-    {
-        var label = Add<UILabel>(name);
-        label.gameObject.AddComponent<T>();
-        return label;
-    }
-
-    private static void PlanetLocationScene()
-    {
-        var navigator = Add<PlanetLocationNavigator>("PlanetNavigator");
-        navigator.MainPageObjects = new[] { Add<TweenPosition>("MainPage") };
-        navigator.DroneSelectionObjects = new[] { Add<TweenPosition>("DroneSelectionPage") };
-        var name = Label<DisplayLocationName>("LocationName");
-        name.GetComponent<DisplayLocationName>().Label = name;
-        var reward = Label<DisplayMissionReward>("MissionReward");
-        reward.GetComponent<DisplayMissionReward>().Label = reward;
-        var image = Add<Camera>("TerrainCamera").gameObject.AddComponent<GenerateTerrainImage>();
-        var terrain = Add<NimbatusTerrain>("PreviewTerrain");
-        terrain.DataGenerator = terrain.gameObject.AddComponent<NimbatusDataGenerator>();
-        terrain.DataGenerator.SphereRadius = 20f;
-        terrain.DataGenerator.BackgroundRadius = 24f;
-        terrain.ClimateZoneManager = terrain.gameObject.AddComponent<NimbatusClimateZoneManager>();
-        image.Terrain = terrain.gameObject.AddComponent<NimbatusStaticTerrain>();
-        Add<GoToDroneSelection>("LaunchButton").Page = EPlanetLocationPage.DroneSelection;
-        Add<NavigateToPlanetLocationPage>("BackButton").Page = EPlanetLocationPage.Main;
-        Add<ExitToMissionControl>("ExitButton");
-    }
-
     [Fact]
     public void TheMenusRandomPlanetIsVisitedAndItsScreenDescribesAndPreviewsIt()
     {
         SaveGameManager.StartNewGame("Pilot");
         StarmapManager.PlanetNames = null;
         StarmapManager.LocationPrefabs = null;
-        EngineHost.RegisterScene("PlanetLocationScene", Builder(PlanetLocationScene));
-        EngineHost.RegisterScene("MissionControlScene", () => { });
-        Scene("MainMenuScene", () => Add<VisitRandomPlanetLocation>("VisitPlanet"));
-        Click("VisitPlanet");
+        LoadScene("MainMenuScene");
+        Click("VisitPlanetButton");
         EngineHost.RunSeconds(1f);
 
         var planet = (StarmapPlanet)StarmapManager.CurrentLocation;
@@ -213,7 +125,7 @@ public class LocationTests : GameTest
         Assert.NotEmpty(Object.FindObjectsOfType<NimbatusTerrainChunk>());
         Assert.False(Find<Camera>("TerrainCamera").enabled);
 
-        Click("LaunchButton");
+        Click("ChooseDroneButton");
         Assert.Equal(EPlanetLocationPage.DroneSelection, PlanetLocationNavigator.CurrentPage);
         Click("BackButton");
         Assert.Equal(EPlanetLocationPage.Main, PlanetLocationNavigator.CurrentPage);
@@ -221,56 +133,12 @@ public class LocationTests : GameTest
         Assert.Equal("MissionControlScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
-    private static void RaceLocationScene()
-    {
-        var navigator = Add<RaceLocationNavigator>("RaceNavigator");
-        navigator.MainPageObjects = new[] { Add<TweenPosition>("MainPage") };
-        navigator.DemoMainPageObjects = new TweenPosition[0];
-        navigator.DroneSelectionObjects = new[] { Add<TweenPosition>("DroneSelectionPage") };
-        var slider = Add<UISlider>("BetSlider");
-        slider.gameObject.AddComponent<RaceBetSlider>().DisplayLabel = Add<UILabel>("BetLabel");
-        Add<PlaceRacingBet>("PlaceBetButton");
-        var rewards = Label<DisplayRaceRewards>("RaceRewards");
-        rewards.GetComponent<DisplayRaceRewards>().Label = rewards;
-        Add<GoToRaceDroneSelection>("ChooseDroneButton").Page = ERaceLocationPage.DroneSelection;
-        Add<LoadRaceScene>("StartRaceButton");
-    }
-
-    private static void RacingScene()
-    {
-        Add<SetRunningMode>("Mode").RunningMode = ERunningMode.DroneRace;
-        var track = Add<RaceTrackManager>("RaceTrack");
-        track.TrackPartSet = Resources.Load<TrackPartTileSet>("RaceTrack/TileSet");
-        track.RacerColors = new[] { Color.red, Color.green, Color.blue, Color.yellow };
-        var countdown = Add<StartRaceCountdown>("Countdown");
-        countdown.CountDownTween = countdown.gameObject.AddComponent<TweenPosition>();
-        countdown.CountdownLabel = countdown.gameObject.AddComponent<UILabel>();
-        countdown.Countdown = 3;
-        var board = Label<DisplayLeaderBoard>("LeaderBoard").GetComponent<DisplayLeaderBoard>();
-        board.Label = board.GetComponent<UILabel>();
-        board.PositionTween = board.gameObject.AddComponent<TweenPosition>();
-        var time = Label<DisplayRaceTime>("RaceTime").GetComponent<DisplayRaceTime>();
-        time.Label = time.GetComponent<UILabel>();
-        time.PositionTween = time.gameObject.AddComponent<TweenPosition>();
-        var reward = Label<DisplayRaceReward>("RaceReward").GetComponent<DisplayRaceReward>();
-        reward.Label = reward.GetComponent<UILabel>();
-        var picture = Add<Camera>("TrackCamera");
-        picture.orthographic = true;
-        picture.gameObject.AddComponent<TakeRaceTrackPicture>().RaceTrack = track;
-    }
-
     [Fact]
     public void ARaceWithABetRunsFromTheCountdownToTheFinishWithItsPlaceAndPayout()
     {
         At<StarmapRaceLocation>(4, 300);
-        EngineHost.RegisterScene("RacingScene", () =>
-        {
-            FlightTests.TestAreaScene();
-            Builder(RacingScene)();
-        });
-        EngineHost.RegisterScene("RaceLocationScene", Builder(RaceLocationScene));
-        Scene("MainMenuScene", () => Add<VisitRandomRaceLocation>("VisitRace"));
-        Click("VisitRace");
+        LoadScene("MainMenuScene");
+        Click("VisitRaceButton");
         var race = (StarmapRaceLocation)StarmapManager.CurrentLocation;
         Assert.Equal("RaceLocationScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Find<UISlider>("BetSlider").value = 0.5f;
@@ -283,7 +151,6 @@ public class LocationTests : GameTest
         Click("ChooseDroneButton");
         Assert.Equal(ERaceLocationPage.DroneSelection, RaceLocationNavigator.CurrentPage);
 
-        Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DronePartManager.ActiveDroneType = "Drone1";
         Click("StartRaceButton");
         EngineHost.RunSeconds(1f);
         var track = Object.FindObjectOfType<RaceTrackManager>();
@@ -333,14 +200,7 @@ public class LocationTests : GameTest
     public void TheBossLocationOpensOnItsMainPageAndSlidesToDroneSelection()
     {
         At<Assets.Nimbatus.Scripts.Starmap.Boss.StarmapBossLocation>(1, 0);
-        Scene("BossLocationScene", () =>
-        {
-            var navigator = Add<BossLocationNavigator>("BossNavigator");
-            navigator.MainPageObjects = new[] { Add<TweenPosition>("MainPage") };
-            navigator.DroneSelectionObjects = new[] { Add<TweenPosition>("DroneSelectionPage") };
-            Add<NavigateToBossLocationPage>("ChooseDroneButton").Page = EBossLocationPage.DroneSelection;
-            Add<NavigateToBossLocationPage>("BackButton").Page = EBossLocationPage.Main;
-        });
+        LoadScene("BossLocationScene");
         Assert.Equal(EBossLocationPage.Main, BossLocationNavigator.CurrentPage);
         Click("ChooseDroneButton");
         Assert.Equal(EBossLocationPage.DroneSelection, BossLocationNavigator.CurrentPage);

@@ -9,7 +9,7 @@ public class MainMenuTests : GameTest
     [Fact]
     public void PageButtonsSlideTheirPageInAndBackReturnsToMain()
     {
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
         Assert.Equal(EMainMenuPage.Main, MainMenuNavigator.CurrentPage);
 
         Click("NewGameButton");
@@ -28,7 +28,7 @@ public class MainMenuTests : GameTest
     [Fact]
     public void ANamedNewGameGetsItsOwnSaveFolderAndIsListed()
     {
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
         Click("NewGameButton");
         Click("NameInput");
         EngineHost.Type("Alice\n");

@@ -55,7 +55,7 @@ public class MenuOptionsTests : GameTest
     [Fact]
     public void SlidersAndTogglesWriteTheSettingsThatReachSoundAndScreen()
     {
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
         Click("OptionsButton");
         var page = Find<TweenPosition>("OptionsPage").gameObject;
         page.SetActive(false);
@@ -81,33 +81,18 @@ public class MenuOptionsTests : GameTest
     [Fact]
     public void EscapePausesTheGameAndExitSavesTheWorldAndReturnsToTheMenu()
     {
-        EngineHost.RegisterScene("MainMenuScene", MainMenuScene.Build);
-        LoadScene("MainScene", () =>
-        {
-            new GameObject("Mode").AddComponent<SetRunningMode>().RunningMode = ERunningMode.Normal;
-            new GameObject("World").AddComponent<WorldController>().GenerateTerrain = false;
-            var menu = new GameObject("IngameMenu");
-            menu.SetActive(false);
-            var show = menu.AddComponent<ShowIngameMenu>();
-            var tween = menu.AddComponent<TweenPosition>();
-            tween.to = Vector3.one;
-            tween.duration = 0.2f;
-            show.OptionsMenu = new GameObject("Options").AddComponent<TweenPosition>();
-            show.MainMenu = new GameObject("Main").AddComponent<TweenPosition>();
-            menu.SetActive(true);
-            new GameObject("Resume").AddComponent<UnpauseGame>();
-            new GameObject("Exit").AddComponent<ExitToMainMenu>();
-        });
+        SaveGameManager.StartNewGame("Pilot");
+        LoadScene("MainScene");
 
         EngineHost.SetKey(KeyCode.Escape, true);
         EngineHost.RunSeconds(1f);
         Assert.True(RuntimeGlobals.IsGamePaused);
         Assert.Equal(1f, Find<TweenPosition>("IngameMenu").tweenFactor);
-        Click("Resume");
+        Click("ResumeButton");
         Assert.False(RuntimeGlobals.IsGamePaused);
         Assert.Equal(0f, Find<TweenPosition>("IngameMenu").tweenFactor);
 
-        Click("Exit");
+        Click("ExitButton");
         EngineHost.RunSeconds(0.5f);
 
         Assert.True(WorldController.HasSavedGame());
@@ -119,16 +104,15 @@ public class MenuOptionsTests : GameTest
     [Fact]
     public void TheMenuSlidesOutBeforeTheSceneLoadsAndTheLoadingFlagStaysUpUntilItHas()
     {
-        LoadScene("MainMenuScene", MainMenuScene.Build);
-        var loadScene = new GameObject("TestDrive").AddComponent<LoadScene>();
-        loadScene.SceneName = "TestAreaScene";
+        SaveGameManager.StartNewGame("Pilot");
+        LoadScene("MainMenuScene");
 
-        loadScene.OnClick();
+        GameObject.Find("WeaponWorkshopButton").SendMessage("OnClick");
         EngineHost.RunSeconds(0.3f);
         Assert.Equal(EMainMenuPage.None, MainMenuNavigator.CurrentPage);
         Assert.Equal("MainMenuScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         EngineHost.RunSeconds(0.3f);
-        Assert.Equal("TestAreaScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal("WeaponWorkshopScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
         NimbatusSceneManager.ReloadCurrentScene();
         Assert.True(RuntimeGlobals.IsGameLoading);
@@ -136,14 +120,6 @@ public class MenuOptionsTests : GameTest
         Assert.False(RuntimeGlobals.IsGameLoading);
 
         // A loading scene keeps the flag up until the scene it loads is there.
-        EngineHost.RegisterScene("LoadingScene", () =>
-        {
-            var loader = new GameObject("Loader");
-            loader.SetActive(false);
-            loader.AddComponent<SceneLoader>().SceneName = "MainMenuScene";
-            loader.GetComponent<SceneLoader>().LoadCustomScene = true;
-            loader.SetActive(true);
-        });
         NimbatusSceneManager.LoadScene("LoadingScene");
         EngineHost.Step();
         Assert.Equal("LoadingScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -179,7 +155,7 @@ public class MenuOptionsTests : GameTest
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
             try
             {
-                LoadScene("MainMenuScene", MainMenuScene.Build);
+                LoadScene("MainMenuScene");
                 Click("WebsiteLink");
                 Click("FeedbackLink");
                 Click("SubscribeButton");
@@ -224,41 +200,39 @@ public class MenuOptionsTests : GameTest
         Assert.Contains("OpenURL: mailto:feedback@example.com?subject=Feedback%20on%20the%20game&body=Hello%20team%2C", output.ToString());
     }
 
-    private static void DemoScene(bool demo)
-    {
-        var demoMode = new GameObject("Demo");
-        demoMode.SetActive(false);
-        demoMode.AddComponent<DemoMode>().DemoModeActive = demo;
-        demoMode.SetActive(true);
-        new GameObject("FullGameOnly").AddComponent<DisableInDemoMode>();
-    }
-
     [Fact]
     public void TheDemoStartsItsOwnSaveAndHidesWhatTheDemoLacks()
     {
-        LoadScene("DemoMenu", () => DemoScene(true));
+        MainMenuScene.Demo = true;
+        LoadScene("MainMenuScene");
 
         Assert.True(RuntimeGlobals.DemoMode);
-        Assert.Null(GameObject.Find("FullGameOnly"));
-        Assert.Equal(EMainMenuPage.DemoMain, MainMenuNavigator.PageToLoad);
+        Assert.Null(GameObject.Find("ExitButton"));
+        Assert.Equal(EMainMenuPage.DemoMain, MainMenuNavigator.CurrentPage);
         Assert.Equal("Demo", SaveGameManager.GetAllSaveGames().Single().Name);
+        Assert.All(ItemManager.ItemCache, item => Assert.True(item.Unlocked));
+        // A page asked for on the way back, as ExitToMainMenu asks, opens instead.
+        MainMenuNavigator.PageToLoad = EMainMenuPage.DemoMissionSelection;
+        LoadScene("MainMenuScene");
+        Assert.Equal(EMainMenuPage.DemoMissionSelection, MainMenuNavigator.CurrentPage);
 
         MainMenuNavigator.PageToLoad = EMainMenuPage.Main;
-        LoadScene("FullMenu", () => DemoScene(false));
+        MainMenuScene.Demo = false;
+        LoadScene("MainMenuScene");
 
         Assert.False(RuntimeGlobals.DemoMode);
-        Assert.NotNull(GameObject.Find("FullGameOnly"));
+        Assert.NotNull(GameObject.Find("ExitButton"));
         Assert.Equal(EMainMenuPage.Main, MainMenuNavigator.PageToLoad);
     }
 
     [Fact]
     public void AConsoleLineRunsItsCommandWithTheMoneyAndItemsOfTheLoadedGame()
     {
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
         Click("NewGameButton");
         Click("SaveNameButton");
         // The menu is loaded again, so the command is registered a second time.
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
 
         Assert.False(DeveloperConsole.Execute("Give me all my money"));
         Assert.True(DeveloperConsole.Execute("give me all your money"));

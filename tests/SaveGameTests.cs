@@ -37,7 +37,7 @@ public class SaveGameTests : GameTest
     [Fact]
     public void SaveGamesAreListedOnceAndLoadingOneSavesTheOtherFirst()
     {
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
         NewGame("Alice");
         SaveGameManager.AddCurrency(100);
         Click("BackButton");
@@ -60,12 +60,7 @@ public class SaveGameTests : GameTest
     [Fact]
     public void ANewWorldIsSavedOnExitAndContinuedWithItsSeed()
     {
-        EngineHost.RegisterScene("MainScene", () =>
-        {
-            new GameObject("World").AddComponent<WorldController>().GenerateTerrain = false;
-            new GameObject("ExitButton").AddComponent<ExitToDroneSelection>();
-        });
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
         NewGame("Alice");
         Assert.Null(Object.FindObjectsOfType<ContinueLastGame>().FirstOrDefault());
 
@@ -73,7 +68,7 @@ public class SaveGameTests : GameTest
         EngineHost.RunSeconds(0.5f);
         var seed = WorldController.Seed;
         Assert.Equal("MainScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        Click("ExitButton");
+        Click("DroneSelectionButton");
         EngineHost.RunSeconds(0.5f);
 
         Assert.Equal(EMainMenuPage.SpaceShip, MainMenuNavigator.CurrentPage);
@@ -92,7 +87,7 @@ public class SaveGameTests : GameTest
     [Fact]
     public void PlayerProgressComesBackWithItsSaveGameAndShowsInTheMenu()
     {
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
         NewGame("Alice");
         PlayerManager.Instance.AddExperience(3000);
         PlayerManager.Instance.IncreaseTravelDistance();
@@ -123,7 +118,7 @@ public class SaveGameTests : GameTest
     [Fact]
     public void EachSaveGameKeepsItsOwnGlobalStatistics()
     {
-        LoadScene("MainMenuScene", MainMenuScene.Build);
+        LoadScene("MainMenuScene");
         NewGame("Alice");
         StatisticManager.AddValue(EStatisticValue.EnemiesKilled, 3, EStatisticValueGroup.Player, true);
         var alice = SaveGameManager.GetSaveGameFolderPath();

@@ -18,66 +18,6 @@ using Xunit;
 
 public class StarmapTests : GameTest
 {
-    /// <summary>Mission control: the managers, the map, its pages and the comm hub.</summary>
-    public static void MissionControlScene()
-    {
-        var root = NewSceneRoot();
-        TweenPosition[] Page(string name) { return new[] { Add<TweenPosition>(name) }; }
-        UILabel Label(string name, GameObject parent = null) { return Add<UILabel>(name, parent); }
-        Add<PlayerManager>("Player Progress");
-        Add<ItemManager>("Items");
-        Add<StatisticManager>("Statistics");
-        Add<FactionManager>("Factions");
-        Add<StarmapManager>("Starmap Manager");
-        var travel = Add<StarmapTravelManager>("Travel");
-        travel.TravelProgressSprite = Add<UISprite>("TravelProgress");
-        travel.SpaceShip = Add<Transform>("TravelShip");
-
-        var navigator = Add<MissionControlNavigator>("MissionControl");
-        navigator.MainPageObjects = Page("MainPage");
-        navigator.TravelPageObjects = Page("TravelPage");
-        navigator.TravelEventPageObjects = Page("TravelEventPage");
-        navigator.TravelEventOutcomePageObjects = Page("OutcomePage");
-        navigator.DroneSelectionPageObjects = Page("DroneSelectionPage");
-        navigator.GameOverPageObjects = Page("GameOverPage");
-
-        // The map's prefabs: templates kept under an inactive holder, as a prefab stays out of the scene.
-        var prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
-        var map = Add<DisplayStarmap>("Starmap");
-        map.LinkPrefab = Add<StarmapLocationLink>("Link", prefabs);
-        map.BorderPrefab = Add<StarmapLocationBorder>("Border", prefabs);
-        map.BorderPrefab.BorderSprite = map.BorderPrefab.gameObject.AddComponent<tk2dSprite>();
-        var details = Add<ShowStarmapLocationDetails>("LocationDetails");
-        details.gameObject.AddComponent<TweenPosition>();
-        details.LocationNameLabel = Label("LocationName");
-
-        var travelEvent = Add<DisplayTravelEvent>("TravelEvent");
-        travelEvent.TitleLabel = Label("EventTitle");
-        travelEvent.TextLabel = Label("EventText");
-        travelEvent.DecisionRows = Enumerable.Range(1, 3).Select(i =>
-        {
-            var row = Add<SelectEventDecision>("Decision" + i);
-            row.DescriptionLabel = row.gameObject.AddComponent<UILabel>();
-            row.AdditionalLabel = Label("Additional", row.gameObject);
-            return row;
-        }).ToArray();
-        var outcome = Add<DisplayEventOutcome>("Outcome");
-        outcome.TitleLabel = Label("OutcomeTitle");
-        outcome.DescriptionLabel = Label("OutcomeDescription");
-        outcome.EffectsLabel = Label("OutcomeEffects");
-
-        Add<CommHubNavigator>("CommHub").MainPageObjects = Page("CommHubPage");
-        var factions = Add<FillupFactionList>("Factions List");
-        factions.ItemGrid = factions.gameObject.AddComponent<UIGrid>();
-        factions.ItemPanel = factions.gameObject.AddComponent<UIScrollView>();
-        factions.ItemPrefab = Resources.Load<GameObject>("GUI/ReputationRow");
-        var level = Add<DisplayPlayerLevel>("PlayerLevel");
-        level.LevelLabel = level.gameObject.AddComponent<UILabel>();
-        level.CurrentExpDisplaySprite = level.gameObject.AddComponent<UISprite>();
-        root.SetActive(true);
-    }
-
     /// <summary>A saved game with credits whose current location is the planet of the seed.</summary>
     private static void SavedGameAt(int seed)
     {
@@ -90,11 +30,7 @@ public class StarmapTests : GameTest
         planet.InitializeFromSeed(seed);
         StarmapManager.CurrentLocation = planet;
         SaveGameManager.SaveGame();
-        foreach (var location in StarmapManager.LocationPrefabs)
-        {
-            EngineHost.RegisterScene(location.LocationSceneName, () => { });
-        }
-        LoadScene("MissionControlScene", MissionControlScene);
+        LoadScene("MissionControlScene");
     }
 
     [Fact]
@@ -127,7 +63,7 @@ public class StarmapTests : GameTest
         var destination = StarmapLocation.AllLocations.First(l => l.CurrentIteration == 1);
         destination.SendMessage("OnClick");
         Random.InitState(3);
-        StarmapTravelManager.StartTravel();
+        Click("TravelButton");
         EngineHost.RunSeconds(2f);
 
         Assert.Equal(EMissionControlPage.TravelEvent, MissionControlNavigator.CurrentPage);
@@ -140,14 +76,14 @@ public class StarmapTests : GameTest
         Assert.Equal(500 - StarmapManager.TravelFee, SaveGameManager.Currency);
         Assert.Contains("+ 50 Police Reputation", Find<UILabel>("OutcomeEffects").text);
 
-        StarmapTravelManager.ContinueTravel();
+        Click("ContinueTravelButton");
         EngineHost.RunSeconds(2f);
         Assert.Equal(destination.LocationSceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         var name = StarmapManager.CurrentLocation.Name;
         Assert.Equal(destination.UniqueId, StarmapManager.CurrentLocation.UniqueId);
         SaveGameManager.SaveGame();
         StarmapManager.CurrentLocation = null;
-        LoadScene("MissionControlScene", MissionControlScene);
+        LoadScene("MissionControlScene");
         Assert.Equal(name, Find<UILabel>("LocationName").text);
         Assert.Equal(50f, FactionManager.Instance.GetReputation(EFactionType.Police));
     }
@@ -160,7 +96,7 @@ public class StarmapTests : GameTest
         Assert.Equal(0f, FactionManager.Instance.AddReputation(EFactionType.Police, -30f));
         SaveGameManager.SaveGame();
         SaveGameManager.LoadGame(SaveGameManager.GetSaveGameFolderPath());
-        LoadScene("MissionControlScene", MissionControlScene);
+        LoadScene("MissionControlScene");
 
         var rows = Object.FindObjectsOfType<ReputationDisplay>().ToDictionary(r => r.FactionLabel.text);
         Assert.Equal(new[] { "Pirates", "Police" }, rows.Keys.OrderBy(k => k));
@@ -178,34 +114,16 @@ public class StarmapTests : GameTest
         SavedGameAt(7);
         StarmapLocation.AllLocations.First(l => l.CurrentIteration == 1).SendMessage("OnClick");
         Random.InitState(1);
-        StarmapTravelManager.StartTravel();
+        Click("TravelButton");
         EngineHost.RunSeconds(2f);
         Assert.Equal("Pirate Toll", Find<UILabel>("EventTitle").text);
         Click("Decision2");
         Assert.Equal(EMissionControlPage.DroneSelection, MissionControlNavigator.CurrentPage);
 
         // The drone selection's launch loads the decision's scene with the chosen drone.
-        DronePartManager.ActiveDroneType = "Drone1";
-        WorldController.MapToLoad = "TestDrive";
-        LoadScene(StarmapTravelManager.CurrentEventDecision.CustomSceneName, () =>
-        {
-            FlightTests.TestAreaScene();
-            new GameObject("Enemies").AddComponent<EnemyManager>();
-            new GameObject("Factions").AddComponent<FactionManager>();
-            var intro = new GameObject("Intro").AddComponent<IntroDisplayManager>();
-            intro.Tween = intro.gameObject.AddComponent<TweenPosition>();
-            intro.TitleLabel = intro.gameObject.AddComponent<UILabel>();
-            intro.TextLabel = new GameObject("IntroText").AddComponent<UILabel>();
-            var waves = new GameObject("Waves");
-            waves.SetActive(false);
-            var attack = waves.AddComponent<WaveAttackManager>();
-            attack.TotalWaveCount = 1;
-            attack.TimePerWave = 60f;
-            attack.SpawnTransforms = new[] { new GameObject("Spawn").transform };
-            attack.SpawnTransforms[0].position = new Vector3(30f, 0f, 0f);
-            waves.SetActive(true);
-            new GameObject("ContinueButton").AddComponent<ContinueTravel>();
-        });
+        Click("LaunchButton");
+        EngineHost.RunSeconds(1f);
+        Assert.Equal("WaveAttackScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         RuntimeGlobals.NimbatusPlayer.Rigidbody.isKinematic = true;
         var enemies = Object.FindObjectsOfType<Enemy>();
         Assert.NotEmpty(enemies);
@@ -233,7 +151,7 @@ public class StarmapTests : GameTest
         SavedGameAt(7);
         SaveGameManager.RemoveCurrency(SaveGameManager.Currency - 40);
         StarmapLocation.AllLocations.First(l => l.CurrentIteration == 1).SendMessage("OnClick");
-        StarmapTravelManager.StartTravel();
+        Click("TravelButton");
         EngineHost.RunSeconds(2f);
         Assert.Equal(-10, SaveGameManager.Currency);
         Assert.Equal("Debt Collectors", Find<UILabel>("EventTitle").text);

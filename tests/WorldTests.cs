@@ -13,51 +13,6 @@ using Xunit;
 
 public class WorldTests : GameTest
 {
-    /// <summary>The planet level: a small planet, its terrains and the world controller.</summary>
-    public static void MainScene()
-    {
-        var root = NewSceneRoot();
-        Add<SetRunningMode>("Mode").RunningMode = ERunningMode.Normal;
-        Add<ItemManager>("Items");
-        Add<Assets.Nimbatus.Scripts.Characters.Player.PlayerManager>("Player Progress");
-        Add<TechnologyManager>("Technology");
-        Add<TerrainTaskManager>("Tasks");
-        Add<Assets.Nimbatus.Scripts.Characters.Enemies.EnemyManager>("Enemies");
-        var bosses = Add<Assets.Nimbatus.Scripts.Characters.Enemies.BossManager>("Bosses");
-        bosses.BossColors = new[] { Color.red };
-        bosses.BossHealthbar = Add<Assets.Nimbatus.GUI.MainScene.Scripts.ShowHealthBar>("BossHealthBar");
-        bosses.BossHealthbar.gameObject.AddComponent<TweenPosition>();
-        bosses.BossHealthbar.Bar = bosses.BossHealthbar.gameObject.AddComponent<UISprite>();
-        var camera = Add<Camera>("Main Camera");
-        camera.tag = "MainCamera";
-        camera.gameObject.AddComponent<Assets.Nimbatus.Scripts.Controls.CameraController>().UniqueId = "Camera";
-        var world = Add<WorldController>("World");
-        world.DataGenerator = world.gameObject.AddComponent<NimbatusDataGenerator>();
-        world.DataGenerator.SphereRadius = 48f;
-        world.DataGenerator.BackgroundRadius = 56f;
-        world.ClimateZoneManager = world.gameObject.AddComponent<NimbatusClimateZoneManager>();
-        NimbatusTerrain Terrain(string name, bool background)
-        {
-            var terrain = Add<NimbatusTerrain>(name, world.gameObject);
-            terrain.IsBackgroundTerrain = background;
-            terrain.DataGenerator = world.DataGenerator;
-            terrain.ClimateZoneManager = world.ClimateZoneManager;
-            terrain.WorldLocationManager = world.WorldLocationManager;
-            return terrain;
-        }
-        world.WorldLocationManager = Add<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.WorldLocationManager>("Locations");
-        world.ForeGroundTerrain = Terrain("Foreground", false);
-        world.BackgroundTerrain = Terrain("Background", true);
-        var player = Add<Rigidbody>("Player");
-        player.useGravity = false;
-        player.gameObject.layer = 9;
-        player.transform.position = new Vector3(0f, 70f, 0f);
-        player.gameObject.AddComponent<Assets.Nimbatus.Scripts.Characters.Player.NimbatusPlayer>().UniqueId = "Player";
-        var drone = Add<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DronePartManager>("Drone", player.gameObject);
-        Object.Instantiate(Resources.Load<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.RootDronePart>("Items/RootDronePart"), drone.transform).name = "RootDronePart";
-        root.SetActive(true);
-    }
-
     private static float[] Surface()
     {
         var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
@@ -70,7 +25,7 @@ public class WorldTests : GameTest
         SaveGameManager.StartNewGame("Pilot");
         WorldController.Seed = 11;
         WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene", MainScene);
+        LoadScene("MainScene");
         var first = Surface();
         var objects = Object.FindObjectsOfType<WorldTerrainObject>().Select(o => o.UniqueId + o.transform.position).OrderBy(s => s).ToArray();
         Assert.Contains(first, v => v > 0.5f);
@@ -80,7 +35,7 @@ public class WorldTests : GameTest
         WorldController.DeleteLevel("SaveGame");
         WorldController.Seed = 11;
         WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene", MainScene);
+        LoadScene("MainScene");
         Assert.Equal(first, Surface());
         Assert.Equal(objects, Object.FindObjectsOfType<WorldTerrainObject>().Select(o => o.UniqueId + o.transform.position).OrderBy(s => s).ToArray());
 
@@ -106,7 +61,7 @@ public class WorldTests : GameTest
         WorldController.DeleteLevel("SaveGame");
         WorldController.Seed = 12;
         WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene", MainScene);
+        LoadScene("MainScene");
         Assert.NotEqual(first, Surface());
     }
 
@@ -116,7 +71,7 @@ public class WorldTests : GameTest
         SaveGameManager.StartNewGame("Pilot");
         WorldController.Seed = 11;
         WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene", MainScene);
+        LoadScene("MainScene");
         var boulder = Object.FindObjectsOfType<PhysicWorldTerrainObject>().First();
         var start = boulder.transform.position;
         Assert.True(boulder.IsAttachedToTerrain());
@@ -207,7 +162,7 @@ public class WorldTests : GameTest
         SaveGameManager.StartNewGame("Pilot");
         WorldController.Seed = 11;
         WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene", MainScene);
+        LoadScene("MainScene");
         EngineHost.RunSeconds(1f);
 
         var location = Object.FindObjectOfType<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator>();

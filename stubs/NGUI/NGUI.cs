@@ -332,6 +332,15 @@ public class UIKeyNavigation : MonoBehaviour
     public GameObject onClick;
 }
 
+/// <summary>A button whose click runs the delegates that the scene gave it.</summary>
+public class UIButton : MonoBehaviour
+{
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    [JetBrains.Annotations.UsedImplicitly]
+    private void OnClick() { EventDelegate.Execute(onClick); }
+}
+
 public class UIKeyBinding : MonoBehaviour
 {
     public enum Action { PressAndClick, Select, All }

@@ -76,6 +76,7 @@ public sealed class NewsletterServer : IDisposable
         if (accepted)
         {
             lock (_addresses) _addresses.Add(email);
+            Console.WriteLine("Newsletter: kept " + email);
         }
         var answer = accepted ? "Subscribed" : "Not a subscription";
         var response = (accepted ? "HTTP/1.1 200 OK" : "HTTP/1.1 400 Bad Request") + "\r\nContent-Type: text/plain\r\nContent-Length: " + answer.Length + "\r\nConnection: close\r\n\r\n" + answer;

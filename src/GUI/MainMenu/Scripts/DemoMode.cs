@@ -11,14 +11,15 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
         {
             // The flag is set before any Start, so DisableInDemoMode can read it there.
             RuntimeGlobals.DemoMode = this.DemoModeActive;
-        }
 
-        public void Start()
-        {
-            // The demo page and the demo save only in demo mode.
+            // The demo page and the demo save only in demo mode, before any Start reads them: the
+            // demo page unless another page was asked for, and the save before ItemManager unlocks.
             if (this.DemoModeActive)
             {
-                MainMenuNavigator.PageToLoad = EMainMenuPage.DemoMain;
+                if (MainMenuNavigator.PageToLoad == EMainMenuPage.Main)
+                {
+                    MainMenuNavigator.PageToLoad = EMainMenuPage.DemoMain;
+                }
                 SaveGameManager.StartDemo();
             }
         }
