@@ -120,6 +120,9 @@ public static class MainMenuScene
         loadWorld.WorldToLoad = "SaveGame";
         loadWorld.NameLabel = loadWorld.GetComponent<UILabel>();
         Button<LoadScene>(status, "MissionControlButton", "Mission Control").SceneName = "MissionControlScene";
+        // A random planet or race becomes the star map's current location.
+        Button<VisitRandomPlanetLocation>(status, "PlanetButton", "Visit a Planet");
+        Button<VisitRandomRaceLocation>(status, "RaceButton", "Visit a Race");
         Button<StartNewGame>(spaceShipPage, "NewWorldButton", "New World");
         var workshop = Button<SetActiveDrone>(status, "WorkshopButton", "Drone Workshop");
         workshop.DroneName = "Drone1";

@@ -43,7 +43,7 @@ public static class MissionControlScene
         navigator.DroneSelectionPageObjects = new[] { droneSelection };
         navigator.GameOverPageObjects = new[] { Page(navigator.gameObject, "GameOverPage") };
         travel.TravelProgressSprite = Add<UISprite>("TravelProgress", travelPage.gameObject);
-        travel.SpaceShip = Add<Transform>("TravelShip", travelPage.gameObject);
+        travel.SpaceShip = Child(travelPage.gameObject, "TravelShip").transform;
 
         // The map's prefabs: templates kept under an inactive holder, as a prefab stays out of the scene.
         var prefabs = Child(null, "Prefabs");
