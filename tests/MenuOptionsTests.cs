@@ -246,30 +246,27 @@ public class MenuOptionsTests : GameTest
     [Fact]
     public void TheCamerasShowTheImageEffectsOfTheSettings()
     {
-        var camera = new GameObject("Camera");
-        camera.SetActive(false);
-        camera.AddComponent<Camera>();
-        var bloom = camera.AddComponent<SENaturalBloomAndDirtyLens>();
-        var vignetting = camera.AddComponent<VignetteAndChromaticAberration>();
-        var fps = camera.AddComponent<FPSCounter>();
-        var shafts = camera.AddComponent<SunShafts>();
-        camera.AddComponent<ChangeShaftColor>();
-        var controller = camera.AddComponent<CameraController>();
-        controller.MinZoom = 5f;
-        controller.MaxZoom = 50f;
-        camera.SetActive(true);
+        LoadScene("MainMenuScene");
+        NimbatusClimateZoneManager.SelectedBackgroundColor = Color.blue;
+        EngineHost.Step();
+        Assert.Equal(Color.blue, Find<SunShafts>("Menu Camera").sunColor);
+
+        SaveGameManager.StartNewGame("Pilot");
+        LoadScene("TestAreaScene");
+        var camera = GameObject.Find("Main Camera");
+        var bloom = camera.GetComponent<SENaturalBloomAndDirtyLens>();
+        var vignetting = camera.GetComponent<VignetteAndChromaticAberration>();
+        var fps = camera.GetComponent<FPSCounter>();
         GameSettings.BloomActive = true;
         GameSettings.BloomIntensity = 8f;
         GameSettings.VignettingActive = false;
-        NimbatusClimateZoneManager.SelectedBackgroundColor = Color.blue;
 
         EngineHost.Step();
         Assert.True(bloom.enabled);
         Assert.Equal(0.8f, bloom.bloomIntensity, 3);
         Assert.False(vignetting.enabled);
         Assert.False(fps.enabled);
-        Assert.Equal(Color.blue, shafts.sunColor);
-        Assert.Same(controller, RuntimeGlobals.Camera);
+        Assert.Same(camera.GetComponent<CameraController>(), RuntimeGlobals.Camera);
 
         DeveloperConsole.Execute("ToggleFPS");
         DeveloperConsole.Execute("ToggleWireframe");

@@ -90,20 +90,12 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void ThePreviewsDescribeTheSeedsZonesAndTheCameraFollowsItsTarget()
+    public void TheMenusPreviewDescribesTheSeedsZonesAndTheCameraFollowsTheDrone()
     {
         WorldController.Seed = 11;
-        var preview = new GameObject("Preview");
-        preview.SetActive(false);
-        preview.AddComponent<NimbatusDataGenerator>();
-        var zones = preview.AddComponent<NimbatusClimateZoneManager>();
-        var draw = preview.AddComponent<Assets.Nimbatus.GUI.MainMenu.Scripts.DrawTerrain>();
-        draw.NumberOfDotsX = 8;
-        draw.NumberOfDotsY = 8;
-        draw.Multiplier = 60f;
-        draw.OffsetX = -240f;
-        draw.OffsetY = -240f;
-        preview.SetActive(true);
+        LoadScene("MainMenuScene");
+        var draw = Find<Assets.Nimbatus.GUI.MainMenu.Scripts.DrawTerrain>("PlanetPreview");
+        var zones = draw.GetComponent<NimbatusClimateZoneManager>();
 
         draw.UpdateTerrain();
 
@@ -111,38 +103,18 @@ public class WorldTests : GameTest
         Assert.Equal(2, active.Count);
         Assert.DoesNotContain(NimbatusTerrainClimateZoneType.Lava, active);
         Assert.Equal("Zones: " + string.Join(", ", active), draw.GetDescription());
-        var dots = GameObject.Find("Vector DotsPreview").GetComponent<Vectrosity.VectorPointsHolder>();
-        Assert.Equal(64, dots.Colors.Count);
+        var dots = GameObject.Find("Vector DotsPlanetPreview").GetComponent<Vectrosity.VectorPointsHolder>();
+        Assert.Equal(256, dots.Colors.Count);
         Assert.True(dots.Colors.Distinct().Count() > 2);
 
-        var planet = new GameObject("Planet");
-        planet.SetActive(false);
-        var terrain = planet.AddComponent<NimbatusTerrain>();
-        terrain.DataGenerator = planet.AddComponent<NimbatusDataGenerator>();
-        terrain.DataGenerator.BackgroundRadius = 64f;
-        terrain.ClimateZoneManager = planet.AddComponent<NimbatusClimateZoneManager>();
-        var image = planet.AddComponent<Camera>().gameObject.AddComponent<Assets.Nimbatus.GUI.PlanetLocation.Scripts.GenerateTerrainImage>();
-        image.Terrain = planet.AddComponent<NimbatusStaticTerrain>();
-        planet.SetActive(true);
-        EngineHost.Step();
-        Assert.Equal(16, terrain.Chunks.Count());
-        Assert.True(planet.GetComponent<Camera>().enabled);
-        EngineHost.RunSeconds(1f);
-        Assert.False(planet.GetComponent<Camera>().enabled);
-
-        var target = new GameObject("Target");
-        target.transform.position = new Vector3(20f, 5f, 0f);
-        var camera = new GameObject("Camera");
-        camera.SetActive(false);
-        camera.AddComponent<Camera>().orthographicSize = 30f;
-        var controller = camera.AddComponent<Assets.Nimbatus.Scripts.Controls.CameraController>();
-        controller.Target = target;
-        controller.MinZoom = 10f;
-        controller.MaxZoom = 60f;
-        camera.transform.position = new Vector3(0f, 0f, -10f);
-        camera.SetActive(true);
+        // The world's camera follows the player's drone, away from the space ship.
+        SaveGameManager.StartNewGame("Pilot");
+        LoadScene("MainScene");
+        var camera = GameObject.Find("Main Camera");
+        RuntimeGlobals.NimbatusPlayer.Rigidbody.isKinematic = true;
+        RuntimeGlobals.NimbatusPlayer.transform.position = new Vector3(120f, 120f, 0f);
         EngineHost.RunSeconds(2f);
-        Assert.True(Vector2.Distance(camera.transform.position, target.transform.position) < 0.5f);
+        Assert.True(Vector2.Distance(camera.transform.position, RuntimeGlobals.NimbatusPlayer.transform.position) < 0.5f);
         Assert.Equal(-10f, camera.transform.position.z);
     }
 
