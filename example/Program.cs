@@ -30,6 +30,7 @@ public static class Program
         {
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + newsletter.Port);
         }
+        ProjectSettings();
         RegisterScenes();
         NimbatusSceneManager.LoadScene("MainMenuScene");
         EngineHost.RunSeconds(1f);
@@ -52,6 +53,19 @@ public static class Program
             }
         }
         EngineHost.Quit();
+    }
+
+    /// <summary>
+    /// The project's physics setting, which Unity keeps outside the scripts: as the collision masks
+    /// of RuntimeGlobals imply, the player (layer 9) and its shots (10) pass through each other, the
+    /// enemies (8) and theirs (11) too, and shots pass through shots.
+    /// </summary>
+    public static void ProjectSettings()
+    {
+        foreach (var pair in new[] { (9, 9), (9, 10), (8, 8), (8, 11), (10, 10), (10, 11), (11, 11) })
+        {
+            Physics.IgnoreLayerCollision(pair.Item1, pair.Item2);
+        }
     }
 
     /// <summary>Every scene that the game loads, each built by its file under example/.</summary>

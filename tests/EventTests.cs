@@ -28,9 +28,9 @@ public class EventTests : GameTest
     {
         var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
         var open = 0;
-        for (var x = -40; x < 40; x++)
-            for (var y = -40; y < 40; y++)
-                if (new Vector2(x, y).magnitude < 36f && terrain.GetData(new Vector3(x, y, 0f)).Value.Volume < 0.5f)
+        for (var x = -72; x < 72; x++)
+            for (var y = -72; y < 72; y++)
+                if (new Vector2(x, y).magnitude < 72f && terrain.GetData(new Vector3(x, y, 0f)).Value.Volume < 0.5f)
                     open++;
         return open;
     }
@@ -45,23 +45,23 @@ public class EventTests : GameTest
         var shower = WorldEventManager.GetWorldEvent(WorldEventType.MeteorShower);
         Assert.Equal(30f, shower.Duration);
 
-        var hurt = 0;
+        // A target stands in the way of the first two meteors that come near the planet; the others strike it.
+        var targets = new System.Collections.Generic.List<Assets.Nimbatus.Scripts.Combat.HealthPool>();
+        var aimed = new System.Collections.Generic.HashSet<Meteor>();
         for (var frame = 0; frame < 800; frame++)
         {
             EngineHost.Step();
-            foreach (var meteor in Object.FindObjectsOfType<Meteor>().Where(m => !m.GetComponent<Rigidbody>().isKinematic && m.transform.position.magnitude < 30f))
+            foreach (var meteor in Object.FindObjectsOfType<Meteor>().Where(m => !m.GetComponent<Rigidbody>().isKinematic && m.transform.position.magnitude < 70f && aimed.Count < 2 && aimed.Add(m)))
             {
                 var target = new GameObject("Target");
-                target.transform.position = meteor.transform.position + Vector3.right;
+                target.transform.position = meteor.transform.position + meteor.GetComponent<Rigidbody>().velocity.normalized * 3f;
                 target.AddComponent<SphereCollider>();
-                var health = target.AddComponent<Assets.Nimbatus.Scripts.Combat.HealthPool>();
-                meteor.SendMessage("OnCollisionEnter", new Collision { collider = target.GetComponent<Collider>() });
-                hurt += health.CurrentHealth < health.MaxHealth ? 1 : 0;
+                targets.Add(target.AddComponent<Assets.Nimbatus.Scripts.Combat.HealthPool>());
             }
         }
 
         Assert.True(OpenCells() > open + 10, $"open {open} -> {OpenCells()} meteors " + string.Join(";", Object.FindObjectsOfType<Meteor>().Select(m => m.transform.position.ToString())));
-        Assert.True(hurt > 0);
+        Assert.Contains(targets, t => t.CurrentHealth < t.MaxHealth);
         RuntimeGlobals.WorldController.Save();
         WorldController.ContinueLastGame();
         EngineHost.Step();
@@ -78,13 +78,11 @@ public class EventTests : GameTest
         EngineHost.Step();
         var snow = Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules.Thrower.ParticleImpact>().Single();
         Assert.True(snow.transform.position.y > RuntimeGlobals.NimbatusPlayer.transform.position.y + 90f);
+        // A target under the falling snow.
         var target = new GameObject("Target").AddComponent<SphereCollider>();
+        target.transform.position = new Vector3(snow.transform.position.x, snow.transform.position.y - 40f, 0f);
         var health = target.gameObject.AddComponent<Assets.Nimbatus.Scripts.Combat.HealthPool>();
-        snow.GetComponent<ParticleSystem>().CollisionEvents[target.gameObject] = new System.Collections.Generic.List<ParticleCollisionEvent>
-        {
-            new ParticleCollisionEvent { colliderComponent = target, intersection = target.transform.position, normal = Vector3.up }
-        };
-        snow.SendMessage("OnParticleCollision", target.gameObject);
+        EngineHost.RunSeconds(5f);
         Assert.True(health.CurrentHealth < health.MaxHealth);
 
         Assert.True(DeveloperConsole.Execute("StartEvent HarvesterAttack 0"));
@@ -115,10 +113,10 @@ public class EventTests : GameTest
         EngineHost.Step();
         Assert.Equal("Return to Spaceship", status.StatusLabel.text);
         var credits = SaveGameManager.Currency;
-        var drone = DronePartManager.ActiveRootDronePart.GetComponent<Collider>();
-        ship.GetComponent<SpaceShip>().LandingZone.SendMessage("OnTriggerEnter", drone);
-        ship.GetComponent<SpaceShip>().LandingZone.SendMessage("OnTriggerEnter", drone);
-        EngineHost.Step();
+        // The drone lands in the ship's zone; each of its parts enters it.
+        RestTheDrone();
+        RuntimeGlobals.NimbatusPlayer.transform.position = ship.GetComponent<SpaceShip>().LandingZone.transform.position;
+        EngineHost.Frames(3);
 
         Assert.Equal(credits + (int)(mission.BaseCurrencyReward * 1.2f), SaveGameManager.Currency);
         Assert.True(planet.HasBeenCompleted);
@@ -133,16 +131,15 @@ public class EventTests : GameTest
         SaveGameManager.StartNewGame("Pilot");
         PlanetLevel(11);
         RestTheDrone();
-        var part = DronePartManager.ActiveRootDronePart.GetComponent<Collider>();
+        var part = DronePartManager.ActiveRootDronePart.transform;
         var energy = EnergyManager.GetCurrentCapacity();
         EnergyManager.UseEnergy(50f);
-        var pickup = Object.Instantiate(Resources.Load<Pickup>("Items/Pickups/EnergyPickup"));
-        pickup.SendMessage("OnTriggerEnter", part);
+        // Pickups in the drone's way, just above its top part.
+        Object.Instantiate(Resources.Load<Pickup>("Items/Pickups/EnergyPickup"), part.TransformPoint(new Vector3(0f, 1.9f, 0f)), Quaternion.identity);
         EngineHost.RunSeconds(0.5f);
         Assert.InRange(EnergyManager.GetCurrentCapacity(), energy - 40.01f, energy - 39.5f);
 
-        var speed = Object.Instantiate(Resources.Load<Pickup>("Items/Pickups/SpeedPickup"));
-        speed.SendMessage("OnTriggerEnter", part);
+        Object.Instantiate(Resources.Load<Pickup>("Items/Pickups/SpeedPickup"), part.TransformPoint(new Vector3(0f, 1.9f, 0f)), Quaternion.identity);
         EngineHost.RunSeconds(1f);
         Assert.Equal(5f, RuntimeGlobals.DroneSettings.SpeedModifier);
         EngineHost.RunSeconds(5f);

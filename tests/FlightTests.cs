@@ -42,28 +42,10 @@ public class FlightTests : GameTest
         return target.AddComponent<HealthPool>();
     }
 
-    /// <summary>Runs frames and, as the host does, tells each shot what it hits.</summary>
-    private static void Run(float seconds)
-    {
-        for (var frame = 0; frame < seconds / EngineHost.FrameStep; frame++)
-        {
-            EngineHost.Step();
-            foreach (var shot in Object.FindObjectsOfType<Projectile>().Where(p => p.Collider.enabled))
-            {
-                var hit = Physics.OverlapSphere(shot.transform.position, 0.5f).FirstOrDefault(c => c.GetComponent<HealthPool>() != null && c.GetComponentInParent<DronePart>() == null);
-                if (hit != null)
-                {
-                    var contact = new ContactPoint { point = shot.transform.position, normal = -shot.transform.right, thisCollider = shot.Collider, otherCollider = hit };
-                    shot.SendMessage("OnCollisionEnter", new Collision { collider = hit, contacts = new[] { contact } });
-                }
-            }
-        }
-    }
-
     private static void Hold(KeyCode key, float seconds)
     {
         EngineHost.SetKey(key, true);
-        Run(seconds);
+        EngineHost.RunSeconds(seconds);
         EngineHost.SetKey(key, false);
         EngineHost.Step();
     }

@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Console.SetOut(Output);
         EngineHost.Reset();
+        Program.ProjectSettings();
         // A new start of the game: no save game is loaded yet.
         var saveGames = typeof(Assets.Nimbatus.Scripts.Persistence.SaveGameManager);
         saveGames.GetField("_current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);

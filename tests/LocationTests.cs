@@ -172,8 +172,7 @@ public class LocationTests : GameTest
 
         var finish = track.CurrentParts.Last.Value;
         player.transform.position = finish.transform.position;
-        finish.SendMessage("OnTriggerEnter", DronePartCollider());
-        EngineHost.Step();
+        EngineHost.Frames(2);
         Assert.Equal(1, race.FinishPlace);
         Assert.Equal(500, SaveGameManager.Currency);
         Assert.Equal(100, PlayerManager.Instance.Experience);
@@ -184,11 +183,6 @@ public class LocationTests : GameTest
         StarmapManager.LoadCurrentLocation();
         Assert.Equal(LabelHelperOrange() + "1. Place !", race.GetEndScreenStatusText());
         Assert.Equal(300, race.CalculateReward());
-    }
-
-    private static Collider DronePartCollider()
-    {
-        return Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DronePartManager.ActiveRootDronePart.GetComponent<Collider>();
     }
 
     private static string LabelHelperOrange()

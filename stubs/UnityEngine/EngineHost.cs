@@ -66,6 +66,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             SceneBuilders.Clear();
             Resources.Cache.Clear();
+            Physics.Reset();
             PlayerPrefs.Reload();
             QuitRequested = false;
         }

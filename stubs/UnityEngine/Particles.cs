@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's particle system: it keeps its settings and a list of live
-// particles that move by their velocity and age out. Collisions are not detected: the host sends
-// OnParticleCollision and fills the events. Nothing is drawn. Written for this project.
+// particles that move by their velocity and age out. A particle that touches a collider in the
+// game's 2D plane (its depth is not compared) ends there, fills the system's collision events and
+// sends OnParticleCollision to the system's object. Nothing is drawn. Written for this project.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -70,12 +71,14 @@ namespace UnityEngine
         public Color startColor = Color.white;
         public float time;
         public bool loop = true;
+        public bool playOnAwake = true;
+        private bool _started;
 
         public EmissionModule emission { get { return new EmissionModule { System = this }; } }
         public bool isPlaying { get { return _playing; } }
         public int particleCount { get { return _particles.Count; } }
 
-        public void Play() { _playing = true; time = 0f; }
+        public void Play() { _playing = _started = true; time = 0f; }
 
         public void Play(bool withChildren)
         {
@@ -83,7 +86,7 @@ namespace UnityEngine
             if (withChildren) foreach (var child in GetComponentsInChildren<ParticleSystem>()) if (child != this) child.Play();
         }
 
-        public void Stop() { _playing = false; }
+        public void Stop() { _playing = false; _started = true; }
 
         public void Clear() { _particles.Clear(); }
 
@@ -111,8 +114,14 @@ namespace UnityEngine
 
         public int GetSafeCollisionEventSize() { return CollisionEvents.Values.Select(l => l.Count).DefaultIfEmpty(0).Max(); }
 
-        internal void Step(float dt)
+        internal void Step(float dt, Dictionary<Rigidbody, Rigidbody> groups)
         {
+            // It plays on awake unless its data says otherwise, or the game played or stopped it.
+            if (!_started)
+            {
+                _started = true;
+                _playing = playOnAwake;
+            }
             if (_playing)
             {
                 time += dt;
@@ -137,12 +146,44 @@ namespace UnityEngine
                 p.position += p.velocity * dt;
                 _particles[i] = p;
             }
+            Collide(groups);
+        }
+
+        /// <summary>The live particles that are inside a collider end there as collision events.</summary>
+        private void Collide(Dictionary<Rigidbody, Rigidbody> groups)
+        {
+            CollisionEvents.Clear();
+            if (_particles.Count == 0) return;
+            var own = GetComponentInParent<Rigidbody>();
+            var ownGroup = own != null && groups.TryGetValue(own, out var root) ? root : own;
+            var min = _particles.Aggregate(_particles[0].position, (m, p) => Vector3.Min(m, p.position));
+            var max = _particles.Aggregate(_particles[0].position, (m, p) => Vector3.Max(m, p.position));
+            var centre = (min + max) * 0.5f;
+            centre.z = 0f;
+            var reach = new Vector2(max.x - min.x, max.y - min.y).magnitude * 0.5f;
+            foreach (var collider in Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !c.isTrigger))
+            {
+                var body = collider.attachedRigidbody;
+                var group = body != null && groups.TryGetValue(body, out var bodyRoot) ? bodyRoot : body;
+                if ((group != null && group == ownGroup) || Physics.GetIgnoreLayerCollision(gameObject.layer, collider.gameObject.layer)) continue;
+                if (((Vector2)collider.Center - (Vector2)centre).magnitude > reach + collider.Radius) continue;
+                for (var i = _particles.Count - 1; i >= 0; i--)
+                {
+                    var p = _particles[i];
+                    var inPlane = new Vector3(p.position.x, p.position.y, collider.Center.z);
+                    if (collider.Distance(inPlane) > 0.05f) continue;
+                    if (!CollisionEvents.TryGetValue(collider.gameObject, out var events)) CollisionEvents[collider.gameObject] = events = new List<ParticleCollisionEvent>();
+                    events.Add(new ParticleCollisionEvent { intersection = inPlane, normal = -p.velocity.normalized, velocity = p.velocity, colliderComponent = collider });
+                    _particles.RemoveAt(i);
+                }
+            }
+            foreach (var hit in CollisionEvents.Keys.ToList()) gameObject.SendMessage("OnParticleCollision", hit, SendMessageOptions.DontRequireReceiver);
         }
     }
 
     public static class ParticlePhysicsExtensions
     {
-        /// <summary>The collisions of this frame with the object; they are set by the host.</summary>
+        /// <summary>The collisions of the last physics step with the object.</summary>
         public static int GetCollisionEvents(ParticleSystem ps, GameObject go, ParticleCollisionEvent[] collisionEvents)
         {
             if (!ps.CollisionEvents.TryGetValue(go, out var events)) return 0;

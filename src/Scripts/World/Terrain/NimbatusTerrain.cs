@@ -82,6 +82,7 @@ namespace Assets.Nimbatus.Scripts.World.Terrain
             var chunk = GetChunkAtPosition(position);
             data.IsDirty = true;
             chunk.Data[Cell(position.x), Cell(position.y)] = data;
+            MarkColliders(chunk);
 
             // Loose objects that lost the terrain under them fall.
             foreach (var loose in chunk.WorldObjects.OfType<PhysicWorldTerrainObject>()
@@ -128,6 +129,28 @@ namespace Assets.Nimbatus.Scripts.World.Terrain
             }
         }
 
+        internal bool TryGetChunk(Vector2 key, out NimbatusTerrainChunk chunk)
+        {
+            return _chunks.TryGetValue(key, out chunk);
+        }
+
+        /// <summary>
+        /// The chunk's collider and those of the chunks left of and below it, whose outlines reach
+        /// into its cells, are built again.
+        /// </summary>
+        private void MarkColliders(NimbatusTerrainChunk chunk)
+        {
+            var key = chunk.Key;
+            foreach (var offset in new[] { Vector2.zero, new Vector2(-1f, 0f), new Vector2(0f, -1f), new Vector2(-1f, -1f) })
+            {
+                NimbatusTerrainChunk marked;
+                if (_chunks.TryGetValue(key + offset, out marked))
+                {
+                    marked.IsColliderDirty = true;
+                }
+            }
+        }
+
         private static int Cell(float coordinate)
         {
             return (int)(Mathf.Floor(coordinate) - Mathf.Floor(coordinate / ChunkSize) * ChunkSize);
@@ -150,6 +173,7 @@ namespace Assets.Nimbatus.Scripts.World.Terrain
             var chunk = go.AddComponent<NimbatusTerrainChunk>();
             chunk.Data = new NimbatusTerrainData[ChunkSize, ChunkSize];
             _chunks[key] = chunk;
+            MarkColliders(chunk);
 
             var file = ChunkFile(WorldController.Chunkpath, key);
             if (File.Exists(file))

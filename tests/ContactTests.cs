@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.World;
+using Assets.Nimbatus.Scripts.World.Terrain.Common;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts;
+using UnityEngine;
+using Xunit;
+
+public class ContactTests : GameTest
+{
+    /// <summary>Keeps the contact messages that its object gets.</summary>
+    private class Recorder : MonoBehaviour
+    {
+        public readonly List<string> Messages = new List<string>();
+
+        private void OnCollisionEnter(Collision collision) { Messages.Add("CollisionEnter " + collision.collider.name); }
+
+        private void OnTriggerEnter(Collider other) { Messages.Add("TriggerEnter " + other.name); }
+
+        private void OnTriggerExit(Collider other) { Messages.Add("TriggerExit " + other.name); }
+    }
+
+    private static T Box<T>(string name, Vector3 position, Vector3 size, bool trigger) where T : Component
+    {
+        var box = new GameObject(name).AddComponent<BoxCollider>();
+        box.transform.position = position;
+        box.size = size;
+        box.isTrigger = trigger;
+        return box.gameObject.AddComponent<T>();
+    }
+
+    [Fact]
+    public void AFallingBodyPassesATriggerAndComesToRestOnASolidCollider()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        LoadScene("TestAreaScene");
+        var gate = Box<Recorder>("Gate", new Vector3(20f, 5f, 0f), new Vector3(4f, 1f, 2f), true);
+        var floor = Box<Recorder>("Floor", new Vector3(20f, 0f, 0f), new Vector3(4f, 1f, 2f), false);
+        var ball = new GameObject("Ball");
+        ball.transform.position = new Vector3(20f, 8f, 0f);
+        ball.AddComponent<SphereCollider>();
+        ball.AddComponent<Rigidbody>();
+        var falling = ball.AddComponent<Recorder>();
+
+        EngineHost.RunSeconds(3f);
+
+        Assert.InRange(ball.transform.position.y, 0.99f, 1.02f);
+        Assert.InRange(ball.GetComponent<Rigidbody>().velocity.magnitude, 0f, 0.2f);
+        Assert.Equal(new[] { "TriggerEnter Ball", "TriggerExit Ball" }, gate.Messages);
+        Assert.Equal(new[] { "CollisionEnter Ball" }, floor.Messages);
+        Assert.Equal(new[] { "TriggerEnter Gate", "TriggerExit Gate", "CollisionEnter Floor" }, falling.Messages);
+    }
+
+    [Fact]
+    public void TheDroneRestsOnThePlanetUntilADigOpensAHoleUnderIt()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        WorldController.Seed = 11;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene");
+        var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
+        var root = DronePartManager.ActiveRootDronePart.transform;
+
+        EngineHost.RunSeconds(6f);
+        var rest = root.position.magnitude;
+        EngineHost.RunSeconds(1f);
+
+        Assert.InRange(root.position.magnitude, rest - 0.1f, rest + 0.1f);
+        Assert.True(root.position.magnitude < 69f);
+        // The surface under the drone: the first solid cell coming in from above it.
+        var surface = 80f;
+        while (terrain.GetData(root.position.normalized * surface).Value.Volume < 0.5f)
+        {
+            surface -= 0.1f;
+        }
+        Assert.InRange(rest, surface, surface + 3f);
+
+        TerrainModificationHelper.LerpRemoveTerrainSphere(terrain, root.position - root.position.normalized * 4f, 4, 0);
+        EngineHost.RunSeconds(2f);
+
+        Assert.True(root.position.magnitude < rest - 2f);
+    }
+}
