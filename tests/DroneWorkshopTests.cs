@@ -60,6 +60,8 @@ public class DroneWorkshopTests : GameTest
         EngineHost.Type("Hornet\n");
         EngineHost.Step();
         Click("SaveButton");
+        // What the save wrote comes back from the disk.
+        SaveGameManager.LoadGame(SaveGameManager.GetSaveGameFolderPath());
 
         NimbatusSceneManager.ReloadCurrentScene();
         EngineHost.RunSeconds(0.5f);

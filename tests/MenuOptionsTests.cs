@@ -50,6 +50,13 @@ public class MenuOptionsTests : GameTest
         Assert.Contains("VSyncToggle (off)", second);
         Assert.Contains("MusicVolumeSlider (0.20)", second);
         Assert.Contains("BloomToggle (on)", second);
+
+        // At a start, the game's classes loaded afresh, the saved options are in force before Apply is clicked.
+        var start = new System.Runtime.Loader.AssemblyLoadContext("Start", true);
+        var game = start.LoadFromAssemblyPath(typeof(GameSettings).Assembly.Location);
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(game.GetType(typeof(GameSettings).FullName).TypeHandle);
+        Assert.Equal(0, game.GetType(typeof(QualitySettings).FullName).GetProperty("vSyncCount").GetValue(null));
+        start.Unload();
     }
 
     [Fact]

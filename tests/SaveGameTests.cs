@@ -1,9 +1,11 @@
+using System.IO;
 using System.Linq;
 using Assets.Nimbatus.GUI.MainMenu;
 using Assets.Nimbatus.GUI.MainMenu.Scripts;
 using Assets.Nimbatus.Scripts.Characters.Player;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Persistence.Player;
+using Assets.Nimbatus.Scripts.Starmap.Shops;
 using Assets.Nimbatus.Scripts.Statistics;
 using Assets.Nimbatus.Scripts.World;
 using UnityEngine;
@@ -82,6 +84,40 @@ public class SaveGameTests : GameTest
 
         WorldController.DeleteSaveGame();
         Assert.False(WorldController.HasSavedGame());
+    }
+
+    [Fact]
+    public void ANewGameGetsAFolderOfItsOwnAndADropIsOnDiskBeforeTheNextLoad()
+    {
+        LoadScene("MainMenuScene");
+        NewGame("Alice");
+        var alice = SaveGameManager.GetSaveGameFolderPath();
+        var dropped = Assets.Nimbatus.Scripts.WorldObjects.Items.ItemManager.UnlockRandomDroneItem(100f, 100f);
+        SaveGameManager.AddCurrency(100);
+        SaveGameManager.SaveGame();
+
+        NewGame("Alice");
+        Assert.NotEqual(alice, SaveGameManager.GetSaveGameFolderPath());
+        Assert.Equal(0, SaveGameManager.Currency);
+        Assert.False(dropped.Unlocked);
+        foreach (var name in new[] { "", "..", "" })
+        {
+            SaveGameManager.StartNewGame(name);
+            Assert.Equal(Path.Combine(Application.persistentDataPath, "SaveGames"), Path.GetDirectoryName(SaveGameManager.GetSaveGameFolderPath()));
+        }
+        Assert.Equal(new[] { "", "", "..", "Alice", "Alice" }, SaveGameManager.GetAllSaveGames().Select(s => s.Name).OrderBy(n => n));
+
+        SaveGameManager.LoadGame(alice);
+        Assert.True(dropped.Unlocked);
+        Assert.Equal(100, SaveGameManager.Currency);
+
+        // A shop purchase puts the lowered credits on disk with the unlock.
+        var shop = Object.Instantiate(Resources.Load<Assets.Nimbatus.Scripts.Starmap.Shops.StarmapShop>("StarMap/Locations/Shop"));
+        StarmapShop.SelectedItem = Assets.Nimbatus.Scripts.WorldObjects.Items.ItemManager.GetLockedDroneItems().First();
+        SaveGameManager.AddCurrency(StarmapShop.SelectedItem.Price + 5);
+        shop.BuySelectedItem();
+        SaveGameManager.LoadGame(alice);
+        Assert.Equal(105, SaveGameManager.Currency);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.WorldObjects.Items;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts;
 using JetBrains.Annotations;
@@ -20,6 +21,8 @@ namespace Assets.Nimbatus.GUI.DroneWorkshop
             });
             ItemManager.SaveItemStates ();
 			DronePartManager.SaveActiveDrone ();
+			// The drone's name is kept with the save game.
+			SaveGameManager.SaveGame ();
 		}
     }
 }

@@ -34,6 +34,8 @@ namespace Assets.Nimbatus.Scripts.Persistence
             SoundEffectVolume = PlayerPrefs.GetFloat("SoundEffectVolume", 1f);
             ScreenWidth = PlayerPrefs.GetInt("ScreenWidth", Screen.width);
             ScreenHeight = PlayerPrefs.GetInt("ScreenHeight", Screen.height);
+            // The saved options are in force from the start, not only once Apply is clicked.
+            Apply();
         }
 
         /// <summary>

@@ -103,11 +103,21 @@ namespace Assets.Nimbatus.Scripts.Persistence
         }
 
         /// <summary>
-        /// Starts a new save game in the folder of the player's name, and saves it.
+        /// Starts a new save game in a folder of its own, named after the player, and saves it.
         /// </summary>
         public static void StartNewGame(string playerName)
         {
-            var folderName = new string(playerName.Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c).ToArray());
+            // A name that gives no folder gets a plain one; a taken folder gets a number.
+            var baseName = new string(playerName.Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c).ToArray()).Trim('.', ' ');
+            if (baseName.Length == 0)
+            {
+                baseName = "SaveGame";
+            }
+            var folderName = baseName;
+            for (var number = 2; Directory.Exists(Path.Combine(GetSaveGameRootPath(), folderName)); number++)
+            {
+                folderName = baseName + " " + number;
+            }
             _current = new SaveGameInformation
             {
                 Name = playerName,
@@ -131,6 +141,11 @@ namespace Assets.Nimbatus.Scripts.Persistence
         /// </summary>
         public static void StartDemo()
         {
+            var demo = Path.Combine(GetSaveGameRootPath(), "Demo");
+            if (Directory.Exists(demo))
+            {
+                Directory.Delete(demo, true);
+            }
             StartNewGame("Demo");
         }
 

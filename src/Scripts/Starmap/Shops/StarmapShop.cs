@@ -45,13 +45,14 @@ namespace Assets.Nimbatus.Scripts.Starmap.Shops
 			{
 				return;
 			}
-			// Only locked, affordable items are bought. Item states are saved right after
-			// charging.
+			// Only locked, affordable items are bought. Item states and the lowered credits are
+			// saved right after charging.
 			if (!SelectedItem.Unlocked && SaveGameManager.HasEnoughCurrency(SelectedItem.Price))
 			{
 				SelectedItem.Unlocked = true;
 				SaveGameManager.RemoveCurrency(SelectedItem.Price);
 				ItemManager.SaveItemStates();
+				SaveGameManager.SaveGame();
 				HasBeenBought = true;
 			}
 		}

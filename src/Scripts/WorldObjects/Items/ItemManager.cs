@@ -353,7 +353,9 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
 
             if (droppedItem != null)
             {
+                // The unlock is on disk before another scene reads the item states.
                 droppedItem.Unlocked = true;
+                SaveItemStates();
 
                 if (ItemView != null)
                 {
@@ -371,6 +373,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
             if (item != null)
             {
                 item.Unlocked = true;
+                SaveItemStates();
                 if (ItemView != null)
                 {
                     ItemView.ShowItem(item);
