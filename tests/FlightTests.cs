@@ -115,6 +115,31 @@ public class FlightTests : GameTest
     }
 
     [Fact]
+    public void ARepairKeepsThePoolsABrokenBatteryTakesItsShareAndAShieldFlies()
+    {
+        StartTestFlight();
+        DronePartManager.SaveActiveDrone();
+        DeveloperConsole.Execute("Repair Drone");
+        EngineHost.Step();
+        Assert.Equal(100f, EnergyManager.GetMaxCapacity());
+        Assert.Equal(100f, FuelManager.GetMaxCapacity());
+
+        EnergyManager.UseEnergy(90f);
+        DronePartManager.GetAllDroneParts<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Batteries.Battery>(DronePartManager.ActiveRootDronePart).Single().HealthPool.TakeDamage(1000f);
+        Assert.Equal(0f, EnergyManager.GetCurrentCapacity());
+        Assert.Equal(0f, EnergyManager.GetMaxCapacity());
+
+        // A shield whose prefab names no impact particles flies without an error.
+        var shield = Object.Instantiate(Resources.Load<DronePart>("Items/Shield"));
+        shield.gameObject.SetActive(true);
+        shield.AttachTo(DronePartManager.ActiveRootDronePart);
+        shield.transform.localPosition = new Vector3(0f, -1f, 0f);
+        EngineHost.Step();
+        shield.ActivatePhysics();
+        EngineHost.RunSeconds(0.5f);
+    }
+
+    [Fact]
     public void TwoWeaponsOnOneKeyBothHitAndTheTimeSlowBrainSharesTheCooldown()
     {
         StartTestFlight();

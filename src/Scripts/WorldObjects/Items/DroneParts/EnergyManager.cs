@@ -59,8 +59,9 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
         }
 
         /// <summary>
-        /// With destroyed false only current energy leaves the pool: 100/200 minus a 30/50 battery
-        /// gives 70/200.
+        /// The pool's energy is spread over the batteries by their capacity, so a battery takes
+        /// its share of what is left: 100/200 minus a battery of 50 gives 75/150. With destroyed
+        /// false only that energy leaves the pool: 75/200.
         /// </summary>
         public static void UnregisterBattery(Battery battery, bool destroyed = true)
         {
@@ -68,7 +69,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
             {
                 Batteries.Remove(battery);
 
-                _totalEnergy -= battery.CurrentEnergyAmount;
+                _totalEnergy -= Mathf.Min(battery.CurrentEnergyAmount, _maxEnergy > 0f ? _totalEnergy * battery.MaxEnergyAmount / _maxEnergy : 0f);
 
                 if (destroyed)
                 {

@@ -65,7 +65,8 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
             {
                 FuelTanks.Remove(tank);
 
-                _totalFuel -= tank.CurrentFuelAmount;
+                // A tank takes its share of the fuel that is left, by its capacity.
+                _totalFuel -= Mathf.Min(tank.CurrentFuelAmount, _maxFuel > 0f ? _totalFuel * tank.MaxFuelAmount / _maxFuel : 0f);
 
                 if (destroyed)
                 {

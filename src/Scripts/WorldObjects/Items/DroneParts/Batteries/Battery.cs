@@ -29,5 +29,13 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Batteries
             base.DronePartBreak();
             EnergyManager.UnregisterBattery(this);
         }
+
+        /// <summary>
+        /// A part that is destroyed without breaking, as by a repair, leaves the pool too.
+        /// </summary>
+        public void OnDestroy()
+        {
+            EnergyManager.UnregisterBattery(this);
+        }
     }
 }
