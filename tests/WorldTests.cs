@@ -118,6 +118,43 @@ public class WorldTests : GameTest
         Assert.Equal(-10f, camera.transform.position.z);
     }
 
+    [Fact]
+    public void ALevelFromItsFileKeepsItsBouldersLooseItsLairsEnemyTypeAndTheDrops()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        WorldController.Seed = 11;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene");
+        // A lair in the open above the planet, kept with the level as the terrain keeps those it places.
+        var spot = new Vector3(0f, 110f, 0f);
+        EnemyLair Lair() => Object.FindObjectsOfType<EnemyLair>().First(l => l.transform.position == spot);
+        RuntimeGlobals.WorldController.RegisterWorldObject(Object.Instantiate(Resources.Load<EnemyLair>("WorldObjects/EnemyLair"), spot, Quaternion.identity));
+        EngineHost.RunSeconds(1f);
+        var enemyType = Lair().SelectedEnemy.name;
+        Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.DropableItemManager.DropItem(Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.EDropableItemType.Transmitter, new Vector3(0f, 60f, 0f));
+        EngineHost.Step();
+        RuntimeGlobals.WorldController.Save();
+
+        WorldController.ContinueLastGame();
+        EngineHost.RunSeconds(1f);
+
+        Assert.Single(Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.DropableItem>());
+        var lair = Lair();
+        Assert.Equal(enemyType, lair.SelectedEnemy.name);
+        // The loaded lair counts the enemies it spawns anew and goes on spawning up to its limit.
+        // The drone waits above the lair, so its enemies leave it for the drone.
+        RuntimeGlobals.NimbatusPlayer.Rigidbody.isKinematic = true;
+        RuntimeGlobals.NimbatusPlayer.transform.position = lair.transform.position + lair.transform.position.normalized * 25f;
+        lair.SpawnTime = 1f;
+        EngineHost.RunSeconds(8f);
+        Assert.Equal(lair.MaxNumberOfEnemies, lair.Enemies.Count(e => e != null));
+        var boulder = Object.FindObjectsOfType<PhysicWorldTerrainObject>().First();
+        var start = boulder.transform.position;
+        TerrainModificationHelper.LerpRemoveTerrainSphere(RuntimeGlobals.WorldController.ForeGroundTerrain, start - start.normalized, 2, 0);
+        EngineHost.RunSeconds(1f);
+        Assert.False(boulder.GetComponent<Rigidbody>().isKinematic);
+    }
+
     /// <summary>The dungeon is laid out by a worker thread, then built tile by tile.</summary>
     private static void WaitForTheDungeon(Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator location)
     {

@@ -70,7 +70,9 @@ namespace Assets.Nimbatus.Scripts.Persistence
 
         public static void Initialize()
         {
-            WorldObjectCache = Resources.LoadAll<NimbatusWorldObject>("WorldObjects").ToList();
+            // The items that are dropped into the world come back from the level file as well.
+            WorldObjectCache = Resources.LoadAll<NimbatusWorldObject>("WorldObjects")
+                .Concat(Resources.LoadAll<WorldObjects.InteractiveObjects.DropableItems.DropableItem>("Items").Cast<NimbatusWorldObject>()).ToList();
         }
 
         public static void CleanUp()

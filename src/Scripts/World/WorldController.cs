@@ -226,6 +226,15 @@ namespace Assets.Nimbatus.Scripts.World
                     if (worldObject != null)
                     {
                         RegisterWorldObject(worldObject);
+                        // A terrain object is kept by the chunk it stands in, as a generated one is.
+                        var terrainObject = worldObject as WorldTerrainObject;
+                        var terrain = terrainObject != null && terrainObject.Background ? BackgroundTerrain : ForeGroundTerrain;
+                        if (terrainObject != null && terrain != null)
+                        {
+                            var chunk = terrain.GetChunkAtPosition(terrainObject.transform.position);
+                            terrainObject.SetParentChunk(chunk);
+                            chunk.RegisterWorldObject(terrainObject);
+                        }
                     }
                 }
             }

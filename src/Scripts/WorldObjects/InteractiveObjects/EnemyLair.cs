@@ -82,7 +82,11 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects
                 // The weapon seed is shared by every enemy this lair spawns. The type seed fixes
                 // SelectedEnemy for the whole lair.
                 _enemyWeaponSeed = Random.Range(0, 9999999);
-                _enemyTypeSeed = Random.Range(0, 9999999);
+                // A lair loaded from the level keeps its enemy type.
+                if (!HasBeenLoaded)
+                {
+                    _enemyTypeSeed = Random.Range(0, 9999999);
+                }
                 SelectedEnemy = EnemyManager.EnemyCache.RandomItemSeed(_enemyTypeSeed);
                 StartCoroutine(CheckAndSpawnEnemy());
             }
@@ -186,25 +190,23 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects
         }
 
         /// <summary>
-        /// Reads must follow Save's order: base data, enemy count, type seed.
+        /// Reads must follow Save's order: base data, type seed. The enemies are not kept with the
+        /// level, so a loaded lair counts only those it spawns again.
         /// </summary>
         public override void Load(BinaryReader reader)
         {
             base.Load(reader);
-            _currentNumberOfEnemies = reader.ReadInt32();
             _enemyTypeSeed = reader.ReadInt32();
         }
 
         public override void Save(BinaryWriter writer)
         {
             base.Save(writer);
-            writer.Write(_currentNumberOfEnemies);
             writer.Write(_enemyTypeSeed);
         }
 
         /// <summary>
-        /// Clamped at zero so extra calls never make the count negative. After a load the count is
-        /// restored but Enemies starts empty, so the count can drop for an enemy not in the list.
+        /// Clamped at zero so extra calls never make the count negative.
         /// </summary>
         public void Remove(Enemy enemy)
         {
