@@ -129,8 +129,13 @@ public class LocationTests : GameTest
         Assert.Equal(EPlanetLocationPage.DroneSelection, PlanetLocationNavigator.CurrentPage);
         Click("BackButton");
         Assert.Equal(EPlanetLocationPage.Main, PlanetLocationNavigator.CurrentPage);
-        Click("ExitButton");
-        Assert.Equal("MissionControlScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        // The landing opens the planet's own world.
+        Click("ChooseDroneButton");
+        Click("StartButton");
+        EngineHost.RunSeconds(1f);
+        Assert.Equal("MainScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal(planet.Seed, Assets.Nimbatus.Scripts.World.WorldController.Seed);
     }
 
     [Fact]
@@ -200,5 +205,7 @@ public class LocationTests : GameTest
         Assert.Equal(EBossLocationPage.DroneSelection, BossLocationNavigator.CurrentPage);
         Click("BackButton");
         Assert.Equal(EBossLocationPage.Main, BossLocationNavigator.CurrentPage);
+        Click("ExitButton");
+        Assert.Equal("MissionControlScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }

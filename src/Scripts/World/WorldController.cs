@@ -240,11 +240,13 @@ namespace Assets.Nimbatus.Scripts.World
             }
         }
 
+        /// <summary>
+        /// A new level; a seed chosen for it, as a visited planet's, stays.
+        /// </summary>
         public static void StartNewGame()
         {
             DeleteLevel("SaveGame");
             MapToLoad = "SaveGame";
-            HasBeenGenerated = false;
             NimbatusSceneManager.LoadScene("MainScene");
         }
 
