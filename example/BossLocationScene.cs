@@ -1,6 +1,7 @@
 // The boss location, as the Unity editor would hold it: its main page and drone selection.
 using Assets.Nimbatus.GUI.BossLocation.Scripts;
 using Assets.Nimbatus.GUI.PlanetLocation.Scripts;
+using Assets.Nimbatus.Scripts.Combat.BossFight;
 using static Scene;
 
 public static class BossLocationScene
@@ -17,6 +18,12 @@ public static class BossLocationScene
         Button<NavigateToBossLocationPage>(main, "ChooseDroneButton", "Choose Drone").Page = EBossLocationPage.DroneSelection;
         Button<ExitToMissionControl>(main, "ExitButton", "Back to Mission Control");
         Button<NavigateToBossLocationPage>(droneSelection, "BackButton", "Back").Page = EBossLocationPage.Main;
+        // The fight's intro, outros and phases; nothing in the game starts the fight yet.
+        var fight = Add<BossFightManager>("BossFight");
+        fight.Intro = Add<BossFightIntro>("Intro", fight.gameObject);
+        fight.OutroSuccess = Add<BossFightIntro>("OutroSuccess", fight.gameObject);
+        fight.OutroFail = Add<BossFightIntro>("OutroFail", fight.gameObject);
+        fight.BossFightPhases = new System.Collections.Generic.List<BossFightPhase>();
         root.SetActive(true);
     }
 }

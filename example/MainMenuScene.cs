@@ -127,7 +127,9 @@ public static class MainMenuScene
         var workshop = Button<SetActiveDrone>(status, "WorkshopButton", "Drone Workshop");
         workshop.DroneName = "Drone1";
         workshop.gameObject.AddComponent<LoadScene>().SceneName = "DroneWorkshopScene";
-        Button<LoadScene>(status, "WeaponWorkshopButton", "Weapon Workshop").SceneName = "WeaponWorkshopScene";
+        var weaponWorkshop = Button<LoadScene>(status, "WeaponWorkshopButton", "Weapon Workshop");
+        weaponWorkshop.SceneName = "WeaponWorkshopScene";
+        weaponWorkshop.gameObject.AddComponent<PlayerLevelUnlockable>().RequiredLevel = 2;
         var testDrive = Button<StartTestDrive>(status, "TestDriveButton", "Test Drive");
         testDrive.gameObject.AddComponent<HideWhenNoDroneAvailable>().DroneName = "Drone1";
         BackButton(spaceShipPage, EMainMenuPage.SpaceShip);

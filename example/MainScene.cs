@@ -8,6 +8,7 @@ using Assets.Nimbatus.Scripts.Characters.Enemies;
 using Assets.Nimbatus.Scripts.Characters.Enemies.Weapons;
 using Assets.Nimbatus.Scripts.Characters.Player;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
+using Assets.Nimbatus.Scripts.Common.Substance;
 using Assets.Nimbatus.Scripts.Controls;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Starmap.Factions;
@@ -60,6 +61,11 @@ public static class MainScene
 
         var player = Player(new Vector3(0f, 70f, 0f));
         Camera(player.gameObject);
+        // The backdrop behind the planet follows the player, its substance made from the world's seed.
+        var backdrop = Add<FollowPlayer>("Backdrop");
+        backdrop.transform.position = new Vector3(0f, 70f, 50f);
+        backdrop.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new ProceduralMaterial { name = "Backdrop" };
+        backdrop.gameObject.AddComponent<GenerateRandomSubstance>();
 
         var ship = Add<SpaceShip>("SpaceShip");
         ship.transform.position = new Vector3(0f, 62f, 0f);

@@ -106,6 +106,26 @@ public class DroneWorkshopTests : GameTest
     }
 
     [Fact]
+    public void TheFreeHingeBuildsIntoTheDroneAndTheDirtModuleIntoAWeapon()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        LoadScene("DroneWorkshopScene");
+        Assets.Nimbatus.Scripts.WorldObjects.Items.ItemManager.UnlockAllItems();
+        LoadScene("DroneWorkshopScene");
+        var root = DronePartManager.ActiveRootDronePart;
+        var hull = DronePartManager.GetAllDroneParts<DronePart>(root).First(p => p.UniqueId == "HullPlate");
+        PlacePart("FreeHinge", hull.transform.position + new Vector3(0f, 1f, 0f));
+        Assert.Contains(DronePartManager.GetAllDroneParts<DronePart>(root), p => p is Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Components.FreeHinge);
+
+        LoadScene("WeaponWorkshopScene");
+        var dirt = Object.FindObjectsOfType<ItemSlot>().First(slot => slot.Item != null && slot.Item.UniqueId == "DirtImpact" && slot.name != "Result");
+        Find<UICenterOnChild>("ImpactModules").CenterOn(dirt.transform);
+        EngineHost.RunSeconds(0.5f);
+        Click("GenerateButton");
+        Assert.IsType<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactModules.DirtModule>(((Weapon)Find<ItemSlot>("Result").Item).ImpactModule);
+    }
+
+    [Fact]
     public void TheMenuOffersTheTestDriveOnceTheDroneWasBuilt()
     {
         LoadScene("MainMenuScene");

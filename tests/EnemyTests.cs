@@ -94,6 +94,38 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void ABossThatBossManagerPicksRunsItsBehavioursInTurn()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        WorldController.Seed = 11;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene");
+        var player = RuntimeGlobals.NimbatusPlayer;
+        player.Rigidbody.isKinematic = true;
+        player.transform.position = new Vector3(0f, 150f, 0f);
+        // As a world location places its boss: the one that the seed picks, initialized with it.
+        var boss = Object.Instantiate(BossManager.GetRandomBoss(2), new Vector3(0f, 190f, 0f), Quaternion.identity);
+        boss.Initialize(2);
+        EngineHost.Step();
+        Assert.Equal("Sentinel", boss.UniqueId);
+        var kinds = boss.Behaviours.Select(b => b.GetType().Name).ToArray();
+        Assert.Equal(new[] { "TurningBossBehaviour", "MoveBossBehaviour", "TargetPlayerBehaviour", "AvoidPlayerBehaviour" }, kinds);
+
+        var ran = new System.Collections.Generic.List<string>();
+        for (var frame = 0; frame < 3000 && ran.Count < 4; frame++)
+        {
+            EngineHost.Step();
+            var running = boss.Behaviours.Where(b => b.IsRunning).Select(b => b.GetType().Name).ToList();
+            Assert.True(running.Count <= 1);
+            if (running.Count == 1 && (ran.Count == 0 || ran.Last() != running[0]))
+            {
+                ran.Add(running[0]);
+            }
+        }
+        Assert.Equal(kinds, ran);
+    }
+
+    [Fact]
     public void CombatEffectsLastTheirDurationAndStackOnTheirTarget()
     {
         var target = new GameObject("Target");

@@ -155,6 +155,31 @@ public class WorldTests : GameTest
         Assert.False(boulder.GetComponent<Rigidbody>().isKinematic);
     }
 
+    [Fact]
+    public void ADungeonTrapFiresWhileTheDroneIsInItsTriggerAndStopsWhenItLeaves()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        WorldController.Seed = 11;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene");
+        WaitForTheDungeon(Object.FindObjectOfType<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator>());
+        var trap = Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DungeonObjects.WeaponTrap>().First();
+        var gun = trap.Weapons.Single();
+        var player = RuntimeGlobals.NimbatusPlayer;
+        player.Rigidbody.isKinematic = true;
+        EngineHost.RunSeconds(0.5f);
+        Assert.False(gun.ShootingModule.IsShooting);
+
+        player.transform.position = trap.transform.position;
+        EngineHost.RunSeconds(0.5f);
+        Assert.True(gun.ShootingModule.IsShooting);
+
+        // Away from the trap its round of fire ends.
+        player.transform.position = new Vector3(0f, 120f, 0f);
+        EngineHost.RunSeconds(3.5f);
+        Assert.False(gun.ShootingModule.IsShooting);
+    }
+
     /// <summary>The dungeon is laid out by a worker thread, then built tile by tile.</summary>
     private static void WaitForTheDungeon(Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator location)
     {

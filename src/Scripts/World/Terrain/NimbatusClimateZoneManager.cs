@@ -8,7 +8,7 @@ namespace Assets.Nimbatus.Scripts.World.Terrain
     /// <summary>
     /// The climate zones of the planet (Resources "ClimateZones"): the seed picks which are used and
     /// how the planet is split into them, sector by sector around the origin. A material index is
-    /// the zone type plus the number of the zone's material.
+    /// the zone type plus the number of the zone's material, or a dirt type for added dirt.
     /// </summary>
     public class NimbatusClimateZoneManager : MonoBehaviour
     {
@@ -18,6 +18,7 @@ namespace Assets.Nimbatus.Scripts.World.Terrain
         public int NumberOfZones = 2;
 
         private List<NimbatusTerrainClimateZone> _zones = new List<NimbatusTerrainClimateZone>();
+        private List<NimbatusTerrainDirt> _dirts = new List<NimbatusTerrainDirt>();
 
         public List<NimbatusTerrainClimateZoneType> ActiveClimateZones
         {
@@ -34,6 +35,7 @@ namespace Assets.Nimbatus.Scripts.World.Terrain
                 zone.Init();
             }
             SelectedBackgroundColor = BackgroundColors.ToList().RandomItem(random);
+            _dirts = Resources.LoadAll<NimbatusTerrainDirt>("ClimateZones").ToList();
         }
 
         public NimbatusTerrainClimateZone GetClimateZone(Vector3 position)
@@ -63,7 +65,8 @@ namespace Assets.Nimbatus.Scripts.World.Terrain
         public Material GetMaterial(int materialIndex, bool background = false)
         {
             var zone = _zones.FirstOrDefault(z => (int)z.ZoneType == materialIndex / 100 * 100);
-            var material = zone != null && zone.ForegroundMaterials.Length > 0
+            var dirt = _dirts.FirstOrDefault(d => (int)d.DirtType == materialIndex);
+            var material = dirt != null ? dirt.Material : zone != null && zone.ForegroundMaterials.Length > 0
                 ? zone.ForegroundMaterials[materialIndex % 100 % zone.ForegroundMaterials.Length]
                 : new Material { name = "Default", color = Color.grey };
             return background ? new Material(material) { color = material.color * 0.5f } : material;
