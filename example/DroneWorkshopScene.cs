@@ -15,6 +15,9 @@ using static Scene;
 
 public static class DroneWorkshopScene
 {
+    /// <summary>The interface's layer, as NGUI's, which the game's world does not touch.</summary>
+    public const int Interface = 5;
+
     public static void Build()
     {
         var root = NewRoot();
@@ -24,7 +27,8 @@ public static class DroneWorkshopScene
         MainScene.Camera(null);
         var drone = Add<DronePartManager>("Drone");
         Object.Instantiate(Resources.Load<RootDronePart>("Items/RootDronePart"), drone.transform).name = "RootDronePart";
-        Add<NimbatusItemDropSurface>("DropSurface");
+        // A click on the surface's centre drops a part above the drone's top.
+        Add<NimbatusItemDropSurface>("DropSurface").transform.position = new Vector3(0f, 2f, 0f);
 
         // The part list slides in and out by a click on its panel.
         var panel = Add<TweenPosition>("PartListPanel");
@@ -75,6 +79,7 @@ public static class DroneWorkshopScene
     private static void KeySelector(GameObject parent, string name, bool main)
     {
         var selector = Add<BoxCollider>(name, parent).gameObject.AddComponent<BindedKeySelector>();
+        selector.gameObject.layer = Interface;
         selector.MainKey = main;
         selector.KeyLabel = selector.gameObject.AddComponent<UILabel>();
     }
@@ -82,6 +87,7 @@ public static class DroneWorkshopScene
     private static void DualKey(GameObject parent, string name, string text, bool dual)
     {
         var button = Add<BoxCollider>(name, parent);
+        button.gameObject.layer = Interface;
         button.gameObject.AddComponent<UILabel>().text = text;
         button.gameObject.AddComponent<ShowDualKey>().Show = dual;
     }

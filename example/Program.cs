@@ -1,6 +1,6 @@
 // The start: it does what the Unity player would do. It builds the main menu scene from the
 // game's components, loads it and runs frames, driven by typed lines:
-//   click <object>   sends OnClick, as NGUI does for a click
+//   click <object>   sends OnClick, as NGUI does for a click, with the pointer over the object
 //   type <text>      types the text and presses Return
 //   key <KeyCode> [seconds]  presses a key, or holds it for that long
 //   set <object> <value>  moves a slider to the value, or picks a popup list's item
@@ -66,6 +66,11 @@ public static class Program
         {
             Physics.IgnoreLayerCollision(pair.Item1, pair.Item2);
         }
+        // The interface's colliders (layer 5, as NGUI's) are no part of the game's world.
+        for (var layer = 0; layer < 32; layer++)
+        {
+            Physics.IgnoreLayerCollision(DroneWorkshopScene.Interface, layer);
+        }
     }
 
     /// <summary>Every scene that the game loads, each built by its file under example/.</summary>
@@ -102,6 +107,12 @@ public static class Program
                 {
                     Console.WriteLine("No active object " + argument);
                     break;
+                }
+                // The pointer is over what it clicks.
+                if (Camera.main != null)
+                {
+                    EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+                    EngineHost.Step();
                 }
                 target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 EngineHost.RunSeconds(0.5f);
