@@ -81,4 +81,43 @@ public class ContactTests : GameTest
 
         Assert.True(root.position.magnitude < rest - 2f);
     }
+
+    [Fact]
+    public void AShotWithTheDiggingImpactDigsTheTerrainThatItHits()
+    {
+        SaveGameManager.StartNewGame("Pilot");
+        WorldController.Seed = 11;
+        WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene");
+        EngineHost.RunSeconds(6f);
+        var root = DronePartManager.ActiveRootDronePart;
+        var digger = (Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Weapon)Assets.Nimbatus.Scripts.WorldObjects.Items.ItemManager.GetWeaponFromCache(
+            (Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Weapon)Assets.Nimbatus.Scripts.WorldObjects.Items.ItemManager.ItemTemplateCache.First(),
+            (Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules.ShootingModule)Item("Blaster"),
+            (Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactModules.ImpactModule)Item("DiggingImpact"),
+            (Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.UpgradeModules.UpgradeModule)Item("NoUpgrade"), false);
+        var mounted = Object.Instantiate(digger);
+        mounted.gameObject.SetActive(true);
+        mounted.AttachTo(root);
+        mounted.transform.localPosition = new Vector3(1f, 1f, 0f);
+        EngineHost.Step();
+        mounted.ActivatePhysics();
+        var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
+        var ground = root.transform.position - root.transform.position.normalized * 5f;
+        float Solid() => Enumerable.Range(-4, 9).SelectMany(x => Enumerable.Range(-4, 9).Select(y => terrain.GetData(ground + new Vector3(x, y, 0f)).Value.Volume)).Sum();
+        var before = Solid();
+        EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(ground));
+
+        EngineHost.SetKey(KeyCode.Mouse0, true);
+        EngineHost.RunSeconds(1f);
+        EngineHost.SetKey(KeyCode.Mouse0, false);
+        EngineHost.RunSeconds(0.5f);
+
+        Assert.True(Solid() < before - 1f);
+    }
+
+    private static Assets.Nimbatus.Scripts.WorldObjects.Items.NimbatusItem Item(string id)
+    {
+        return Assets.Nimbatus.Scripts.WorldObjects.Items.ItemManager.ItemCache.First(i => i.UniqueId == id);
+    }
 }

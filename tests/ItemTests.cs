@@ -14,13 +14,10 @@ using Xunit;
 
 public class ItemTests : GameTest
 {
+    /// <summary>The managers of items, as the weapon workshop holds them.</summary>
     private static void Managers()
     {
-        var managers = new GameObject("Managers");
-        managers.SetActive(false);
-        managers.AddComponent<ItemManager>().EnemyWeaponBase = Resources.Load<EnemyWeapon>("Enemies/EnemyWeapon");
-        managers.AddComponent<TechnologyManager>();
-        managers.SetActive(true);
+        LoadScene("WeaponWorkshopScene");
     }
 
     private static NimbatusItem Item(string id)
@@ -31,8 +28,8 @@ public class ItemTests : GameTest
     [Fact]
     public void StartingItemsAndUnlockedOnesAreKeptWithTheirSaveGame()
     {
-        Managers();
         SaveGameManager.StartNewGame("Alice");
+        Managers();
         Assert.Equal(new[] { "Battery", "FuelTank", "HullPlate", "NovaBrain", "RootDronePart", "StarterBlaster", "Thruster" },
             ItemManager.ItemCache.Where(i => i.Unlocked && (i is DronePart || i is Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains.DroneBrain)).Select(i => i.UniqueId).OrderBy(i => i));
 
@@ -54,8 +51,8 @@ public class ItemTests : GameTest
     [Fact]
     public void TheSameSeedGivesTheSameEnemyWeaponAndLowLevelsHaveNoUpgrade()
     {
-        Managers();
         SaveGameManager.StartNewGame("Alice");
+        Managers();
 
         var first = ItemManager.GenerateRandomEnemyWeapon(7, DifficultyLevel.Low);
         var second = ItemManager.GenerateRandomEnemyWeapon(7, DifficultyLevel.Low);
@@ -70,12 +67,12 @@ public class ItemTests : GameTest
     [Fact]
     public void TheWeaponWorkshopBuildsAWeaponOnceFromTheCentredModules()
     {
-        Managers();
         SaveGameManager.StartNewGame("Alice");
+        Managers();
         Item("Laser").Unlocked = true;
         Item("DiggingImpact").Unlocked = true;
         ItemManager.SaveItemStates();
-        LoadScene("WeaponWorkshopScene");
+        Managers();
         var weapons = ItemManager.ItemCache.OfType<Weapon>().Count();
 
         // The centred modules of the starting weapon give the starting weapon again.
