@@ -55,10 +55,7 @@ public class ContactTests : GameTest
     [Fact]
     public void TheDroneRestsOnThePlanetUntilADigOpensAHoleUnderIt()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        WorldController.Seed = 11;
-        WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene");
+        LoadWorld(11);
         var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
         var root = DronePartManager.ActiveRootDronePart.transform;
 
@@ -85,10 +82,7 @@ public class ContactTests : GameTest
     [Fact]
     public void AShotWithTheDiggingImpactDigsTheTerrainThatItHits()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        WorldController.Seed = 11;
-        WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene");
+        LoadWorld(11);
         EngineHost.RunSeconds(6f);
         var root = DronePartManager.ActiveRootDronePart;
         var digger = (Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Weapon)Assets.Nimbatus.Scripts.WorldObjects.Items.ItemManager.GetWeaponFromCache(

@@ -56,10 +56,7 @@ public class EnemyTests : GameTest
     public void ABossOfALocationFightsInRangeLosesHealthThroughItsPartsAndDiesOnce()
     {
         // The world's boss location stands at the origin, inside the planet.
-        SaveGameManager.StartNewGame("Pilot");
-        WorldController.Seed = 11;
-        WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene");
+        LoadWorld(11);
         var player = RuntimeGlobals.NimbatusPlayer;
         player.Rigidbody.isKinematic = true;
         player.transform.position = Vector3.zero;
@@ -96,10 +93,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void ABossThatBossManagerPicksRunsItsBehavioursInTurn()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        WorldController.Seed = 11;
-        WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene");
+        LoadWorld(11);
         var player = RuntimeGlobals.NimbatusPlayer;
         player.Rigidbody.isKinematic = true;
         player.transform.position = new Vector3(0f, 150f, 0f);

@@ -17,13 +17,6 @@ using Xunit;
 
 public class EventTests : GameTest
 {
-    private static void PlanetLevel(int seed)
-    {
-        WorldController.Seed = seed;
-        WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene");
-    }
-
     private static int OpenCells()
     {
         var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
@@ -38,8 +31,7 @@ public class EventTests : GameTest
     [Fact]
     public void AConsoleStartedMeteorShowerCarvesAndHurtsAndComesBackAfterALoad()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        PlanetLevel(11);
+        LoadWorld(11);
         var open = OpenCells();
         Assert.True(DeveloperConsole.Execute("StartEvent MeteorShower 10"));
         var shower = WorldEventManager.GetWorldEvent(WorldEventType.MeteorShower);
@@ -72,8 +64,7 @@ public class EventTests : GameTest
     [Fact]
     public void SnowHurtsWhatItsParticlesTouchAndABossAttackRingsThePlanet()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        PlanetLevel(11);
+        LoadWorld(11);
         WorldEventManager.StartEvent(WorldEventType.Snow, 0f);
         EngineHost.Step();
         var snow = Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules.Thrower.ParticleImpact>().Single();
@@ -94,7 +85,6 @@ public class EventTests : GameTest
     [Fact]
     public void AReachedMissionPaysOnceWhenTheDroneLandsAtTheSpaceShip()
     {
-        SaveGameManager.StartNewGame("Pilot");
         var planet = new GameObject("Planet").AddComponent<StarmapLocation>();
         Object.DontDestroyOnLoad(planet);
         StarmapManager.CurrentLocation = planet;
@@ -102,7 +92,7 @@ public class EventTests : GameTest
         var mission = PlanetaryMissionManager.GetRandomMission(new System.Random(3), DifficultyLevel.Low);
         mission.Location = planet;
         WorldController.Mission = mission;
-        PlanetLevel(11);
+        LoadWorld(11);
         var ship = Object.FindObjectOfType<SpaceShip>().gameObject;
         var status = Find<DisplayMissionStatus>("MissionStatus");
         Assert.Same(mission, PlanetaryMissionManager.CurrentMission);
@@ -128,8 +118,7 @@ public class EventTests : GameTest
     [Fact]
     public void PickupsReachTheDroneAndDropsAreKeptWithTheSaveGame()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        PlanetLevel(11);
+        LoadWorld(11);
         RestTheDrone();
         var part = DronePartManager.ActiveRootDronePart.transform;
         var energy = EnergyManager.GetCurrentCapacity();

@@ -51,6 +51,15 @@ public abstract class GameTest : IDisposable
         EngineHost.RunSeconds(1f);
     }
 
+    /// <summary>A new pilot's planet world of the seed.</summary>
+    protected static void LoadWorld(int seed)
+    {
+        Assets.Nimbatus.Scripts.Persistence.SaveGameManager.StartNewGame("Pilot");
+        Assets.Nimbatus.Scripts.World.WorldController.Seed = seed;
+        Assets.Nimbatus.Scripts.World.WorldController.HasBeenGenerated = true;
+        LoadScene("MainScene");
+    }
+
     /// <summary>Clicks an active object, found by name, as NGUI does, and lets the menu move.</summary>
     protected static void Click(string name)
     {

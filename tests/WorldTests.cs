@@ -22,10 +22,7 @@ public class WorldTests : GameTest
     [Fact]
     public void TheSameSeedGivesTheSameWorldAndADigStaysAfterSaveAndLoad()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        WorldController.Seed = 11;
-        WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene");
+        LoadWorld(11);
         var first = Surface();
         var objects = Object.FindObjectsOfType<WorldTerrainObject>().Select(o => o.UniqueId + o.transform.position).OrderBy(s => s).ToArray();
         Assert.Contains(first, v => v > 0.5f);
@@ -68,10 +65,7 @@ public class WorldTests : GameTest
     [Fact]
     public void ALooseBoulderFallsAndACrystalBreaksByDamage()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        WorldController.Seed = 11;
-        WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene");
+        LoadWorld(11);
         var boulder = Object.FindObjectsOfType<PhysicWorldTerrainObject>().First();
         var start = boulder.transform.position;
         Assert.True(boulder.IsAttachedToTerrain());
@@ -121,10 +115,7 @@ public class WorldTests : GameTest
     [Fact]
     public void ALevelFromItsFileKeepsItsBouldersLooseItsLairsEnemyTypeAndTheDrops()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        WorldController.Seed = 11;
-        WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene");
+        LoadWorld(11);
         // A lair in the open above the planet, kept with the level as the terrain keeps those it places.
         var spot = new Vector3(0f, 110f, 0f);
         EnemyLair Lair() => Object.FindObjectsOfType<EnemyLair>().First(l => l.transform.position == spot);
@@ -158,10 +149,7 @@ public class WorldTests : GameTest
     [Fact]
     public void ADungeonTrapFiresWhileTheDroneIsInItsTriggerAndStopsWhenItLeaves()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        WorldController.Seed = 11;
-        WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene");
+        LoadWorld(11);
         WaitForTheDungeon(Object.FindObjectOfType<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator>());
         var trap = Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DungeonObjects.WeaponTrap>().First();
         var gun = trap.Weapons.Single();
@@ -193,10 +181,7 @@ public class WorldTests : GameTest
     [Fact]
     public void TheBossLocationAndItsDungeonStandAtTheOriginAndKeepTheTerrainClear()
     {
-        SaveGameManager.StartNewGame("Pilot");
-        WorldController.Seed = 11;
-        WorldController.HasBeenGenerated = true;
-        LoadScene("MainScene");
+        LoadWorld(11);
         EngineHost.RunSeconds(1f);
 
         var location = Object.FindObjectOfType<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator>();
