@@ -87,6 +87,8 @@ public static class MainScene
         status.ProgressLabel = Add<UILabel>("MissionProgress", ui);
         status.EndLabel = Add<UILabel>("MissionEnd", ui);
         status.RewardLabel = Add<UILabel>("MissionReward", ui);
+        var arrow = Add<SpaceShipNavigator>("ShipNavigator", ui);
+        arrow.Indicator = Child(arrow.gameObject, "Arrow");
         var music = Add<PlayPlanetMusic>("PlanetMusic", ui);
         music.MusicId = "PlanetMusic";
         music.BossMusicId = "BossMusic";
