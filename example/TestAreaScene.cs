@@ -4,6 +4,7 @@ using Assets.Nimbatus.GUI.TestFlightScene.Scripts;
 using Assets.Nimbatus.Scripts.Characters.Enemies;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
 using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.Starmap.Factions;
 using Assets.Nimbatus.Scripts.World;
 using Assets.Nimbatus.Scripts.WorldObjects.Items;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.Dragging;
@@ -44,6 +45,7 @@ public static class TestAreaScene
         Add<SetRunningMode>("Mode").RunningMode = mode;
         MainScene.Managers();
         Add<EnemyManager>("Enemies");
+        Add<FactionManager>("Factions");
         Add<WorldController>("World").GenerateTerrain = false;
         MainScene.Camera(MainScene.Player(Vector3.zero).gameObject);
     }

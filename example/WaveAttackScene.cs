@@ -4,7 +4,6 @@ using Assets.Nimbatus.GUI.TravelEvent.Scripts;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Starmap.Events;
-using Assets.Nimbatus.Scripts.Starmap.Factions;
 using UnityEngine;
 using static Scene;
 
@@ -14,7 +13,6 @@ public static class WaveAttackScene
     {
         var root = NewRoot();
         TestAreaScene.Flight(ERunningMode.AmbushEvent);
-        Add<FactionManager>("Factions");
         var intro = Add<IntroDisplayManager>("Intro");
         intro.Tween = intro.gameObject.AddComponent<TweenPosition>();
         intro.TitleLabel = intro.gameObject.AddComponent<UILabel>();
