@@ -147,11 +147,13 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void ADungeonTrapFiresWhileTheDroneIsInItsTriggerAndStopsWhenItLeaves()
+    public void ADungeonTrapFiresWhileTheDroneIsInItsTriggerAndStopsWhenItLeavesAndItsTurretsTurn()
     {
         LoadWorld(11);
         WaitForTheDungeon(Object.FindObjectOfType<Assets.Nimbatus.Scripts.WorldObjects.WorldLocations.DungeonGenerator>());
         var trap = Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DungeonObjects.WeaponTrap>().First();
+        var turret = Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DungeonObjects.TurnAround>().First().transform;
+        var aim = turret.rotation;
         var gun = trap.Weapons.Single();
         var player = RuntimeGlobals.NimbatusPlayer;
         player.Rigidbody.isKinematic = true;
@@ -161,6 +163,7 @@ public class WorldTests : GameTest
         player.transform.position = trap.transform.position;
         EngineHost.RunSeconds(0.5f);
         Assert.True(gun.ShootingModule.IsShooting);
+        Assert.NotEqual(aim, turret.rotation);
 
         // Away from the trap its round of fire ends.
         player.transform.position = new Vector3(0f, 120f, 0f);
