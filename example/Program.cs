@@ -1,6 +1,6 @@
 // The start: it does what the Unity player would do. It builds the main menu scene from the
 // game's components, loads it and runs frames, driven by typed lines:
-//   click <object>   sends OnClick, as NGUI does for a click, with the pointer over the object
+//   click <object>   sends OnPress and OnClick, as NGUI does for a click, with the pointer over the object
 //   type <text>      types the text and presses Return
 //   key <KeyCode> [seconds]  presses a key, or holds it for that long
 //   set <object> <value>  moves a slider to the value, or picks a popup list's item
@@ -114,6 +114,9 @@ public static class Program
                     EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
                     EngineHost.Step();
                 }
+                // A press and its release come first, as NGUI sends them.
+                target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 EngineHost.RunSeconds(0.5f);
                 break;
