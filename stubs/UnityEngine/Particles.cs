@@ -154,8 +154,7 @@ namespace UnityEngine
         {
             CollisionEvents.Clear();
             if (_particles.Count == 0) return;
-            var own = GetComponentInParent<Rigidbody>();
-            var ownGroup = own != null && groups.TryGetValue(own, out var root) ? root : own;
+            var ownGroup = Physics.Group(GetComponentInParent<Rigidbody>(), groups);
             var min = _particles.Aggregate(_particles[0].position, (m, p) => Vector3.Min(m, p.position));
             var max = _particles.Aggregate(_particles[0].position, (m, p) => Vector3.Max(m, p.position));
             var centre = (min + max) * 0.5f;
@@ -163,8 +162,7 @@ namespace UnityEngine
             var reach = new Vector2(max.x - min.x, max.y - min.y).magnitude * 0.5f;
             foreach (var collider in Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !c.isTrigger))
             {
-                var body = collider.attachedRigidbody;
-                var group = body != null && groups.TryGetValue(body, out var bodyRoot) ? bodyRoot : body;
+                var group = Physics.Group(collider.attachedRigidbody, groups);
                 if ((group != null && group == ownGroup) || Physics.GetIgnoreLayerCollision(gameObject.layer, collider.gameObject.layer)) continue;
                 if (((Vector2)collider.Center - (Vector2)centre).magnitude > reach + collider.Radius) continue;
                 for (var i = _particles.Count - 1; i >= 0; i--)

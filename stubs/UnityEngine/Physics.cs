@@ -547,7 +547,12 @@ namespace UnityEngine
         /// <summary>The group of the collider's body, or null for a collider without one.</summary>
         private static Rigidbody Group(Collider collider, Dictionary<Rigidbody, Rigidbody> groups)
         {
-            var body = collider.attachedRigidbody;
+            return Group(collider.attachedRigidbody, groups);
+        }
+
+        /// <summary>The group that the body moves with, or null for no body.</summary>
+        internal static Rigidbody Group(Rigidbody body, Dictionary<Rigidbody, Rigidbody> groups)
+        {
             return body != null && groups.TryGetValue(body, out var root) ? root : body;
         }
 
