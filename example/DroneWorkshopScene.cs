@@ -71,7 +71,7 @@ public static class DroneWorkshopScene
         Button<SaveDrone>(null, "SaveButton", "Save");
         Button<LoadDefaultDrone>(null, "ResetButton", "Default Drone");
         Button<StartTestDrive>(null, "TestFlightButton", "Test Flight");
-        Button<ExitToDroneSelection>(null, "ExitButton", "Exit");
+        Button<ExitToDroneSelection>(null, "ExitButton", "Exit").PageToLoadDemo = EMainMenuPage.DemoMissionSelection;
         root.SetActive(true);
     }
 

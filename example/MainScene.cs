@@ -161,6 +161,6 @@ public static class MainScene
         show.MainMenu = Add<TweenPosition>("IngameMain", show.gameObject);
         Button<UnpauseGame>(show, "ResumeButton", "Resume");
         Button<ExitToMainMenu>(show, "ExitButton", "Exit to Main Menu");
-        Button<ExitToDroneSelection>(show, "DroneSelectionButton", "Exit to Drone Selection");
+        Button<ExitToDroneSelection>(show, "DroneSelectionButton", "Exit to Drone Selection").PageToLoadDemo = EMainMenuPage.DemoMissionSelection;
     }
 }

@@ -25,7 +25,7 @@ public static class WeaponWorkshopScene
         generate.ResultItemSlot = Object.Instantiate(slot, root.transform).GetComponent<ItemSlot>();
         generate.ResultItemSlot.name = "Result";
         Button<SaveWeapons>(null, "SaveButton", "Save Weapon").ItemSlot = generate.ResultItemSlot;
-        Button<ExitToDroneSelection>(null, "ExitButton", "Exit");
+        Button<ExitToDroneSelection>(null, "ExitButton", "Exit").PageToLoadDemo = EMainMenuPage.DemoMissionSelection;
         root.SetActive(true);
     }
 

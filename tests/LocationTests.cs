@@ -182,6 +182,12 @@ public class LocationTests : GameTest
         Assert.Equal(500, SaveGameManager.Currency);
         Assert.Equal(100, PlayerManager.Instance.Experience);
         Assert.Contains("300 Credits", Find<UILabel>("RaceReward").text);
+        // The payout and the experience are on disk at once.
+        SaveGameManager.AddCurrency(1);
+        PlayerManager.Instance.Experience = 0;
+        SaveGameManager.LoadGame(SaveGameManager.GetSaveGameFolderPath());
+        Assert.Equal(500, SaveGameManager.Currency);
+        Assert.Equal(100, PlayerManager.Instance.Experience);
 
         StarmapManager.SaveCurrentLocation();
         race.FinishPlace = 0;

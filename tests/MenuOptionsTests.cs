@@ -89,7 +89,9 @@ public class MenuOptionsTests : GameTest
     public void EscapePausesTheGameAndExitSavesTheWorldAndReturnsToTheMenu()
     {
         SaveGameManager.StartNewGame("Pilot");
+        var pilot = SaveGameManager.GetSaveGameFolderPath();
         LoadScene("MainScene");
+        SaveGameManager.AddCurrency(250);
 
         EngineHost.SetKey(KeyCode.Escape, true);
         EngineHost.RunSeconds(1f);
@@ -106,6 +108,13 @@ public class MenuOptionsTests : GameTest
         Assert.Equal("MainMenuScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Equal(EMainMenuPage.SpaceShip, MainMenuNavigator.CurrentPage);
         Assert.False(RuntimeGlobals.IsGameLoading);
+        // The world and the credits earned in it belong to the pilot's save game alone.
+        Assert.NotNull(GameObject.Find("ContinueButton"));
+        SaveGameManager.StartNewGame("Other");
+        Assert.Null(GameObject.Find("ContinueButton"));
+        SaveGameManager.LoadGame(pilot);
+        Assert.NotNull(GameObject.Find("ContinueButton"));
+        Assert.Equal(250, SaveGameManager.Currency);
     }
 
     [Fact]
@@ -218,9 +227,9 @@ public class MenuOptionsTests : GameTest
         Assert.Equal(EMainMenuPage.DemoMain, MainMenuNavigator.CurrentPage);
         Assert.Equal("Demo", SaveGameManager.GetAllSaveGames().Single().Name);
         Assert.All(ItemManager.ItemCache, item => Assert.True(item.Unlocked));
-        // A page asked for on the way back, as ExitToMainMenu asks, opens instead.
-        MainMenuNavigator.PageToLoad = EMainMenuPage.DemoMissionSelection;
-        LoadScene("MainMenuScene");
+        // Leaving a planet of the demo for the drone selection comes back to the demo's missions.
+        LoadScene("MainScene");
+        Click("DroneSelectionButton");
         Assert.Equal(EMainMenuPage.DemoMissionSelection, MainMenuNavigator.CurrentPage);
 
         MainMenuNavigator.PageToLoad = EMainMenuPage.Main;

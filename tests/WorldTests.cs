@@ -91,8 +91,6 @@ public class WorldTests : GameTest
         var draw = Find<Assets.Nimbatus.GUI.MainMenu.Scripts.DrawTerrain>("PlanetPreview");
         var zones = draw.GetComponent<NimbatusClimateZoneManager>();
 
-        draw.UpdateTerrain();
-
         var active = zones.ActiveClimateZones;
         Assert.Equal(2, active.Count);
         Assert.DoesNotContain(NimbatusTerrainClimateZoneType.Lava, active);

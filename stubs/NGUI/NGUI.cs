@@ -257,8 +257,7 @@ public class UIInput : MonoBehaviour
 
     protected virtual void Update()
     {
-        if (!_selected) return;
-        foreach (var c in Input.inputString)
+        foreach (var c in _selected ? Input.inputString : "")
         {
             if (c == '\n' || c == '\r') _selected = false;
             else if (c == '\b') value = value.Length > 0 ? value.Substring(0, value.Length - 1) : value;

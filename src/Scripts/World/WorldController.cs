@@ -176,6 +176,7 @@ namespace Assets.Nimbatus.Scripts.World
         /// </summary>
         public void Save()
         {
+            SaveGameManager.SaveGame();
             Directory.CreateDirectory(Chunkpath);
             using (var writer = new BinaryWriter(File.Open(Path.Combine(Chunkpath, LevelFilename), FileMode.Create)))
             {
@@ -280,7 +281,7 @@ namespace Assets.Nimbatus.Scripts.World
 
         private static string GetMapPath(string mapName)
         {
-            return Path.Combine(Application.persistentDataPath, "Maps", mapName);
+            return Path.Combine(SaveGameManager.GetSaveGameFolderPath() ?? Application.persistentDataPath, "Maps", mapName);
         }
     }
 }

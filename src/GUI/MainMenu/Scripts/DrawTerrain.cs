@@ -39,6 +39,11 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
             this._materialGenerator = GetComponent<NimbatusClimateZoneManager>();
         }
 
+        public void Start()
+        {
+            UpdateTerrain();
+        }
+
         public void UpdateTerrain()
         {
             // Components are fetched again if Awake has not run yet, so this can be called before

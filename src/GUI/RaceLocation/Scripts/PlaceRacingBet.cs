@@ -21,6 +21,7 @@ namespace Assets.Nimbatus.GUI.RaceLocation.Scripts
                 if (!_hasBeenPlaced && SaveGameManager.HasEnoughCurrency(race.Bet))
                 {
                     SaveGameManager.RemoveCurrency(race.Bet);
+                    SaveGameManager.SaveGame();
                     _hasBeenPlaced = true;
                 }
             }

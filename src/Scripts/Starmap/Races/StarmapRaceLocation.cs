@@ -91,6 +91,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races
                 HasBeenWon = true;
 				SaveGameManager.AddCurrency(CalculateReward());
                 PlayerManager.Instance.AddExperience(100);
+                SaveGameManager.SaveGame();
 				RuntimeGlobals.IsGameOver = true;
 				HasBeenCompleted = true;
 			}
