@@ -62,7 +62,7 @@ public static class Program
     /// </summary>
     public static void ProjectSettings()
     {
-        foreach (var pair in new[] { (9, 9), (9, 10), (8, 8), (8, 11), (10, 10), (10, 11), (11, 11) })
+        foreach (var pair in new[] { (9, 9), (9, 10), (12, 12), (12, 11), (10, 10), (10, 11), (11, 11) })
         {
             Physics.IgnoreLayerCollision(pair.Item1, pair.Item2);
         }
@@ -149,6 +149,12 @@ public static class Program
                 else if (control != null && control.GetComponent<UIPopupList>() != null)
                 {
                     control.GetComponent<UIPopupList>().value = setting[1];
+                }
+                else if (control != null && control.GetComponent<UICenterOnChild>() != null)
+                {
+                    // A drag would centre the list on this child: the one whose label reads the value, colours aside.
+                    control.GetComponent<UICenterOnChild>().CenterOn(control.transform.Cast<Transform>().FirstOrDefault(child => child.GetComponentsInChildren<UILabel>()
+                        .Any(label => System.Text.RegularExpressions.Regex.Replace(label.text, @"\[([0-9A-Fa-f]{6}|-)\]", string.Empty) == setting[1])));
                 }
                 EngineHost.Step();
                 break;

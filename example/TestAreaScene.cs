@@ -1,5 +1,5 @@
 // The test flight area, as the Unity editor would hold it: the player's drone and a camera with
-// no terrain, and the results panel that fills at game over.
+// no terrain, two enemy spawn points, and the results panel that fills at game over.
 using Assets.Nimbatus.GUI.TestFlightScene.Scripts;
 using Assets.Nimbatus.Scripts.Characters.Enemies;
 using Assets.Nimbatus.Scripts.Common.LevelTransition;
@@ -7,7 +7,9 @@ using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Starmap.Factions;
 using Assets.Nimbatus.Scripts.World;
 using Assets.Nimbatus.Scripts.WorldObjects.Items;
+using Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.Dragging;
+using Assets.Nimbatus.Scripts.WorldObjects.Pickups;
 using UnityEngine;
 using static Scene;
 
@@ -17,6 +19,8 @@ public static class TestAreaScene
     {
         var root = NewRoot();
         Flight(ERunningMode.TestFlight);
+        SpawnPoint(new Vector3(-30f, 15f, 0f));
+        SpawnPoint(new Vector3(30f, 15f, 0f));
         var ui = Child(null, "UI Root");
         MainScene.IngameMenu(ui);
         var results = Child(ui, "Results");
@@ -45,9 +49,21 @@ public static class TestAreaScene
         Add<SetRunningMode>("Mode").RunningMode = mode;
         MainScene.Managers();
         Add<EnemyManager>("Enemies");
+        Add<PickupManager>("Pickups");
         Add<FactionManager>("Factions");
         Add<WorldController>("World").GenerateTerrain = false;
         MainScene.Camera(MainScene.Player(Vector3.zero).gameObject);
+    }
+
+    /// <summary>Waves of enemies that grow harder while the flight lasts.</summary>
+    private static void SpawnPoint(Vector3 position)
+    {
+        var spawn = Add<EnemySpawnPoint>("EnemySpawnPoint");
+        spawn.transform.position = position;
+        spawn.StartDifficulty = DifficultyLevel.Low;
+        spawn.EnemiesPerWave = 2;
+        spawn.WavesPerLevel = 2;
+        spawn.TimePerWave = 30f;
     }
 
     private static RewardLevel Level(GameObject parent, string name, int time, ERarity rarity)

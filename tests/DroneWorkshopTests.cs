@@ -73,6 +73,25 @@ public class DroneWorkshopTests : GameTest
         Assert.Equal("TimeSlowBrain", root.DroneBrain.UniqueId);
         Assert.Equal("Hornet", Find<UILabel>("DroneName").text);
         Assert.Equal("Parts 7 / 500", Find<UILabel>("PartCount").text);
+
+        // A click picks a loaded part up, selected for a new key, until the drop surface places it;
+        // the root is only selected.
+        var loaded = DronePartManager.GetAllDroneParts<Weapon>(root).First(w => w.MainKeyCode == KeyCode.F);
+        loaded.SendMessage("OnClick");
+        Assert.Same(loaded, DragAndDropHelper.DraggedItem);
+        Assert.Equal(6, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
+        Click("MainKey");
+        EngineHost.SetKey(KeyCode.G, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.G, false);
+        EngineHost.SetMousePosition(ScreenPoint(root.transform.position + new Vector3(0f, 0.5f, 0f)));
+        EngineHost.Step();
+        Click("DropSurface");
+        Assert.Equal(7, DronePartManager.GetNumberOfDroneParts<DronePart>(root));
+        Assert.Equal(KeyCode.G, loaded.MainKeyCode);
+        root.SendMessage("OnClick");
+        Assert.Null(DragAndDropHelper.DraggedItem);
+        Assert.Same(root, Assets.Nimbatus.Scripts.WorldObjects.Items.Selection.ItemSelector.SelectedItem);
     }
 
     [Fact]

@@ -30,7 +30,7 @@ public class EnemyTests : GameTest
     public void ALairSpawnsEnemiesThatCloseInShootAndDieOnceWithTheirLoot()
     {
         var lair = LairNearTheDrone();
-        var enemies = Object.FindObjectsOfType<Enemy>();
+        var enemies = lair.Enemies.ToArray();
         Assert.Equal(2, enemies.Length);
         var enemy = enemies[0];
         Assert.True(enemy.GetComponentsInChildren<EnemyPart>().Length >= 3);

@@ -87,6 +87,8 @@ public class FlightTests : GameTest
     {
         StartTestFlight();
         var target = Target(new Vector3(5f, 0f, 0f));
+        // Combat effects reach it, as they reach enemies.
+        target.gameObject.AddComponent<CombatEffectReceiver>();
 
         Hold(KeyCode.Space, 0.3f);
         Assert.Equal(target.MaxHealth - 50f, target.CurrentHealth);
@@ -115,7 +117,7 @@ public class FlightTests : GameTest
     }
 
     [Fact]
-    public void ARepairKeepsThePoolsABrokenBatteryTakesItsShareAndAShieldFlies()
+    public void ARepairKeepsThePoolsABrokenBatteryTakesItsShareAndASpikeHurtsAnEnemy()
     {
         StartTestFlight();
         DronePartManager.SaveActiveDrone();
@@ -137,6 +139,20 @@ public class FlightTests : GameTest
         EngineHost.Step();
         shield.ActivatePhysics();
         EngineHost.RunSeconds(0.5f);
+
+        // An enemy that touches the spike, and holds its fire, is hurt by it.
+        RuntimeGlobals.FreezeEnemies = true;
+        var spike = Object.Instantiate(Resources.Load<DronePart>("Items/Spike"));
+        spike.gameObject.SetActive(true);
+        spike.AttachTo(DronePartManager.ActiveRootDronePart);
+        spike.transform.localPosition = new Vector3(0f, -2f, 0f);
+        spike.ActivatePhysics();
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("Enemies/Crawler"), spike.transform.position + new Vector3(0f, -0.5f, 0f), Quaternion.identity);
+        EngineHost.Step();
+        var health = enemy.GetComponentsInChildren<HealthPool>();
+        var before = health.Sum(pool => pool.CurrentHealth);
+        EngineHost.Frames(5);
+        Assert.True(health.Sum(pool => pool.CurrentHealth) < before);
     }
 
     [Fact]
@@ -179,6 +195,13 @@ public class FlightTests : GameTest
         StartTestFlight();
         var reward = Object.FindObjectOfType<ShowReward>();
         var target = Target(new Vector3(8f, 0f, 0f));
+        // Enemies come in waves, and a pickup that reaches the drone is taken.
+        Assert.NotEmpty(Object.FindObjectsOfType<Assets.Nimbatus.Scripts.Characters.Enemies.Enemy>());
+        EnergyManager.UseEnergy(50f);
+        var energy = EnergyManager.GetCurrentCapacity();
+        Object.Instantiate(Resources.Load<GameObject>("Items/Pickups/EnergyPickup"), RuntimeGlobals.NimbatusPlayer.transform.position, Quaternion.identity);
+        EngineHost.Frames(2);
+        Assert.True(EnergyManager.GetCurrentCapacity() - energy >= 10f);
         EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
 
         Hold(KeyCode.Mouse0, 31f);
@@ -195,6 +218,7 @@ public class FlightTests : GameTest
         var rows = Find<UIGrid>("Statistics").GetComponentsInChildren<ShowStatistics>();
         Assert.Equal(System.Enum.GetValues(typeof(EStatisticValue)).Length - 1, rows.Length);
         Assert.Matches(@"^[1-9]\d*\.\d$", rows.First(r => r.StatisticValue == EStatisticValue.DamageDone).ValueLabel.text);
+        Assert.All(rows, row => Assert.EndsWith(": ", row.DescriptionLabel.text));
     }
 
     [Fact]

@@ -15,7 +15,7 @@ namespace Assets.Nimbatus.Scripts.Persistence
     /// </summary>
     public static class RuntimeGlobals
     {
-        private const int EnemyLayer = 8;
+        private const int EnemyLayer = 12;
         private const int PlayerLayer = 9;
 
         private static float _timeScale = 1f;

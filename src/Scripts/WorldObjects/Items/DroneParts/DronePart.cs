@@ -6,6 +6,9 @@ using Assets.Nimbatus.Scripts.Combat;
 using Assets.Nimbatus.Scripts.Common.Events;
 using Assets.Nimbatus.Scripts.Persistence;
 using Assets.Nimbatus.Scripts.Statistics;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.Dragging;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.Selection;
+using JetBrains.Annotations;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
@@ -140,6 +143,25 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
 
             AttachTo(nearest);
             return true;
+        }
+
+        /// <summary>
+        /// A click on a placed part selects it; a draggable one leaves its place on the drone, with
+        /// the parts attached to it, and is dragged until the drop surface places it again.
+        /// </summary>
+        [UsedImplicitly]
+        public void OnClick()
+        {
+            if (IsDraggable && DragAndDropHelper.DraggedItem == null)
+            {
+                if (Parent != null)
+                {
+                    Parent.Children.Remove(this);
+                    Parent = null;
+                }
+                DragAndDropHelper.DraggedItem = this;
+            }
+            ItemSelector.SelectedItem = this;
         }
 
         /// <summary>
