@@ -52,23 +52,26 @@ public static class MainScene
 
         var world = Add<WorldController>("World");
         world.DataGenerator = world.gameObject.AddComponent<NimbatusDataGenerator>();
-        world.DataGenerator.SphereRadius = 48f;
-        world.DataGenerator.BackgroundRadius = 56f;
+        // The surface (104 to 124 from the centre) lies outside the range of the dungeon's boss at
+        // the centre (BossfightRange 60 × 1.6), and a planet this size holds the portals that its
+        // mission counts.
+        world.DataGenerator.SphereRadius = 104f;
+        world.DataGenerator.BackgroundRadius = 128f;
         world.ClimateZoneManager = world.gameObject.AddComponent<NimbatusClimateZoneManager>();
         world.WorldLocationManager = Add<WorldLocationManager>("Locations");
         world.ForeGroundTerrain = Terrain(world, "Foreground", false);
         world.BackgroundTerrain = Terrain(world, "Background", true);
 
-        var player = Player(new Vector3(0f, 70f, 0f));
+        var player = Player(new Vector3(0f, 134f, 0f));
         Camera(player.gameObject);
         // The backdrop behind the planet follows the player, its substance made from the world's seed.
         var backdrop = Add<FollowPlayer>("Backdrop");
-        backdrop.transform.position = new Vector3(0f, 70f, 50f);
+        backdrop.transform.position = new Vector3(0f, 134f, 50f);
         backdrop.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new ProceduralMaterial { name = "Backdrop" };
         backdrop.gameObject.AddComponent<GenerateRandomSubstance>();
 
         var ship = Add<SpaceShip>("SpaceShip");
-        ship.transform.position = new Vector3(0f, 62f, 0f);
+        ship.transform.position = new Vector3(0f, 126f, 0f);
         ship.LandingZone = Add<SpaceShipLandingZone>("LandingZone", ship.gameObject);
         var zone = ship.LandingZone.gameObject.AddComponent<BoxCollider>();
         zone.isTrigger = true;
@@ -87,6 +90,9 @@ public static class MainScene
         status.ProgressLabel = Add<UILabel>("MissionProgress", ui);
         status.EndLabel = Add<UILabel>("MissionEnd", ui);
         status.RewardLabel = Add<UILabel>("MissionReward", ui);
+        status.EndExits = Child(ui, "EndExits");
+        Button<ExitToMainMenu>(status.EndExits.transform, "EndExitButton", "Exit to Main Menu");
+        Button<ExitToDroneSelection>(status.EndExits.transform, "EndDroneSelectionButton", "Exit to Drone Selection").PageToLoadDemo = EMainMenuPage.DemoMissionSelection;
         var arrow = Add<SpaceShipNavigator>("ShipNavigator", ui);
         arrow.Indicator = Child(arrow.gameObject, "Arrow");
         var music = Add<PlayPlanetMusic>("PlanetMusic", ui);
@@ -120,6 +126,7 @@ public static class MainScene
     {
         var body = Add<Rigidbody>("Player");
         body.useGravity = false;
+        body.constraints = RigidbodyConstraints.FreezePositionZ;
         body.gameObject.layer = 9;
         body.transform.position = position;
         var player = body.gameObject.AddComponent<NimbatusPlayer>();

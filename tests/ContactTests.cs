@@ -64,14 +64,19 @@ public class ContactTests : GameTest
         EngineHost.RunSeconds(1f);
 
         Assert.InRange(root.position.magnitude, rest - 0.1f, rest + 0.1f);
-        Assert.True(root.position.magnitude < 69f);
+        Assert.True(root.position.magnitude < 125f);
         // The surface under the drone: the first solid cell coming in from above it.
-        var surface = 80f;
+        var surface = 140f;
         while (terrain.GetData(root.position.normalized * surface).Value.Volume < 0.5f)
         {
             surface -= 0.1f;
         }
         Assert.InRange(rest, surface, surface + 3f);
+        // On the surface the drone is out of the range of the boss at the planet's centre, and the
+        // planet holds a portal for its mission.
+        Assert.NotNull(Object.FindObjectOfType<Assets.Nimbatus.Scripts.Characters.Enemies.BossEnemy>());
+        Assert.Null(Assets.Nimbatus.Scripts.Characters.Enemies.BossManager.ActiveBoss);
+        Assert.NotEmpty(Object.FindObjectsOfType<Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.EnemyLair>());
 
         TerrainModificationHelper.LerpRemoveTerrainSphere(terrain, root.position - root.position.normalized * 4f, 4, 0);
         EngineHost.RunSeconds(2f);

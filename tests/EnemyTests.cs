@@ -125,9 +125,7 @@ public class EnemyTests : GameTest
         var target = new GameObject("Target");
         var receiver = target.AddComponent<CombatEffectReceiver>();
         receiver.IsActivated = true;
-        var impact = Object.Instantiate(Resources.Load<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactModules.ImpactModule>("Items/KineticImpact"));
-        impact.Effect = ECombatEffect.Freeze;
-        impact.EffectDuration = 2f;
+        var impact = Resources.Load<Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactModules.ImpactModule>("Items/FrostImpact");
 
         target.SendMessage("ApplyEffect", impact);
         EngineHost.RunSeconds(1f);

@@ -21,9 +21,9 @@ public class EventTests : GameTest
     {
         var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
         var open = 0;
-        for (var x = -72; x < 72; x++)
-            for (var y = -72; y < 72; y++)
-                if (new Vector2(x, y).magnitude < 72f && terrain.GetData(new Vector3(x, y, 0f)).Value.Volume < 0.5f)
+        for (var x = -130; x < 130; x++)
+            for (var y = -130; y < 130; y++)
+                if (new Vector2(x, y).magnitude < 130f && terrain.GetData(new Vector3(x, y, 0f)).Value.Volume < 0.5f)
                     open++;
         return open;
     }
@@ -43,7 +43,7 @@ public class EventTests : GameTest
         for (var frame = 0; frame < 800; frame++)
         {
             EngineHost.Step();
-            foreach (var meteor in Object.FindObjectsOfType<Meteor>().Where(m => !m.GetComponent<Rigidbody>().isKinematic && m.transform.position.magnitude < 70f && aimed.Count < 2 && aimed.Add(m)))
+            foreach (var meteor in Object.FindObjectsOfType<Meteor>().Where(m => !m.GetComponent<Rigidbody>().isKinematic && m.transform.position.magnitude < 126f && aimed.Count < 2 && aimed.Add(m)))
             {
                 var target = new GameObject("Target");
                 target.transform.position = meteor.transform.position + meteor.GetComponent<Rigidbody>().velocity.normalized * 3f;
@@ -113,6 +113,11 @@ public class EventTests : GameTest
         Assert.Equal("Mission Complete", mission.GetDescription());
         Assert.Contains("Mission Successful", status.EndLabel.text);
         Assert.Contains("20% Bonus", status.RewardLabel.text);
+        // The end of the game has its way out; the reward is kept on disk.
+        Click("EndExitButton");
+        Assert.Equal("MainMenuScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        SaveGameManager.LoadGame(SaveGameManager.GetSaveGameFolderPath());
+        Assert.Equal(credits + (int)(mission.BaseCurrencyReward * 1.2f), SaveGameManager.Currency);
     }
 
     [Fact]

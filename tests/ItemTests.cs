@@ -97,5 +97,16 @@ public class ItemTests : GameTest
         // The kept weapon comes back with the save game.
         SaveGameManager.LoadGame(SaveGameManager.GetSaveGameFolderPath());
         Assert.Contains(ItemManager.ItemCache.OfType<Weapon>(), w => w.UniqueId == built.UniqueId && w.ShootingModule.UniqueId == "Laser");
+
+        // Frost ammunition, once researched, is an impact module that freezes what it hits.
+        Assert.DoesNotContain(Object.FindObjectsOfType<ItemSlot>(), s => s.Item != null && s.Item.UniqueId == "FrostImpact");
+        SaveGameManager.AddCurrency(200);
+        Assert.True(TechnologyManager.ResearchTechnology(TechnologyManager.TechnologyNodes[ETechnology.FrostAmmunition]));
+        SaveGameManager.SaveGame();
+        Managers();
+        Find<UICenterOnChild>("ImpactModules").CenterOn(Slot("FrostImpact").transform);
+        EngineHost.RunSeconds(0.5f);
+        Click("GenerateButton");
+        Assert.Equal(Assets.Nimbatus.Scripts.Combat.ECombatEffect.Freeze, ((Weapon)Find<ItemSlot>("Result").Item).ImpactModule.Effect);
     }
 }

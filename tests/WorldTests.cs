@@ -115,12 +115,12 @@ public class WorldTests : GameTest
     {
         LoadWorld(11);
         // A lair in the open above the planet, kept with the level as the terrain keeps those it places.
-        var spot = new Vector3(0f, 110f, 0f);
+        var spot = new Vector3(0f, 150f, 0f);
         EnemyLair Lair() => Object.FindObjectsOfType<EnemyLair>().First(l => l.transform.position == spot);
         RuntimeGlobals.WorldController.RegisterWorldObject(Object.Instantiate(Resources.Load<EnemyLair>("WorldObjects/EnemyLair"), spot, Quaternion.identity));
         EngineHost.RunSeconds(1f);
         var enemyType = Lair().SelectedEnemy.name;
-        Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.DropableItemManager.DropItem(Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.EDropableItemType.Transmitter, new Vector3(0f, 60f, 0f));
+        Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.DropableItemManager.DropItem(Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.EDropableItemType.Transmitter, new Vector3(0f, 140f, 0f));
         EngineHost.Step();
         RuntimeGlobals.WorldController.Save();
 

@@ -83,6 +83,7 @@ namespace UnityEngine
         /// <summary>The move by the velocities.</summary>
         internal void Move(float dt)
         {
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0f;
             transform.position += velocity * dt;
             if (!freezeRotation && angularVelocity.sqrMagnitude > 0f)
             {
@@ -688,9 +689,11 @@ namespace UnityEngine
         {
             foreach (var body in groups.Where(g => g.Value == group).Select(g => g.Key))
             {
-                var into = Vector3.Dot(body.velocity, direction);
-                if (into < 0f) body.velocity -= direction * into;
-                if (movers.Contains(body)) body.transform.position += direction * distance;
+                // A body held in its plane is pushed only within it.
+                var push = (body.constraints & RigidbodyConstraints.FreezePositionZ) != 0 ? new Vector3(direction.x, direction.y, 0f) : direction;
+                var into = Vector3.Dot(body.velocity, push);
+                if (into < 0f) body.velocity -= push * into;
+                if (movers.Contains(body)) body.transform.position += push * distance;
             }
         }
 

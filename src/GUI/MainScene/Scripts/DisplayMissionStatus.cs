@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Assets.Nimbatus.GUI.MainScene.Scripts
 {
     /// <summary>
-    /// The mission of the level: its status and progress while it runs, its result and reward
-    /// once the game is over.
+    /// The mission of the level: its status and progress while it runs, its result, its reward
+    /// and the exits once the game is over.
     /// </summary>
     public class DisplayMissionStatus : MonoBehaviour
     {
@@ -14,11 +14,13 @@ namespace Assets.Nimbatus.GUI.MainScene.Scripts
         public UILabel ProgressLabel;
         public UILabel EndLabel;
         public UILabel RewardLabel;
+        public GameObject EndExits;
 
         public void Update()
         {
             StatusLabel.text = PlanetaryMissionManager.GetMissionDescription();
             ProgressLabel.text = PlanetaryMissionManager.GetMissionProgress();
+            EndExits.SetActive(RuntimeGlobals.IsGameOver);
             if (RuntimeGlobals.IsGameOver)
             {
                 EndLabel.text = PlanetaryMissionManager.GetEndScreenStatusText();
