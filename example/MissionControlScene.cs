@@ -77,7 +77,7 @@ public static class MissionControlScene
         // The launch flies the drone into the scene that the chosen decision names.
         var launch = Button<Assets.Nimbatus.GUI.MainMenu.Scripts.SetActiveDrone>(droneSelection, "LaunchButton", "Launch");
         launch.DroneName = "Drone1";
-        launch.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(() => NimbatusSceneManager.LoadScene(StarmapTravelManager.CurrentEventDecision.CustomSceneName)));
+        launch.gameObject.AddComponent<LoadEventDecisionScene>();
 
         var commHub = Add<CommHubNavigator>("CommHub");
         var commHubPage = Page(commHub.gameObject, "CommHubPage");

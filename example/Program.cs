@@ -199,12 +199,22 @@ public static class Program
         return true;
     }
 
-    /// <summary>An active object by name, or by the end of its path ("Page/Button").</summary>
+    /// <summary>
+    /// An active object by name, or by the end of its path ("Page/Button"); "name#3" is the third
+    /// of that name.
+    /// </summary>
     private static GameObject Find(string name)
     {
+        var hash = name.LastIndexOf('#');
+        if (hash <= 0 || !int.TryParse(name.Substring(hash + 1), out var number))
+        {
+            number = 1;
+            hash = name.Length;
+        }
+        name = name.Substring(0, hash);
         return UnityEngine.Object.FindObjectsOfType<Transform>()
             .Where(t => Path(t) == name || Path(t).EndsWith("/" + name))
-            .Select(t => t.gameObject).FirstOrDefault();
+            .Select(t => t.gameObject).Skip(number - 1).FirstOrDefault();
     }
 
     private static string Path(Transform t)
@@ -233,12 +243,15 @@ public static class Program
         var toggle = t.GetComponent<UIToggle>();
         var slider = t.GetComponent<UISlider>();
         var popup = t.GetComponent<UIPopupList>();
+        // A technology's node shows its icon; here its name.
+        var node = t.GetComponent<Assets.Nimbatus.Scripts.Technology.TechnologyNode>();
         Console.WriteLine(new string(' ', depth * 2) + t.name
                           + (tween != null ? (tween.tweenFactor >= 1f ? " [shown]" : " [hidden]") : string.Empty)
                           + (label != null ? ": " + label.text.Replace("\n", " ") : string.Empty)
                           + (toggle != null ? (toggle.value ? " (on)" : " (off)") : string.Empty)
                           + (slider != null ? " (" + slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")" : string.Empty)
                           + (popup != null ? " (" + popup.value + ")" : string.Empty)
+                          + (node != null && node.Technology != null ? " (" + node.Technology.Name + ")" : string.Empty)
                           + (positions ? " at " + t.position : string.Empty));
         if (tween == null || tween.tweenFactor > 0f)
         {
