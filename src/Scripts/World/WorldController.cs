@@ -172,7 +172,8 @@ namespace Assets.Nimbatus.Scripts.World
         }
 
         /// <summary>
-        /// The level record, the terrain, the world objects and the world location.
+        /// The save game with what was earned here, then the level record, the terrain, the world
+        /// objects and the world location.
         /// </summary>
         public void Save()
         {
