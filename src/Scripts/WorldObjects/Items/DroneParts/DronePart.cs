@@ -99,8 +99,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
             SetBroken(true);
             if (Parent != null)
             {
-                Parent.Children.Remove(this);
-                Parent = null;
+                DetachFromParent();
                 transform.parent = null;
             }
             if (Joint != null)
@@ -117,6 +116,18 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
             Parent = parent;
             parent.Children.Add(this);
             transform.parent = parent.transform;
+        }
+
+        /// <summary>
+        /// Leaves the part it was attached to, if any.
+        /// </summary>
+        private void DetachFromParent()
+        {
+            if (Parent != null)
+            {
+                Parent.Children.Remove(this);
+                Parent = null;
+            }
         }
 
         /// <summary>
@@ -154,11 +165,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
         {
             if (IsDraggable && DragAndDropHelper.DraggedItem == null)
             {
-                if (Parent != null)
-                {
-                    Parent.Children.Remove(this);
-                    Parent = null;
-                }
+                DetachFromParent();
                 DragAndDropHelper.DraggedItem = this;
             }
             ItemSelector.SelectedItem = this;
@@ -197,11 +204,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
                 Destroy(child.gameObject);
             }
             Children.Clear();
-            if (Parent != null)
-            {
-                Parent.Children.Remove(this);
-                Parent = null;
-            }
+            DetachFromParent();
             gameObject.SetActive(false);
         }
 
