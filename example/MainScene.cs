@@ -52,26 +52,23 @@ public static class MainScene
 
         var world = Add<WorldController>("World");
         world.DataGenerator = world.gameObject.AddComponent<NimbatusDataGenerator>();
-        // The surface (104 to 124 from the centre) lies outside the range of the dungeon's boss at
-        // the centre (BossfightRange 60 × 1.6), and a planet this size holds the portals that its
-        // mission counts.
-        world.DataGenerator.SphereRadius = 104f;
-        world.DataGenerator.BackgroundRadius = 128f;
         world.ClimateZoneManager = world.gameObject.AddComponent<NimbatusClimateZoneManager>();
         world.WorldLocationManager = Add<WorldLocationManager>("Locations");
         world.ForeGroundTerrain = Terrain(world, "Foreground", false);
         world.BackgroundTerrain = Terrain(world, "Background", true);
 
-        var player = Player(new Vector3(0f, 134f, 0f));
+        // The planet has the generator's own size (its surface 200 to 220 from the centre, far out of
+        // the range of the dungeon's boss at the centre); the player and the ship start above it.
+        var player = Player(new Vector3(0f, 230f, 0f));
         Camera(player.gameObject);
         // The backdrop behind the planet follows the player, its substance made from the world's seed.
         var backdrop = Add<FollowPlayer>("Backdrop");
-        backdrop.transform.position = new Vector3(0f, 134f, 50f);
+        backdrop.transform.position = new Vector3(0f, 230f, 50f);
         backdrop.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new ProceduralMaterial { name = "Backdrop" };
         backdrop.gameObject.AddComponent<GenerateRandomSubstance>();
 
         var ship = Add<SpaceShip>("SpaceShip");
-        ship.transform.position = new Vector3(0f, 126f, 0f);
+        ship.transform.position = new Vector3(0f, 222f, 0f);
         ship.LandingZone = Add<SpaceShipLandingZone>("LandingZone", ship.gameObject);
         var zone = ship.LandingZone.gameObject.AddComponent<BoxCollider>();
         zone.isTrigger = true;

@@ -58,7 +58,7 @@ public static class Program
     /// <summary>
     /// The project's physics setting, which Unity keeps outside the scripts: as the collision masks
     /// of RuntimeGlobals imply, the player (layer 9) and its shots (10) pass through each other, the
-    /// enemies (8) and theirs (11) too, and shots pass through shots.
+    /// enemies (12) and theirs (11) too, and shots pass through shots.
     /// </summary>
     public static void ProjectSettings()
     {

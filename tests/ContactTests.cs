@@ -64,9 +64,9 @@ public class ContactTests : GameTest
         EngineHost.RunSeconds(1f);
 
         Assert.InRange(root.position.magnitude, rest - 0.1f, rest + 0.1f);
-        Assert.True(root.position.magnitude < 125f);
+        Assert.True(root.position.magnitude < 221f);
         // The surface under the drone: the first solid cell coming in from above it.
-        var surface = 140f;
+        var surface = 236f;
         while (terrain.GetData(root.position.normalized * surface).Value.Volume < 0.5f)
         {
             surface -= 0.1f;

@@ -21,9 +21,9 @@ public class EventTests : GameTest
     {
         var terrain = RuntimeGlobals.WorldController.ForeGroundTerrain;
         var open = 0;
-        for (var x = -130; x < 130; x++)
-            for (var y = -130; y < 130; y++)
-                if (new Vector2(x, y).magnitude < 130f && terrain.GetData(new Vector3(x, y, 0f)).Value.Volume < 0.5f)
+        for (var x = -226; x < 226; x++)
+            for (var y = -226; y < 226; y++)
+                if (new Vector2(x, y).magnitude < 226f && terrain.GetData(new Vector3(x, y, 0f)).Value.Volume < 0.5f)
                     open++;
         return open;
     }
@@ -43,7 +43,7 @@ public class EventTests : GameTest
         for (var frame = 0; frame < 800; frame++)
         {
             EngineHost.Step();
-            foreach (var meteor in Object.FindObjectsOfType<Meteor>().Where(m => !m.GetComponent<Rigidbody>().isKinematic && m.transform.position.magnitude < 126f && aimed.Count < 2 && aimed.Add(m)))
+            foreach (var meteor in Object.FindObjectsOfType<Meteor>().Where(m => !m.GetComponent<Rigidbody>().isKinematic && m.transform.position.magnitude < 222f && aimed.Count < 2 && aimed.Add(m)))
             {
                 var target = new GameObject("Target");
                 target.transform.position = meteor.transform.position + meteor.GetComponent<Rigidbody>().velocity.normalized * 3f;

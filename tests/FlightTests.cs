@@ -57,10 +57,16 @@ public class FlightTests : GameTest
         var player = RuntimeGlobals.NimbatusPlayer;
         var start = player.transform.position;
         Assert.Equal(100f, FuelManager.GetCurrentCapacity(), 3);
+        // In flight a click on a placed part leaves it on the drone.
+        var thruster = Object.FindObjectsOfType<DronePart>().First(p => p.name.StartsWith("Thruster"));
+        var offset = thruster.transform.position - player.transform.position;
+        thruster.SendMessage("OnClick");
 
         Hold(KeyCode.W, 1f);
 
         Assert.True(player.transform.position.y > start.y + 1f);
+        Assert.Null(DragAndDropHelper.DraggedItem);
+        Assert.True(Vector3.Distance(offset, thruster.transform.position - player.transform.position) < 0.01f);
         var fuel = FuelManager.GetCurrentCapacity();
         Assert.InRange(fuel, 90f, 96f);
         EngineHost.RunSeconds(2f);

@@ -77,7 +77,7 @@ public class WorldTests : GameTest
         Assert.True(boulder.transform.position.magnitude < start.magnitude - 1f);
 
         var crystal = Object.FindObjectsOfType<DestroyableTerrainObject>().First();
-        Assert.Equal(NimbatusTerrainClimateZoneType.Snow, RuntimeGlobals.WorldController.ClimateZoneManager.GetClimateZone(crystal.transform.position).ZoneType);
+        Assert.Equal(NimbatusTerrainClimateZoneType.Desert, RuntimeGlobals.WorldController.ClimateZoneManager.GetClimateZone(crystal.transform.position).ZoneType);
         crystal.SendMessage("TakeDamage", 1000f);
         EngineHost.Step();
         Assert.True(crystal == null);
@@ -115,12 +115,12 @@ public class WorldTests : GameTest
     {
         LoadWorld(11);
         // A lair in the open above the planet, kept with the level as the terrain keeps those it places.
-        var spot = new Vector3(0f, 150f, 0f);
+        var spot = new Vector3(0f, 246f, 0f);
         EnemyLair Lair() => Object.FindObjectsOfType<EnemyLair>().First(l => l.transform.position == spot);
         RuntimeGlobals.WorldController.RegisterWorldObject(Object.Instantiate(Resources.Load<EnemyLair>("WorldObjects/EnemyLair"), spot, Quaternion.identity));
         EngineHost.RunSeconds(1f);
         var enemyType = Lair().SelectedEnemy.name;
-        Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.DropableItemManager.DropItem(Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.EDropableItemType.Transmitter, new Vector3(0f, 140f, 0f));
+        Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.DropableItemManager.DropItem(Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems.EDropableItemType.Transmitter, new Vector3(0f, 236f, 0f));
         EngineHost.Step();
         RuntimeGlobals.WorldController.Save();
 

@@ -400,12 +400,19 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
-            return Colliders(layerMask).Where(c => c.Distance(position) <= radius).ToArray();
+            return Colliders(layerMask).Where(c => Within(c, position, radius)).ToArray();
         }
 
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
         {
-            return Colliders(layerMask).Any(c => c.Distance(position) <= radius);
+            return Colliders(layerMask).Any(c => Within(c, position, radius));
+        }
+
+        /// <summary>Whether the collider reaches within the radius of the point; its bounding sphere first.</summary>
+        private static bool Within(Collider collider, Vector3 position, float radius)
+        {
+            var reach = collider.Radius + radius;
+            return (collider.Center - position).sqrMagnitude <= reach * reach && collider.Distance(position) <= radius;
         }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)

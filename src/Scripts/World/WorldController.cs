@@ -15,8 +15,8 @@ using UnityEngine;
 namespace Assets.Nimbatus.Scripts.World
 {
     /// <summary>
-    /// The planet level. Its maps ("SaveGame", "TestDrive", "MeteorSim", ...) are kept apart from
-    /// the save games, one folder each under the persistent data path.
+    /// The planet level. Its maps ("SaveGame", "TestDrive", "MeteorSim", ...) are kept with the
+    /// loaded save game, one folder each under its Maps folder.
     /// </summary>
     public class WorldController : MonoBehaviour
     {

@@ -79,7 +79,7 @@ namespace Assets.Nimbatus.GUI.TestFlightScene.Scripts
           // When every level is passed, the next-reward label stays empty.
           if (nextRewardLevel != null)
           {
-            NextRewardLabel.text = "You need to survive for for " + LabelHelper.Orange + nextRewardLevel.TimeNeeded + "s"
+            NextRewardLabel.text = "You need to survive for " + LabelHelper.Orange + nextRewardLevel.TimeNeeded + "s"
               + LabelHelper.White + " to unlock the " + LabelHelper.GetColorEncoding(nextRewardLevel.RewardRarity) + nextRewardLevel.Name + LabelHelper.White + " reward.";
           }
           if (itemToUnlock != null)

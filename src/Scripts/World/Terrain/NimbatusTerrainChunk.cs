@@ -159,6 +159,12 @@ namespace Assets.Nimbatus.Scripts.World.Terrain
         /// </summary>
         private static void AddOutlines(SquareCell cell, List<Outline> outlines)
         {
+            // Most cells are wholly solid or wholly open and hold no outline.
+            var solid = cell.Data1 >= SolidVolume;
+            if (cell.Data2 >= SolidVolume == solid && cell.Data3 >= SolidVolume == solid && cell.Data4 >= SolidVolume == solid)
+            {
+                return;
+            }
             var corners = new[] { cell.Position1, cell.Position2, cell.Position3, cell.Position4 };
             var volumes = new[] { cell.Data1, cell.Data2, cell.Data3, cell.Data4 };
             var crossed = Enumerable.Range(0, 4).Where(edge => volumes[edge] >= SolidVolume != volumes[(edge + 1) % 4] >= SolidVolume).ToList();

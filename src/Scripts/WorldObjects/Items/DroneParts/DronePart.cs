@@ -157,12 +157,17 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
         }
 
         /// <summary>
-        /// A click on a placed part selects it; a draggable one leaves its place on the drone, with
-        /// the parts attached to it, and is dragged until the drop surface places it again.
+        /// While the drone is customised, a click on a placed part selects it; a draggable one
+        /// leaves its place on the drone, with the parts attached to it, and is dragged until the
+        /// drop surface places it again. In a flight a click does nothing.
         /// </summary>
         [UsedImplicitly]
         public void OnClick()
         {
+            if (RuntimeGlobals.RunningMode != ERunningMode.DroneCustomization)
+            {
+                return;
+            }
             if (IsDraggable && DragAndDropHelper.DraggedItem == null)
             {
                 DetachFromParent();
