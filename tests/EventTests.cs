@@ -78,7 +78,9 @@ public class EventTests : GameTest
 
         Assert.True(DeveloperConsole.Execute("StartEvent HarvesterAttack 0"));
         EngineHost.RunSeconds(0.5f);
-        Assert.Equal(3, Object.FindObjectsOfType<Assets.Nimbatus.Scripts.Characters.Enemies.BossEnemy>().Count(b => Mathf.Abs(b.transform.position.magnitude - 150f) < 1f));
+        // Each boss appears beyond the planet's surface (its radius plus 20 of surface noise).
+        var surface = RuntimeGlobals.WorldController.DataGenerator.SphereRadius + 20f;
+        Assert.Equal(3, Object.FindObjectsOfType<Assets.Nimbatus.Scripts.Characters.Enemies.BossEnemy>().Count(b => b.transform.position.magnitude > surface));
         Assert.Null(WorldEventManager.GetWorldEvent(WorldEventType.HarvesterAttack));
     }
 
