@@ -103,6 +103,10 @@ public class DroneWorkshopTests : GameTest
         string[] Listed() => Find<UIGrid>("PartList").GetComponentsInChildren<ItemSlot>().Select(slot => slot.Item.UniqueId).OrderBy(id => id).ToArray();
         Assert.Equal(new[] { "Battery", "FuelTank", "HullPlate", "StarterBlaster", "Thruster" }, Listed());
 
+        // The filter still follows after its panel was hidden and shown again.
+        var panel = Find<Transform>("PartListPanel").gameObject;
+        panel.SetActive(false);
+        panel.SetActive(true);
         Find<UIPopupList>("Filter").value = "Batteries";
         EngineHost.Step();
         Assert.Equal(new[] { "Battery" }, Listed());

@@ -42,6 +42,13 @@ public class EnemyTests : GameTest
         Assert.True(Vector2.Distance(enemy.transform.position, RuntimeGlobals.NimbatusPlayer.transform.position) < Vector2.Distance(lair.transform.position, RuntimeGlobals.NimbatusPlayer.transform.position) - 10f);
         Assert.Contains(Object.FindObjectsOfType<EnemyWeapon>(), w => w.ShootingModule.IsShooting);
 
+        // Their shots leave with their own speed, not the speed of the drone.
+        var module = Object.FindObjectsOfType<ProjectileModule>().First(m => m.UsedByEnemy);
+        var before = Object.FindObjectsOfType<Projectile>();
+        RuntimeGlobals.NimbatusPlayer.Rigidbody.velocity = new Vector3(0f, 1000f, 0f);
+        module.CreateProjectile(module.ShootPositions[0], module.ShootPositions[0].right);
+        Assert.True(Object.FindObjectsOfType<Projectile>().Except(before).Single().Rigidbody.velocity.magnitude < 100f);
+
         var killed = StatisticManager.GetStatistic(EStatisticValue.EnemiesKilled).GetValue();
         var body = enemy.GetComponentsInChildren<EnemyPart>().First(p => p.PartType == EnemyPartType.Body);
         body.SendMessage("TakeDamage", 1000f);

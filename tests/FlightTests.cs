@@ -205,9 +205,12 @@ public class FlightTests : GameTest
         Assert.NotEmpty(Object.FindObjectsOfType<Assets.Nimbatus.Scripts.Characters.Enemies.Enemy>());
         EnergyManager.UseEnergy(50f);
         var energy = EnergyManager.GetCurrentCapacity();
-        Object.Instantiate(Resources.Load<GameObject>("Items/Pickups/EnergyPickup"), RuntimeGlobals.NimbatusPlayer.transform.position, Quaternion.identity);
+        // Between two parts, it touches both at once and is taken once.
+        var root = DronePartManager.ActiveRootDronePart.transform.position;
+        var next = Object.FindObjectsOfType<DronePart>().Select(p => p.transform.position).OrderBy(p => Vector3.Distance(p, root)).ElementAt(1);
+        Object.Instantiate(Resources.Load<GameObject>("Items/Pickups/EnergyPickup"), (root + next) / 2f, Quaternion.identity);
         EngineHost.Frames(2);
-        Assert.True(EnergyManager.GetCurrentCapacity() - energy >= 10f);
+        Assert.InRange(EnergyManager.GetCurrentCapacity() - energy, 10f, 10.5f);
         EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
 
         Hold(KeyCode.Mouse0, 31f);

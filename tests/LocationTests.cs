@@ -102,6 +102,16 @@ public class LocationTests : GameTest
         Assert.True(TechnologyManager.HasBeenResearched(ETechnology.ReflectiveBullets));
         Assert.False(TechnologyManager.HasBeenResearched(ETechnology.PiercingBullets));
         Assert.Equal(200, SaveGameManager.Currency);
+
+        // Without a projectile weapon the researched Reflective Bullets is not shown, and the tree
+        // is still laid out with the node after it.
+        ItemManager.ItemCache.First(i => i.UniqueId == "Blaster").Unlocked = false;
+        ItemManager.SaveItemStates();
+        NimbatusSceneManager.ReloadCurrentScene();
+        EngineHost.RunSeconds(1f);
+        Assert.Null(Node("Reflective Bullets"));
+        Assert.Empty(Node("Piercing Bullets").Links);
+        Assert.True(Node("Piercing Bullets").transform.position.magnitude > 1.5f);
     }
 
     [Fact]

@@ -128,11 +128,31 @@ public class StarmapTests : GameTest
         var enemies = Object.FindObjectsOfType<Enemy>();
         Assert.NotEmpty(enemies);
         Assert.Equal("Wave 1 / 1 incoming", Find<UILabel>("IntroText").text);
-        foreach (var enemy in enemies)
+        void Kill(System.Collections.Generic.IEnumerable<Enemy> wave)
         {
-            enemy.GetComponentsInChildren<EnemyPart>().First(p => p.PartType == EnemyPartType.Body).SendMessage("TakeDamage", 1000f);
+            foreach (var enemy in wave)
+            {
+                enemy.GetComponentsInChildren<EnemyPart>().First(p => p.PartType == EnemyPartType.Body).SendMessage("TakeDamage", 1000f);
+            }
+            EngineHost.RunSeconds(1f);
         }
-        EngineHost.RunSeconds(1f);
+
+        // In a fight of two waves the second comes on its timer while the first lives; beating it
+        // alone wins nothing.
+        var waves = Object.FindObjectOfType<WaveAttackManager>();
+        waves.StopAllCoroutines();
+        waves.TotalWaveCount = 2;
+        waves.TimePerWave = 0.5f;
+        waves.Start();
+        for (var frame = 0; frame < 1000 && Find<UILabel>("IntroText").text != "Wave 2 / 2 incoming"; frame++)
+        {
+            enemies = Object.FindObjectsOfType<Enemy>();
+            EngineHost.Step();
+        }
+        EngineHost.RunSeconds(0.5f);
+        Kill(Object.FindObjectsOfType<Enemy>().Except(enemies));
+        Assert.False(StarmapTravelManager.WasCurrentEventSuccessful);
+        Kill(enemies);
         Assert.True(StarmapTravelManager.WasCurrentEventSuccessful);
 
         var credits = SaveGameManager.Currency;

@@ -209,13 +209,13 @@ namespace Assets.Nimbatus.Scripts.Statistics
         /// </summary>
         public static void SetValueIfLower(EStatisticValue key, double value, EStatisticValueGroup group, bool global = false, EStatisticUnitType unitType = EStatisticUnitType.None)
         {
+            var isNew = !(global ? GlobalStatistics : LevelStatistics).ContainsKey(key);
             var stat = global ? GetOrAddGlobalStatistic(key) : GetOrAddStatistic(key);
             stat.UnitType = unitType;
             stat.Group = group;
 
-            // A new statistic starts at 0, so this keeps 0 unless a value of 0 or less arrives;
-            // positive minimums are never recorded.
-            if (stat.GetValue() >= value)
+            // A new statistic starts at 0, so its first value is always kept as the minimum.
+            if (isNew || stat.GetValue() >= value)
             {
                 stat.Set(value);
             }

@@ -91,11 +91,11 @@ namespace Assets.Nimbatus.Scripts.Technology
                             netForce += direction.normalized * 5000 * Time.smoothDeltaTime / (Mathf.Pow(direction.magnitude + 0.1f, 2) * 0.5f);
                         }
 
-                        // Only edges whose target has researched parents pull, and _position is
-                        // only filled for available vertices, so this filter has to stay in step
-                        // with the one above.
+                        // Only edges whose target is available pull, and _position is only filled
+                        // for available vertices, so this filter has to stay in step with the one
+                        // above.
                         foreach (var neighbor in thisVert.EmanatingEdges
-                            .Where(e => TechnologyManager.HasBeenResearched(e.ToVertex.Data.ParentTechnologyTypes)))
+                            .Where(e => TechnologyManager.HasBeenResearched(e.ToVertex.Data.ParentTechnologyTypes) && !e.ToVertex.Data.HasOpenRequirements()))
                         {
                             Vector2 direction = _position[neighbor.ToVertex] - _position[thisVert];
                             // The rest length is 1: a link longer than 1 gives a negative

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Nimbatus.Scripts.Common.Helpers;
 using UnityEngine;
 
@@ -25,8 +26,9 @@ namespace Assets.Nimbatus.Scripts.Technology
             Links = new List<TechnologyNodeLink>();
 
             // This looks up the parents in TechnologyNodeDictionary, so parent nodes must be
-            // instantiated before this Start runs; a missing key throws here.
-            foreach (var parentVertex in TechnologyManager.GetParentTechnologies(Technology))
+            // instantiated before this Start runs; a parent that is not shown, its requirements
+            // open, gets no link.
+            foreach (var parentVertex in TechnologyManager.GetParentTechnologies(Technology).Where(p => DisplayTechnologyGraph.TechnologyNodeDictionary.ContainsKey(p.Data)))
             {
                 var link = Instantiate(LinkPrefab);
                 link.transform.position = transform.position;

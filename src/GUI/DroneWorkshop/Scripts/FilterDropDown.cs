@@ -22,7 +22,7 @@ namespace Assets.Nimbatus.GUI.DroneWorkshop.Scripts
             EventDelegate.Add(_dropDownList.onChange, FiltersChanged);
         }
 
-        public void OnDisable()
+        public void OnDestroy()
         {
             EventDelegate.Remove(_dropDownList.onChange, FiltersChanged);
         }

@@ -30,7 +30,9 @@ namespace Assets.Nimbatus.Scripts.Common.LevelTransition
             this.Tween.Play(true);
 
             // The delay is multiplied by the 0.1 time scale set above, so time 1 passes 0.1 to
-            // Hide.
+            // Hide. A Hide still pending from an earlier banner is cancelled, so it cannot hide
+            // this one early.
+            StopAllCoroutines();
             StartCoroutine(Hide(time * RuntimeGlobals.TimeScale));
             _doHide = true;
         }
@@ -39,8 +41,7 @@ namespace Assets.Nimbatus.Scripts.Common.LevelTransition
         {
             yield return new WaitForSeconds(time);
 
-            // _doHide is cleared below, so when two Hides are pending only the first restores time
-            // and reverses the tween.
+            // _doHide is cleared below, so a Hide restores time and reverses the tween only once.
             if (_doHide)
             {
                 RuntimeGlobals.TimeScale = 1f;

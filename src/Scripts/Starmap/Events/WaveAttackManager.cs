@@ -71,7 +71,9 @@ namespace Assets.Nimbatus.Scripts.Starmap.Events
 				// latest spawn.
 				if (!enemiesAlive || Time.time - lastSpawnTime > TimePerWave)
 				{
-					currentEnemies.Clear();
+					// Survivors of the waves before stay tracked, so the fight ends only when all
+					// are dead.
+					currentEnemies.RemoveAll(e => e == null);
 
 					Common.LevelTransition.IntroDisplayManager.Instance.Show("Defend yourself!", "Wave " + wavecount + " / " + TotalWaveCount + " incoming", 2);
 

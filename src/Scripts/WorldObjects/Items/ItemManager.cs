@@ -514,9 +514,9 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
                     var shootingModule = EnemyItemCache.Where(i => i.Rarity <= rarity && (bossWeapon ? i.BossOnlyItem : !i.BossOnlyItem)).OfType<ShootingModule>().ToList().RandomItem<ShootingModule, ShootingModule>(random);
                     var impactModule = EnemyItemCache.Where(i => i.Rarity <= rarity).OfType<ImpactModule>().ToList().RandomItem<ImpactModule, ImpactModule>(random);
                     // The upgrade pool is filtered by the chosen shooting module's
-                    // AllowedUpgrades; if no shooting module was found, shootingModule is null
-                    // here and this line throws before the null check below.
-                    var upgradeModule = EnemyItemCache.Where(i => i.Rarity <= rarity).OfType<UpgradeModule>().Where(um => shootingModule.AllowedUpgrades.Contains(um.UpgradeModuleType)).ToList().RandomItem<UpgradeModule, UpgradeModule>(random);
+                    // AllowedUpgrades; if no shooting module was found, the pool is empty and the
+                    // null check below returns null.
+                    var upgradeModule = EnemyItemCache.Where(i => i.Rarity <= rarity).OfType<UpgradeModule>().Where(um => shootingModule != null && shootingModule.AllowedUpgrades.Contains(um.UpgradeModuleType)).ToList().RandomItem<UpgradeModule, UpgradeModule>(random);
 
                     if (upgradeModule != null && shootingModule != null && impactModule != null)
                     {

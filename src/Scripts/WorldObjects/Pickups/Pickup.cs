@@ -11,6 +11,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Pickups
         public bool MoveTowardsPlayer;
         public ERunningModeSpecific RunningModeSpecific;
         private readonly System.Random _randomGenerator = new System.Random();
+        private bool _hasBeenPickedUp;
 
         public bool ShouldDrop()
         {
@@ -26,8 +27,10 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Pickups
 
         public void OnTriggerEnter(Collider other)
         {
-            if (other.gameObject.tag == "DronePart")
+            // Several parts may touch it in one step, before the Destroy is done: it is taken once.
+            if (other.gameObject.tag == "DronePart" && !_hasBeenPickedUp)
             {
+                _hasBeenPickedUp = true;
                 DoPickUp();
                 Destroy(gameObject); // Destroy pickup as soon as drone hits it
             }

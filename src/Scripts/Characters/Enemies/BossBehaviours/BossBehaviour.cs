@@ -54,17 +54,17 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.BossBehaviours
 
         public static IEnumerator MoveTowards(BossEnemy boss, Vector3 startPos, Vector3 targetPos, float moveSpeed, float turnSpeed, bool rotate = true)
         {
-            // Keeps the boss on its current depth plane.
-            targetPos.z = boss.Rigidbody.position.z;
+            // Keeps the boss on its current depth plane: startPos + targetPos has the boss's depth.
+            targetPos.z = boss.Rigidbody.position.z - startPos.z;
 
             // The speed is scaled by the inverse of the distance so travel time stays fixed. For
             // example, speed 1 over 50 units gives t growing by 1 per second, about one second.
             moveSpeed = (moveSpeed * 50f) / Vector3.Distance(boss.Rigidbody.position, startPos + targetPos);
             var originalPos = boss.Rigidbody.position;
             var t = 0f;
-            // Ends only on an exact position match. Lerp clamps t at 1, which lands exactly on the
-            // target.
-            while (boss.Rigidbody.position != startPos + targetPos)
+            // Ends once t reaches 1, where Lerp, clamping t, lands on the target, even when the boss
+            // is held back on its way.
+            while (t < 1)
             {
                 if (rotate)
                 {

@@ -134,7 +134,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.Opponents
 				CurrentTargetPosition = CurrentWayPoint.WayPoint.transform.position;
 				// Offsets the target randomly inside the waypoint sphere so opponents do not all
 				// aim at one point.
-				CurrentTargetPosition += Random.insideUnitCircle*(WayPoint.radius/ WayPoint.transform.lossyScale.x);
+				CurrentTargetPosition += Random.insideUnitCircle*(WayPoint.radius * WayPoint.transform.lossyScale.x);
 			}
 
 			if (CurrentWayPoint != null)

@@ -27,6 +27,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.EventObjects
         public Rigidbody Rigidbody { get; set; }
 
         private bool _hasPlanetaryGravity;
+        private bool _hasDied;
 
         public void Start()
         {
@@ -83,6 +84,13 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.EventObjects
 
         public void Die()
         {
+            // Dies once: a hit, the timeout or a death in its last 2 s does nothing more.
+            if (_hasDied)
+            {
+                return;
+            }
+            _hasDied = true;
+
             if (ExplosionParticleSystem != null)
             {
                 var spawnEvent = (ParticleSystem)Instantiate(ExplosionParticleSystem, transform.position, Quaternion.identity);
@@ -98,6 +106,11 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.EventObjects
 
         public void OnCollisionEnter(Collision collision)
         {
+            if (_hasDied)
+            {
+                return;
+            }
+
             // Hits every collider within twice ImpactRadius with 50 damage, including the meteor's
             // own.
             var cols = Physics.OverlapSphere(transform.position, ImpactRadius * 2);

@@ -190,6 +190,12 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
 
         public void SaveDrone()
         {
+            // Without a drone, as after a load that gave none, the saved drone is kept.
+            if (RootDronePart == null)
+            {
+                return;
+            }
+
             // FileMode.Create overwrites any earlier save with the same name.
             string path = Path.Combine(SaveGameManager.GetSaveGameFolderPath(), DroneFileName + ".nimbatusDrone");
 

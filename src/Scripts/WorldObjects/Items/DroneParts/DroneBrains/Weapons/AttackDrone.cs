@@ -135,12 +135,12 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains.Weap
 				this._targetPosition = RuntimeGlobals.NimbatusPlayer.transform.position - transform.position;
 			}
 
-			// Target pull (30) outweighs randomness (20) and cohesion (10). Velocity matching is
-			// added unscaled.
+			// Target pull (30) outweighs randomness (20 times Randomness) and cohesion (10).
+			// Velocity matching is added unscaled.
 			return (this._centerPosition.normalized * 10)
 			       + velocityMatching
 			       + (this._targetPosition.normalized * 30)
-			       + (velocityRandomness.normalized * 20);
+			       + (velocityRandomness * 20);
 		}
 
 		public void OnTriggerEnter(Collider other)

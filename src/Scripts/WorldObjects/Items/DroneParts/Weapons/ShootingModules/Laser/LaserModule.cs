@@ -113,8 +113,11 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
 				{
 					EnableChargeParticles(true);
 					// Charge grows 50 per second, so it is full after 2 seconds of firing. At 60
-					// fps each frame adds about 0.83.
-					this._chargeAmount = Mathf.Min(MaxChargeAmount, this._chargeAmount + Time.deltaTime * 50f);
+					// fps each frame adds about 0.83, once for all beams: the first beam adds it.
+					if (laserBeam == LaserBeams[0])
+					{
+						this._chargeAmount = Mathf.Min(MaxChargeAmount, this._chargeAmount + Time.deltaTime * 50f);
+					}
 					// Example: after 1 second of firing, 50 / 100 gives 0.5 strength. The first
 					// frame starts near zero.
 					chargeMultiplier = this._chargeAmount / MaxChargeAmount;

@@ -173,6 +173,8 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
 
 		public virtual void DestroyProjectile()
 		{
+			// A timed Explode still pending is cancelled, so a projectile explodes once.
+			this.CancelInvoke("Explode");
 			// Collider and physics are switched off first, so no further hits occur while the
 			// trail and particles fade out.
 			this.Collider.enabled = false;
