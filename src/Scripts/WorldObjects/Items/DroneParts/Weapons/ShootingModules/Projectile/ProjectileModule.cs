@@ -280,7 +280,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
 				// For straight shots direction equals facing, so the sum keeps that facing; for
 				// split bullets it halves the spread. Magnitude is fixedDeltaTime ×
 				// ProjectileSpeed, e.g. 0.02 × 500 = 10, plus the current velocity of the shooter:
-				// the player's, or the enemy's own body.
+				// the player's, or the enemy's own body (none for a trap fixed in a dungeon).
 				var shooterBody = UsedByEnemy ? GetComponentInParent<Rigidbody>() : RuntimeGlobals.NimbatusPlayer.Rigidbody;
 				bullet.Rigidbody.AddForce((shootTransform.right + direction).normalized * Time.fixedDeltaTime * ProjectileSpeed + (shooterBody != null ? shooterBody.velocity : Vector3.zero), ForceMode.Impulse);
 			}
