@@ -22,7 +22,7 @@ namespace Assets.Nimbatus.GUI.CommHub.Scripts
             // Old entries are destroyed immediately, not deferred, so Reposition below lays out
             // only the new ones.
             List<GameObject> children =
-            ((Transform) ItemGrid.transform)
+            ItemGrid.transform
                 .Cast<Transform>().Select(child => child.gameObject).ToList();
             children.ForEach(DestroyImmediate);
 
@@ -30,12 +30,12 @@ namespace Assets.Nimbatus.GUI.CommHub.Scripts
 
             foreach (var faction in factions)
             {
-                var entry = (GameObject)Instantiate(ItemPrefab);
+                var entry = Instantiate(ItemPrefab);
                 // Reuses a ReputationDisplay already on the prefab if there is one. Faction must
                 // be set before Init reads it.
-                var reputationMylar = entry.AddMissingComponent<ReputationDisplay>();
-                reputationMylar.Faction = faction.FactionType;
-                reputationMylar.Init();
+                var reputationDisplay = entry.AddMissingComponent<ReputationDisplay>();
+                reputationDisplay.Faction = faction.FactionType;
+                reputationDisplay.Init();
 
                 // Scale is set after parenting because reparenting keeps the world transform and
                 // so changes the local scale.

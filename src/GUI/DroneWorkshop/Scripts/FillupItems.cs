@@ -38,7 +38,7 @@ namespace Assets.Nimbatus.GUI.DroneWorkshop.Scripts
 
 
             List<GameObject> children =
-            ((Transform) grid.transform)
+            grid.transform
                 .Cast<Transform>().Select(child => child.gameObject).ToList();
             // Destroyed immediately so grid.Reposition below sees only the new entries.
             children.ForEach(DestroyImmediate);
@@ -53,7 +53,7 @@ namespace Assets.Nimbatus.GUI.DroneWorkshop.Scripts
 
             foreach (var dp in items)
             {
-                var entry = (GameObject)Instantiate(itemPrefab);
+                var entry = Instantiate(itemPrefab);
                 // itemPrefab must carry an ItemSlot component.
                 var itemSlot = entry.GetComponent<ItemSlot>();
                 itemSlot.Item = dp;
