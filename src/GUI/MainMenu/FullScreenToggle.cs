@@ -28,7 +28,7 @@ namespace Assets.Nimbatus.GUI.MainMenu
         /// </summary>
         public void OnChange()
         {
-            Assets.Nimbatus.Scripts.Persistence.GameSettings.UseFullScreen = UIToggle.current.value;
+            GameSettings.UseFullScreen = UIToggle.current.value;
         }
     }
 }

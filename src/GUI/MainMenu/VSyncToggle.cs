@@ -26,7 +26,7 @@ namespace Assets.Nimbatus.GUI.MainMenu
         public void OnChange()
         {
             // UIToggle.current is set by NGUI only while onChange is firing.
-            Assets.Nimbatus.Scripts.Persistence.GameSettings.VSyncActive = UIToggle.current.value;
+            GameSettings.VSyncActive = UIToggle.current.value;
         }
     }
 }

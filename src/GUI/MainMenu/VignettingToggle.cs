@@ -29,7 +29,7 @@ namespace Assets.Nimbatus.GUI.MainMenu
         public void OnChange()
         {
             // UIToggle.current is set by NGUI only while onChange is firing.
-            Assets.Nimbatus.Scripts.Persistence.GameSettings.VignettingActive = UIToggle.current.value;
+            GameSettings.VignettingActive = UIToggle.current.value;
         }
     }
 }

@@ -67,7 +67,7 @@ namespace Assets.Nimbatus.Scripts.Controls
             _scrollCamera = RunningModeSpecifics.Can(ERunningModeSpecific.ScrollCamera);
         }
 
-        private void ToggleFPS(string[] obj)
+        private void ToggleFPS(string[] args)
         {
             _showFps = !_showFps;
         }

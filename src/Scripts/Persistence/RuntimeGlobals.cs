@@ -15,8 +15,8 @@ namespace Assets.Nimbatus.Scripts.Persistence
     /// </summary>
     public static class RuntimeGlobals
     {
-        private const int EnemyLayer = 12;
-        private const int PlayerLayer = 9;
+        public const int EnemyLayer = 12;
+        public const int PlayerLayer = 9;
 
         private static float _timeScale = 1f;
 
@@ -26,12 +26,12 @@ namespace Assets.Nimbatus.Scripts.Persistence
         /// <summary>
         /// What the player's drone and shots hit: everything but the player's own layers.
         /// </summary>
-        public static int PlayerCollisionLayerMask = ~((1 << PlayerLayer) | (1 << 10) | (1 << 11));
+        public static int PlayerCollisionLayerMask = ~((1 << PlayerLayer) | (1 << PlayerProjectileLayer) | (1 << EnemyProjectileLayer));
 
         /// <summary>
         /// What enemies and their shots hit: everything but the enemies' own layers.
         /// </summary>
-        public static int EnemyCollisionLayerMask = ~((1 << EnemyLayer) | (1 << 10) | (1 << 11));
+        public static int EnemyCollisionLayerMask = ~((1 << EnemyLayer) | (1 << PlayerProjectileLayer) | (1 << EnemyProjectileLayer));
 
         public static bool DemoMode;
         public static bool IsGameLoading;

@@ -1,6 +1,7 @@
 using System.Linq;
 using Assets.Nimbatus.GUI.Common.Scripts;
 using Assets.Nimbatus.Scripts.WorldObjects.Items;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons;
 using UnityEngine;
 
 namespace Assets.Nimbatus.GUI.MainMenu.Scripts
@@ -19,8 +20,8 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
 
         public void Update()
         {
-            _unlockedCount = ItemManager.ItemCache.Count(i => !(i is Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Weapon) && i.Unlocked && !i.BossOnlyItem && !i.IsTemplate);
-            _lockedCount = ItemManager.ItemCache.Count(i => !(i is Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Weapon) && !i.Unlocked && !i.BossOnlyItem && !i.IsTemplate);
+            _unlockedCount = ItemManager.ItemCache.Count(i => !(i is Weapon) && i.Unlocked && !i.BossOnlyItem && !i.IsTemplate);
+            _lockedCount = ItemManager.ItemCache.Count(i => !(i is Weapon) && !i.Unlocked && !i.BossOnlyItem && !i.IsTemplate);
 
             // The total adds locked to unlocked under the same filter, so weapons, boss-only items
             // and templates never inflate it. For example, 12 unlocked and 30 locked shows "Items:

@@ -107,8 +107,7 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
                             }
                             else
                             {
-                                var colorBack = this._materialGenerator.BackgroundColors.ToList().RandomItem<Color, Color>(seed);
-                                color = colorBack;
+                                color = this._materialGenerator.BackgroundColors.ToList().RandomItem<Color, Color>(seed);
                             }
                         }
                         else
@@ -147,9 +146,7 @@ namespace Assets.Nimbatus.GUI.MainMenu.Scripts
             }
             var zones = this._materialGenerator.ActiveClimateZones.Select(type => type.ToString()).ToArray();
 
-            var result = "Zones: " + string.Join(", ", zones) + string.Empty;
-
-            return result;
+            return "Zones: " + string.Join(", ", zones);
         }
     }
 }

@@ -27,10 +27,9 @@ namespace Assets.Nimbatus.GUI.RaceLocation.Scripts
                 if (race.IsRunning)
                 {
                     PositionTween.PlayForward();
-                    var later = Time.time;
                     // This is the game time since the race start, rounded to tenths. For example,
                     // 12.347 s shows as "12.3s".
-                    var span = Math.Round(later - race.StartTime, 1);
+                    var span = Math.Round(Time.time - race.StartTime, 1);
                     // Invariant culture keeps "." as the decimal separator in every locale.
                     var timeString = span.ToString("0.0", CultureInfo.InvariantCulture);
                     this.Label.text = (timeString + "s");

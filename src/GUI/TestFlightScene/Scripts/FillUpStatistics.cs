@@ -17,13 +17,13 @@ namespace Assets.Nimbatus.GUI.TestFlightScene.Scripts
       {
         if (value != EStatisticValue.TimeSurvived)
         {
-          var temp = Instantiate(ControlPrefab);
-          temp.transform.parent = TargetGrid.transform;
-          temp.transform.position = TargetGrid.transform.position;
+          var entry = Instantiate(ControlPrefab);
+          entry.transform.parent = TargetGrid.transform;
+          entry.transform.position = TargetGrid.transform.position;
           // Reparenting keeps the prefab's world scale, so the local scale is forced back to one
           // under the grid.
-          temp.transform.localScale = new Vector3(1, 1, 1);
-          temp.GetComponent<ShowStatistics>().StatisticValue = value;
+          entry.transform.localScale = new Vector3(1, 1, 1);
+          entry.GetComponent<ShowStatistics>().StatisticValue = value;
         }
       }
       // Reposition runs once after all rows exist so the grid lays them out in a single pass.

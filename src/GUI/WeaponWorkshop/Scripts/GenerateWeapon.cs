@@ -42,16 +42,16 @@ namespace Assets.Nimbatus.GUI.WeaponWorkshop.Scripts
             {
                 var shootingModule = SelectedShootingModule;
                 var impactModule = SelectedImpactModule;
-                var updateModule = SelectedUpgradeModule;
+                var upgradeModule = SelectedUpgradeModule;
 
                 // All three modules must be selected, or the click does nothing.
-                if (shootingModule != null && impactModule != null && updateModule != null)
+                if (shootingModule != null && impactModule != null && upgradeModule != null)
                 {
-                    var item = ItemManager.GetWeaponFromCache(weapon, shootingModule, impactModule, updateModule, FixedToggle.value);
+                    var item = ItemManager.GetWeaponFromCache(weapon, shootingModule, impactModule, upgradeModule, FixedToggle.value);
                     if (item != null)
                     {
                         // Analytics is sent only once a weapon was actually produced.
-                        Analytics.CustomEvent("Weapon Generated", new Dictionary<string, object> { { "ShootingModule", shootingModule.Name }, { "ImpactModule", impactModule.Name }, { "UpgradeModule", updateModule.Name } });
+                        Analytics.CustomEvent("Weapon Generated", new Dictionary<string, object> { { "ShootingModule", shootingModule.Name }, { "ImpactModule", impactModule.Name }, { "UpgradeModule", upgradeModule.Name } });
                         ResultItemSlot.Item = item;
                         ResultItemSlot.AllowDragAndDrop = true;
                         ResultItemSlot.Init();

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using Assets.Nimbatus.GUI.DroneWorkshop.Scripts;
 using Assets.Nimbatus.Scripts.Persistence;
+using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules;
 using Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.UpgradeModules;
 using UnityEngine;
 
@@ -25,7 +26,7 @@ namespace Assets.Nimbatus.GUI.WeaponWorkshop.Scripts
             StartCoroutine("UpdateSelection");
         }
 
-        private void FillUp(Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ShootingModules.ShootingModule shootingModule = null)
+        private void FillUp(ShootingModule shootingModule = null)
         {
             if (shootingModule == null)
             {
