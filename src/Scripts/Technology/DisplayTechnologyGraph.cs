@@ -60,7 +60,7 @@ namespace Assets.Nimbatus.Scripts.Technology
                         // nodes never share an exact position and the repulsion has a direction to
                         // push along.
                         bestGuess = Random.onUnitSphere * 1.0f;
-                        var node = (TechnologyNode) Instantiate(TechnologyNodePrefab, bestGuess, Quaternion.identity);
+                        var node = Instantiate(TechnologyNodePrefab, bestGuess, Quaternion.identity);
                         node.Technology = vert.Data;
                         TechnologyNodeDictionary.Add(vert.Data, node);
                     }

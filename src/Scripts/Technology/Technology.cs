@@ -54,20 +54,16 @@ namespace Assets.Nimbatus.Scripts.Technology
 
         public void OnTooltip(bool show)
         {
-            var tt = GetTooltip();
             // Shows the tooltip and then clears it again when show is false, so the same handler
             // works for both hover enter and hover exit.
-            UITooltip.Show(tt);
+            UITooltip.Show(GetTooltip());
             if (!show) UITooltip.Show(null);
 
         }
 
         public virtual string GetTooltip()
         {
-            string tt = LabelHelper.Blue + Name;
-
-            
-            return tt;
+            return LabelHelper.Blue + Name;
         }
     }
 }

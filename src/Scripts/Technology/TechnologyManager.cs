@@ -70,9 +70,9 @@ namespace Assets.Nimbatus.Scripts.Technology
         protected override void LoadFromFile(BinaryReader reader)
         {
             // File layout: an int count, then count pairs of (int technology type, bool unlocked).
-            var c = reader.ReadInt32();
+            var count = reader.ReadInt32();
 
-            for (int j = 0; j < c; j++)
+            for (int j = 0; j < count; j++)
             {
                 var tech = reader.ReadInt32();
                 var unlocked = reader.ReadBoolean();
@@ -89,9 +89,7 @@ namespace Assets.Nimbatus.Scripts.Technology
 
         protected override void SaveToFile(BinaryWriter writer)
         {
-            var c = TechnologyNodes.Count();
-
-            writer.Write(c);
+            writer.Write(TechnologyNodes.Count());
             foreach (var technologyNode in TechnologyNodes)
             {
                 writer.Write((int)technologyNode.Key);

@@ -42,8 +42,7 @@ namespace Assets.Nimbatus.Scripts.Technology
 
         public void OnTooltip(bool show)
         {
-            var tt = GetTooltip();
-            UITooltip.Show(tt);
+            UITooltip.Show(GetTooltip());
 
             if (!show)
                 UITooltip.Show(null);
@@ -51,8 +50,7 @@ namespace Assets.Nimbatus.Scripts.Technology
 
         public virtual string GetTooltip()
         {
-            string tt = Technology.Name;
-            return tt;
+            return Technology.Name;
         } 
 
         public void OnPress(bool isPressed)
