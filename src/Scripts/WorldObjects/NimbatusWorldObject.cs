@@ -77,11 +77,11 @@ namespace Assets.Nimbatus.Scripts.WorldObjects
                 var baseObject = RuntimeGlobals.WorldObjectCache.FirstOrDefault(wo => wo.UniqueId == id);
                 if (baseObject != null)
                 {
-                    var newGo = Instantiate(baseObject);
-                    if (newGo != null)
+                    var instance = Instantiate(baseObject);
+                    if (instance != null)
                     {
-                        newGo.Load(reader);
-                        return newGo;
+                        instance.Load(reader);
+                        return instance;
                     }
                 }
             } else

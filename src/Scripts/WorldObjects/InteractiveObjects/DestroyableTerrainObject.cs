@@ -21,7 +21,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects
         public virtual void Start()
         {
             // Relies on HealthPool already being set, since OnEnable runs before Start.
-            InitialzeStats();
+            InitializeStats();
         }
 
         public void OnEnable()
@@ -51,7 +51,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects
                 var pos = transform.position;
                 // The effect's depth comes from the player, 10 lower in z, not from the object.
                 pos.z = RuntimeGlobals.NimbatusPlayer.transform.position.z - 10;
-                var dieEffectInstance = (ParticleSystem)Instantiate(DeathEffect, pos, transform.rotation);
+                var dieEffectInstance = Instantiate(DeathEffect, pos, transform.rotation);
                 dieEffectInstance.Play();
                 // The instance removes itself after one full play.
                 Destroy(dieEffectInstance.gameObject, dieEffectInstance.duration);
@@ -78,7 +78,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects
             Destroy(gameObject);
         }
 
-        private void InitialzeStats()
+        private void InitializeStats()
         {
             HealthPool.InitializeFromDifficulty(WorldController.DifficultyLevel, 0.5f);
         }

@@ -56,9 +56,9 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects
             // white and ZoneType keeps its default.
             if (RuntimeGlobals.WorldController.GenerateTerrain)
             {
-                var clz = RuntimeGlobals.WorldController.ClimateZoneManager.GetClimateZone(transform.position);
-                ColorModifier = clz.ClimateZoneColor;
-                ZoneType = clz.ZoneType;
+                var climateZone = RuntimeGlobals.WorldController.ClimateZoneManager.GetClimateZone(transform.position);
+                ColorModifier = climateZone.ClimateZoneColor;
+                ZoneType = climateZone.ZoneType;
             }
             else
             {
@@ -169,13 +169,13 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects
         {
             if (SpawnParticleSystem != null)
             {
-                var spawnEvent = (ParticleSystem)Instantiate(SpawnParticleSystem, spawnPosition, Quaternion.identity);
+                var spawnEvent = Instantiate(SpawnParticleSystem, spawnPosition, Quaternion.identity);
                 spawnEvent.startColor = ColorModifier;
                 spawnEvent.Play(true);
                 Destroy(spawnEvent.gameObject, 2f);
             }
 
-            var enemy = (Enemy)Instantiate(SelectedEnemy, spawnPosition, Quaternion.identity);
+            var enemy = Instantiate(SelectedEnemy, spawnPosition, Quaternion.identity);
             enemy.Initialize(WorldController.DifficultyLevel, _enemyWeaponSeed, this, ZoneType);
             Enemies.Add(enemy);
 

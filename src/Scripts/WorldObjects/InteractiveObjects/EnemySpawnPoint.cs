@@ -115,7 +115,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects
         {
             // Unlike the lair, the enemy type is drawn anew for each enemy.
             var randomEnemy = EnemyCache.RandomItem();
-            var enemy = (Enemy)Instantiate(randomEnemy, spawnPosition, Quaternion.identity);
+            var enemy = Instantiate(randomEnemy, spawnPosition, Quaternion.identity);
 
             // Every enemy prefab must carry a FlockingBehaviour, or the next line throws.
             var flockingBehaviour = enemy.GetComponent<FlockingBehaviour>();

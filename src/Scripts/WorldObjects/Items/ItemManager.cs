@@ -62,7 +62,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
             }
         }
 
-        private void UnlockItems(string[] obj)
+        private void UnlockItems(string[] args)
         {
             SaveGameManager.AddCurrency(10000);
             UnlockAllItems();
@@ -109,7 +109,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
 
         public static void SaveItemStates()
         {
-            string path = System.IO.Path.Combine(SaveGameManager.GetSaveGameFolderPath(), Filename);
+            string path = Path.Combine(SaveGameManager.GetSaveGameFolderPath(), Filename);
             using (FileStream fs = new FileStream(path, FileMode.Create))
             {
                 using (BinaryWriter binWriter = new BinaryWriter(fs))
@@ -144,9 +144,9 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
 
         private static void LoadItemStates()
         {
-            string path = System.IO.Path.Combine(SaveGameManager.GetSaveGameFolderPath(), Filename);
+            string path = Path.Combine(SaveGameManager.GetSaveGameFolderPath(), Filename);
             Stream fs = null;
-            if (System.IO.File.Exists(path))
+            if (File.Exists(path))
             {
                 fs = new FileStream(path, FileMode.Open, FileAccess.Read);
             }
@@ -239,8 +239,8 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
 
             ItemManager.EnemyItemCache = new List<NimbatusItem>();
 
-            var enemiyItems = Resources.LoadAll("Items", typeof(NimbatusItem)).OfType<NimbatusItem>().Where(i => !i.PlayerOnlyItem);
-            foreach (var item in enemiyItems)
+            var enemyItems = Resources.LoadAll("Items", typeof(NimbatusItem)).OfType<NimbatusItem>().Where(i => !i.PlayerOnlyItem);
+            foreach (var item in enemyItems)
             {
                 ItemManager.EnemyItemCache.Add(item);
             }
@@ -255,7 +255,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
 
         public static List<NimbatusItem> GetLockedDroneItems(ERarity rarity)
         {
-            var power = new List<NimbatusItem>();
+            var lockedItems = new List<NimbatusItem>();
             foreach (var item in ItemCache)
             {
                 if (!(item is WeaponModule) && !(item is DronePart))
@@ -282,10 +282,10 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
                         continue;
                 }
 
-                power.Add(item);
+                lockedItems.Add(item);
             }
 
-            return power;
+            return lockedItems;
         }
 
         /// <summary>
@@ -293,7 +293,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
         /// </summary>
         public static List<NimbatusItem> GetLockedDroneItems()
         {
-            var power = new List<NimbatusItem>();
+            var lockedItems = new List<NimbatusItem>();
             foreach (var item in ItemCache)
             {
                 if (!(item is WeaponModule) && !(item is DronePart))
@@ -315,10 +315,10 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items
                         continue;
                 }
 
-                power.Add(item);
+                lockedItems.Add(item);
             }
 
-            return power;
+            return lockedItems;
         }
 
         public static void AddItemToCache(NimbatusItem item)

@@ -26,10 +26,10 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
 
             public int Y;
 
-            public DungeonPlace(int posx, int posy, int width, int heigth)
+            public DungeonPlace(int posx, int posy, int width, int height)
             {
                 Width = width;
-                Height = heigth;
+                Height = height;
                 X = posx;
                 Y = posy;
             }
@@ -50,7 +50,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
 
         private class Room : DungeonPlace
         {
-            public Room(int posx, int posy, int width, int heigth) : base(posx, posy, width, heigth)
+            public Room(int posx, int posy, int width, int height) : base(posx, posy, width, height)
             {
             }
         }
@@ -263,75 +263,75 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
             {
                 for (var y = 0; y < SizeY; y++)
                 {
-                    var tl = _tileArray[x, y];
+                    var tile = _tileArray[x, y];
 
                     // Every outer-edge tile becomes a visited wall except the middle tile of each
                     // side (index Size/2). That tile keeps an outward exit, so the maze has four
                     // openings. For example, SizeX 9 opens column 4.
                     if (y >= 1)
                     {
-                        tl.South = _tileArray[x, y - 1];
+                        tile.South = _tileArray[x, y - 1];
                     }
                     else
                     {
                         if (x == SizeX / 2)
                         {
-                            tl.HasSouthExit = true;
+                            tile.HasSouthExit = true;
                         }
                         else
                         {
-                            tl.HasBeenVisited = true;
-                            tl.TileType = ETileType.Wall;
+                            tile.HasBeenVisited = true;
+                            tile.TileType = ETileType.Wall;
                         }
 
                     }
                     if (x >= 1)
                     {
-                        tl.West = _tileArray[x - 1, y];
+                        tile.West = _tileArray[x - 1, y];
                     }
                     else
                     {
                         if (y == SizeY / 2)
                         {
-                            tl.HasWestExit = true;
+                            tile.HasWestExit = true;
                         }
                         else
                         {
-                            tl.HasBeenVisited = true;
-                            tl.TileType = ETileType.Wall;
+                            tile.HasBeenVisited = true;
+                            tile.TileType = ETileType.Wall;
                         }
                     }
                     if (y < SizeY - 1)
                     {
-                        tl.North = _tileArray[x, y + 1];
+                        tile.North = _tileArray[x, y + 1];
                     }
                     else
                     {
                         if (x == SizeX / 2)
                         {
-                            tl.HasNorthExit = true;
+                            tile.HasNorthExit = true;
                         }
                         else
                         {
-                            tl.HasBeenVisited = true;
-                            tl.TileType = ETileType.Wall;
+                            tile.HasBeenVisited = true;
+                            tile.TileType = ETileType.Wall;
                         }
                     }
 
                     if (x < SizeX - 1)
                     {
-                        tl.Ost = _tileArray[x + 1, y];
+                        tile.Ost = _tileArray[x + 1, y];
                     }
                     else
                     {
                         if (y == SizeY / 2)
                         {
-                            tl.HasOstExit = true;
+                            tile.HasOstExit = true;
                         }
                         else
                         {
-                            tl.HasBeenVisited = true;
-                            tl.TileType = ETileType.Wall;
+                            tile.HasBeenVisited = true;
+                            tile.TileType = ETileType.Wall;
                         }
                     }
                 }
@@ -370,12 +370,12 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
                 // For each room, one non-corner wall tile that still borders an unvisited tile is
                 // reopened as a door, so the maze walk can connect to it. If no wall qualifies, no
                 // door is made.
-                var sp = GetTiles(place, ETileType.Wall, true).Where(t => t.GetNeighbours(true).Count > 0).ToList().RandomItem(random);
+                var startPoint = GetTiles(place, ETileType.Wall, true).Where(t => t.GetNeighbours(true).Count > 0).ToList().RandomItem(random);
                 
-                if (sp != null)
+                if (startPoint != null)
                 {
-                    sp.HasBeenVisited = false;
-                    sp.TileType = ETileType.Empty;
+                    startPoint.HasBeenVisited = false;
+                    startPoint.TileType = ETileType.Empty;
                 }
             }
 
@@ -427,7 +427,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
 
             for (var neighbours = field.GetNeighbours(true); neighbours.Count > 0; neighbours = field.GetNeighbours(true))
             {
-                var direction = EDirection.Ost;
+                EDirection direction;
 
                 // Randomness is a percentage. Above it the walk keeps its current direction if it
                 // can, which gives longer straight corridors. At 99 or more it never prefers a
@@ -481,14 +481,14 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
                 case ETileType.Room:
                     // Tile centre is (index + 0.5) * Offset, shifted by half the dungeon size so
                     // the grid is centred on the transform.
-                    var room = (GameObject)Instantiate(RoomPrefab,
+                    var room = Instantiate(RoomPrefab,
                         new Vector3(transform.position.x + (field.X + 0.5f) * Offset - SizeX * Offset / 2,
                             transform.position.y + (field.Y + 0.5f) * Offset - SizeY * Offset / 2, transform.position.z),
                         Quaternion.identity);
                     room.transform.parent = gameObject.transform;
                     return;
                 case ETileType.Wall:
-                    var wall = (GameObject)Instantiate(WallPrefab,
+                    var wall = Instantiate(WallPrefab,
                         new Vector3(transform.position.x + (field.X + 0.5f) * Offset - SizeX * Offset / 2,
                             transform.position.y + (field.Y + 0.5f) * Offset - SizeY * Offset / 2, transform.position.z),
                         Quaternion.identity);
@@ -576,12 +576,12 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
                         rotation = Quaternion.AngleAxis(0, Vector3.forward);
                     }
 
-                    var corner = (GameObject)Instantiate(_tiles[tileType],
+                    var tileObject = Instantiate(_tiles[tileType],
                         new Vector3(
                             transform.position.x + (field.X + 0.5f) * Offset - SizeX / 2f * Offset,
                             transform.position.y + (field.Y + 0.5f) * Offset - SizeY / 2f * Offset,
                             transform.position.z), rotation);
-                    corner.transform.parent = gameObject.transform;
+                    tileObject.transform.parent = gameObject.transform;
                     break;
             }
                     
@@ -638,11 +638,10 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
         /// </summary>
         private Room GenerateRandomRoom(System.Random random)
         {
-            var generator = random;
-            var width = generator.Next(3, SizeX / 2);
-            var height = generator.Next(3, SizeY / 2);
-            var posx = generator.Next(2, SizeX - width - 2);
-            var posy = generator.Next(2, SizeY - height - 2);
+            var width = random.Next(3, SizeX / 2);
+            var height = random.Next(3, SizeY / 2);
+            var posx = random.Next(2, SizeX - width - 2);
+            var posy = random.Next(2, SizeY - height - 2);
 
             return new Room(posx, posy, width, height);
         }

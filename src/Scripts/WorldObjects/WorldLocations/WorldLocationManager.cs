@@ -34,7 +34,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
 
                 // Location is set on the prefab before instantiating, so the copy carries it. The
                 // save path built from it then stays the same.
-                BossLocation = (WorldLocationObject)Instantiate(BossLocation, Vector3.zero, Quaternion.identity);
+                BossLocation = Instantiate(BossLocation, Vector3.zero, Quaternion.identity);
                 LoadLocation();
 
             }

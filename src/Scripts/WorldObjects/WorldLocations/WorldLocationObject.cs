@@ -37,7 +37,6 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.WorldLocations
             if (!_bossDestroyed && BossEnemySpawnPoint != null)
             {
                 var enemyInstance =
-                    (BossEnemy)
                     Instantiate(BossManager.GetRandomBoss(_bossSeed), BossEnemySpawnPoint.position, BossEnemySpawnPoint.rotation);
 
                 enemyInstance.Initialize(_bossSeed, this);

@@ -52,7 +52,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems
         {
             // itemType must have a prefab under Resources/Items, or this lookup throws.
             DropableItem droppableItemPrefab = _itemCache[itemType];
-            DropableItem brandNewDroppableItemOnTheBlock = (DropableItem)Instantiate(droppableItemPrefab, position, Quaternion.identity);
+            DropableItem droppedItem = Instantiate(droppableItemPrefab, position, Quaternion.identity);
             if (_itemList.ContainsKey(itemType))
             {
                 _itemList[itemType]++;
@@ -62,7 +62,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems
                 _itemList.Add(itemType, 1);
             }
 
-            return brandNewDroppableItemOnTheBlock;
+            return droppedItem;
         }
 
         public static int GetCount(EDropableItemType itemType)
@@ -97,15 +97,14 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.DropableItems
             {
                 using (BinaryWriter bw = new BinaryWriter(fs))
                 {
-                    int numberOfMaterials = _itemList.Count();
                     // Layout: an int entry count, then an int type and int count per entry.
                     // LoadItemStates reads it in the same order.
-                    bw.Write(numberOfMaterials);
+                    bw.Write(_itemList.Count());
 
                     foreach (var item in _itemList)
                     {
                         bw.Write((int)item.Key);
-                        bw.Write((int)item.Value);
+                        bw.Write(item.Value);
                     }
                 }
             }

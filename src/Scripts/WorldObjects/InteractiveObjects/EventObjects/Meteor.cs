@@ -93,7 +93,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.EventObjects
 
             if (ExplosionParticleSystem != null)
             {
-                var spawnEvent = (ParticleSystem)Instantiate(ExplosionParticleSystem, transform.position, Quaternion.identity);
+                var spawnEvent = Instantiate(ExplosionParticleSystem, transform.position, Quaternion.identity);
                 spawnEvent.Play(true);
                 Destroy(spawnEvent.gameObject, 2f);
             }

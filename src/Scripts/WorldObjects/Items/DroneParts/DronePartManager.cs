@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Assets.Nimbatus.Scripts.Persistence;
@@ -155,34 +156,34 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
                 return 0;
             }
 
-            var num = 0;
+            var count = 0;
 
             if (part is T && !(part is RootDronePart))
             {
-                num = 1;
+                count = 1;
             }
             
-            num += part.Children.ToList().Sum((child) => GetNumberOfDroneParts<T>(child));
+            count += part.Children.ToList().Sum((child) => GetNumberOfDroneParts<T>(child));
 
-            return num;
+            return count;
         }
 
         /// <summary>
         /// Collection starts at the children, so the part passed in is never included, even when it
         /// is a T.
         /// </summary>
-        public static System.Collections.Generic.List<T> GetAllDroneParts<T>(DronePart part) where T : DronePart
+        public static List<T> GetAllDroneParts<T>(DronePart part) where T : DronePart
         {
             if (part == null)
             {
-                return new System.Collections.Generic.List<T>();
+                return new List<T>();
             }
 
             var parts = part.Children.OfType<T>().ToList();
 
-            foreach (var i in part.Children)
+            foreach (var child in part.Children)
             {
-                parts.AddRange(GetAllDroneParts<T>(i));
+                parts.AddRange(GetAllDroneParts<T>(child));
             }
 
             return parts;
@@ -245,11 +246,9 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
                 using (input)
                 using (var reader = new BinaryReader(input))
                 {
-                    var go = RootDronePart.gameObject;
-
                     // The old root is destroyed before the new one is built. ActiveRootDronePart
                     // is only repointed when the load yields a RootDronePart.
-                    DestroyImmediate(go);
+                    DestroyImmediate(RootDronePart.gameObject);
                     
                     RootDronePart = ItemManager.LoadItem(reader, true, null) as RootDronePart;
                     

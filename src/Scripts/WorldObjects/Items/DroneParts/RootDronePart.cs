@@ -99,7 +99,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
 			DeveloperConsole.RegisterCommand("Repair Drone", RepairDrone);
 		}
 
-		public void RepairDrone(string[] strings)
+		public void RepairDrone(string[] args)
 		{
 			DronePartManager.RepairDrone(DronePartManager.ActiveRootDronePart);
 		}
@@ -128,7 +128,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts
 			if (SelfDestructParticles != null)
 			{
 				var particleSystem =
-					(ParticleSystem)Instantiate(SelfDestructParticles, transform.position, transform.rotation);
+					Instantiate(SelfDestructParticles, transform.position, transform.rotation);
 				particleSystem.Play(true);
 
 				AudioController.Play(SelfDestructSound, particleSystem.transform);

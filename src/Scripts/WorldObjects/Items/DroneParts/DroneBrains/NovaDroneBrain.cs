@@ -20,14 +20,14 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains
 			{
 				// The effect copy is destroyed after its own duration, so repeated novas don't
 				// pile up objects.
-				var novaParticleSystem = (ParticleSystem) Instantiate(this.NovaParticleSystem, transform.position, transform.rotation);
+				var novaParticleSystem = Instantiate(this.NovaParticleSystem, transform.position, transform.rotation);
 
 				novaParticleSystem.Play(true);
 				Destroy(novaParticleSystem.gameObject, novaParticleSystem.duration);
 			}
 
 			// Only colliders on layers in the player collision mask are affected.
-			var hits = Physics.OverlapSphere(transform.position, this.NovaRadius, (int)RuntimeGlobals.PlayerCollisionLayerMask);
+			var hits = Physics.OverlapSphere(transform.position, this.NovaRadius, RuntimeGlobals.PlayerCollisionLayerMask);
 
 			foreach (var hit in hits)
 			{

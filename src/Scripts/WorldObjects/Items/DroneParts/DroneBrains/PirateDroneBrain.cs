@@ -23,7 +23,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains
 			// Flattened onto the 2D play plane before aiming.
 			direction.z = 0;
 
-			var projectile = (SimpleProjectile) Instantiate(this.BombProjectile, shootTransform.position, TransformHelper.Get2DRotationTowardsTarget(shootTransform.position, shootTransform.position + direction));
+			var projectile = Instantiate(this.BombProjectile, shootTransform.position, TransformHelper.Get2DRotationTowardsTarget(shootTransform.position, shootTransform.position + direction));
 
 			if (projectile != null)
 			{

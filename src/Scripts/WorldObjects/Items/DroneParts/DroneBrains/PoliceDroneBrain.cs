@@ -29,10 +29,10 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains
 
 			for (int i = 0; i < NumberOfDrones; i++)
 			{
-				var newObj = (AttackDrone)Instantiate(this.DronePrefab, transform.position, transform.rotation);
-				newObj.DroneBrain = this;
+				var drone = Instantiate(this.DronePrefab, transform.position, transform.rotation);
+				drone.DroneBrain = this;
 
-				this.Drones.Add(newObj);
+				this.Drones.Add(drone);
 			}
 
 			// Flock averages are refreshed at a random interval between 0.1 and 0.25s, by one
@@ -77,11 +77,11 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains
 		{
 			if (Drones != null)
 			{
-				foreach (var dronePart in Drones)
+				foreach (var drone in Drones)
 				{
-					if (dronePart != null)
+					if (drone != null)
 					{
-						Destroy(dronePart.gameObject);
+						Destroy(drone.gameObject);
 					}
 				}
 

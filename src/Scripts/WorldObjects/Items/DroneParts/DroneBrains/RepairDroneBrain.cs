@@ -11,7 +11,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains
 		{
 			if (this.RepairParticleSystem != null)
 			{
-				var repairParticleSystem = (ParticleSystem) Instantiate(this.RepairParticleSystem, transform.position, transform.rotation);
+				var repairParticleSystem = Instantiate(this.RepairParticleSystem, transform.position, transform.rotation);
 				// Parented to the player so the effect follows the drone while it plays.
 				repairParticleSystem.transform.parent = RuntimeGlobals.NimbatusPlayer.transform;
 

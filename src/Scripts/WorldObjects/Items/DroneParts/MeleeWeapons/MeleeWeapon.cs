@@ -1,4 +1,5 @@
 using Assets.Nimbatus.GUI.Common.Scripts;
+using Assets.Nimbatus.Scripts.Persistence;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.MeleeWeapons
@@ -43,7 +44,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.MeleeWeapons
                 && Rigidbody != null
                 && col.rigidbody != null
                 && HealthPool != null
-                && col.gameObject.layer == 12
+                && col.gameObject.layer == RuntimeGlobals.EnemyLayer
                 && col.contacts.Length > 0)
             {
                 // Sent on every physics step of contact, so the damage repeats. Only the first
@@ -66,10 +67,10 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.MeleeWeapons
 
         public override string GetDetailedTooltip()
         {
-            var sb = base.GetDetailedTooltip() + LabelHelper.NewLine;
-            sb = sb + LabelHelper.NewLine + LabelHelper.White + "Impact Damage: " + LabelHelper.Orange + DamageOnImpact;
+            var value = base.GetDetailedTooltip() + LabelHelper.NewLine;
+            value = value + LabelHelper.NewLine + LabelHelper.White + "Impact Damage: " + LabelHelper.Orange + DamageOnImpact;
 
-            return sb;
+            return value;
         }
         #endregion Instance methods
     }

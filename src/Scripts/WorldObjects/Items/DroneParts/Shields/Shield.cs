@@ -1,4 +1,5 @@
 using Assets.Nimbatus.GUI.Common.Scripts;
+using Assets.Nimbatus.Scripts.Persistence;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Shields
@@ -43,7 +44,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Shields
 			    && Rigidbody != null
 			    && col.rigidbody != null
 			    && HealthPool != null
-			    && col.gameObject.layer == 12
+			    && col.gameObject.layer == RuntimeGlobals.EnemyLayer
 			    && col.contacts.Length > 0)
 			{
 				// This runs on every physics step of contact with a layer 12 rigidbody, so

@@ -48,8 +48,8 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons
 
         public float GetDamagePerSecond()
         {
-            var pShootingModule = ShootingModule as ProjectileModule;
-            var hasBigProjectile = pShootingModule != null && pShootingModule.Projectile.HasExplosion;
+            var projectileModule = ShootingModule as ProjectileModule;
+            var hasBigProjectile = projectileModule != null && projectileModule.Projectile.HasExplosion;
 
             // Example: Damage 10, AttackSpeed 0.5 s, 2 positions and an exploding projectile give
             // 10 × 2 × 2 × 5 = 200. The ±10% shot jitter is ignored, and an AttackSpeed of 0
@@ -91,14 +91,14 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons
             IsTemplate = false;
 
             // Modules are fresh copies of ItemManager templates, parented to this weapon.
-            ShootingModule = (ShootingModule)Instantiate(ItemManager.GetShootingModuleWithId(shootingModuleID));
+            ShootingModule = Instantiate(ItemManager.GetShootingModuleWithId(shootingModuleID));
             ShootingModule.transform.parent = transform;
             ShootingModule.FixedRotation = fixedPosition;
 
-            ImpactModule = (ImpactModule)Instantiate(ItemManager.GetImpactModuleWithId(impactModuleID));
+            ImpactModule = Instantiate(ItemManager.GetImpactModuleWithId(impactModuleID));
             ImpactModule.transform.parent = transform;
 
-            UpgradeModule = (UpgradeModule)Instantiate(ItemManager.GetUpgradeModuleWithId(upgradeModuleID));
+            UpgradeModule = Instantiate(ItemManager.GetUpgradeModuleWithId(upgradeModuleID));
             UpgradeModule.transform.parent = transform;
 
             Icon = ShootingModule.Icon;
@@ -115,7 +115,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons
 
         public override NimbatusItem GenerateItemFromTemplate(BinaryReader reader)
         {
-            var instance = (Weapon)Instantiate(this);
+            var instance = Instantiate(this);
 
             // Reads must follow the order written in WriteGenerationInfo.
             instance.Name = reader.ReadString();

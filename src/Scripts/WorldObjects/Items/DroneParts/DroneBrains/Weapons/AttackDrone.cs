@@ -40,8 +40,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains.Weap
 			{
 				if (!Rigidbody.isKinematic)
 				{
-					Vector3 steerVector = this.Steer();
-					_targetVelocity = steerVector;
+					_targetVelocity = this.Steer();
 					_targetVelocity.z = 0;
 				}
 
@@ -108,7 +107,6 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains.Weap
 			velocityRandomness.Normalize();
 			velocityRandomness *= Randomness;
 
-			var flockAttraction = new Vector3();
 			var velocityMatching = new Vector3();
 
 			if (DroneBrain != null)

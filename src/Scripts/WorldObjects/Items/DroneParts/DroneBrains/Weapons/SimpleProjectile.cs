@@ -34,7 +34,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains.Weap
 		{
 			if (ExplosionParticleSystem != null)
 			{
-				var explosionParticleSystem = (ParticleSystem)Instantiate(this.ExplosionParticleSystem, transform.position, transform.rotation);
+				var explosionParticleSystem = Instantiate(this.ExplosionParticleSystem, transform.position, transform.rotation);
 
 				if (!string.IsNullOrEmpty(ExplosionSound)) {
 					AudioController.Play(this.ExplosionSound, explosionParticleSystem.transform);
@@ -44,7 +44,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.DroneBrains.Weap
 				Destroy(explosionParticleSystem.gameObject, explosionParticleSystem.duration);
 			}
 
-			var hits = Physics.OverlapSphere(transform.position, this.ExplosionRadius, (int)RuntimeGlobals.PlayerCollisionLayerMask);
+			var hits = Physics.OverlapSphere(transform.position, this.ExplosionRadius, RuntimeGlobals.PlayerCollisionLayerMask);
 
 			foreach (var hit in hits)
 			{

@@ -42,7 +42,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactMo
 
 			if (ImpactParticleSystem != null)
 			{
-				var particleSystem = (ParticleSystem)Instantiate(ImpactParticleSystem, position, rotation);
+				var particleSystem = Instantiate(ImpactParticleSystem, position, rotation);
 
 				if (!string.IsNullOrEmpty(ImpactSound))
 				{
@@ -61,7 +61,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactMo
 			// applies at 0.2 times Damage, so 50 becomes 10.
 			if (ShowEffectOnParticleImpacts && ImpactParticleSystem != null)
 			{
-				var particleSystem = (ParticleSystem)Instantiate(ImpactParticleSystem, position, Quaternion.identity);
+				var particleSystem = Instantiate(ImpactParticleSystem, position, Quaternion.identity);
 				particleSystem.Play(true);
 
 				if (!string.IsNullOrEmpty(ImpactSound))
@@ -100,8 +100,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.ImpactMo
 
 			if (ExplosionParticleSystem != null)
 			{
-				var particleSystem = (ParticleSystem)Instantiate(ExplosionParticleSystem, position,
-				                                                 Quaternion.identity);
+				var particleSystem = Instantiate(ExplosionParticleSystem, position, Quaternion.identity);
 
 				if (!string.IsNullOrEmpty(ExplosionSound))
 				{

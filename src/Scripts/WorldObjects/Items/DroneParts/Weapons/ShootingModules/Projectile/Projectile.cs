@@ -150,7 +150,7 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
 						var explosionVector = 2.0f * transform.right + Random.onUnitSphere; 
 						explosionVector.z = 0;
 
-						var bullet = Instantiate(this, transform.position, TransformHelper.Get2DRotationTowardsTarget(this.transform.position, this.transform.position + explosionVector)) as Projectile;
+						var bullet = Instantiate(this, transform.position, TransformHelper.Get2DRotationTowardsTarget(this.transform.position, this.transform.position + explosionVector));
 						if (bullet != null)
 						{
 							// Fragments live half as long, e.g. 1 s becomes 0.5 s. Their impulse
