@@ -57,7 +57,7 @@ namespace Assets.Nimbatus.Scripts.Combat
                         {
                             Destroy(CombatEffectGameObjects[effect].gameObject);
                         }
-                        CombatEffectGameObjects[effect] = (GameObject)Instantiate(effectObject, this.transform.position + new Vector3(0, 0, -10), this.transform.rotation);
+                        CombatEffectGameObjects[effect] = Instantiate(effectObject, this.transform.position + new Vector3(0, 0, -10), this.transform.rotation);
                         CombatEffectGameObjects[effect].transform.parent = this.gameObject.transform;
                     }
                 }
@@ -66,7 +66,7 @@ namespace Assets.Nimbatus.Scripts.Combat
                     this.ActiveCombatEffects.Add(effect, 1);
                     if (effectObject != null)
                     {
-                        CombatEffectGameObjects.Add(effect, (GameObject)Instantiate(effectObject, this.transform.position + new Vector3(0, 0, -10), this.transform.rotation));
+                        CombatEffectGameObjects.Add(effect, Instantiate(effectObject, this.transform.position + new Vector3(0, 0, -10), this.transform.rotation));
                         CombatEffectGameObjects[effect].transform.parent = this.gameObject.transform;
                     }
                     else

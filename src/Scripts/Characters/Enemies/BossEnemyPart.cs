@@ -123,7 +123,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
         {
             if (ExplosionEffect != null)
             {
-                ParticleSystem newExplosion = (ParticleSystem)Instantiate(ExplosionEffect, transform.position, transform.rotation);
+                ParticleSystem newExplosion = Instantiate(ExplosionEffect, transform.position, transform.rotation);
                 PlaySound(ExplosionSound);
                 newExplosion.Play(true);
                 // The effect object is destroyed after one run of its duration, so spawned

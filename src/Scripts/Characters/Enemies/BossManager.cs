@@ -53,11 +53,11 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
         {
             BossBehaviourCache = new List<BossBehaviour>();
 
-            var enumerable = Resources.LoadAll("Enemies", typeof(BossBehaviour)).OfType<BossBehaviour>();
+            var behaviours = Resources.LoadAll("Enemies", typeof(BossBehaviour)).OfType<BossBehaviour>();
 
-            foreach (var boss in enumerable)
+            foreach (var behaviour in behaviours)
             {
-                BossBehaviourCache.Add(boss);
+                BossBehaviourCache.Add(behaviour);
             }
         }
 
@@ -65,9 +65,9 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
         {
             BossEnemyCache = new List<BossEnemy>();
 
-            var enumerable = Resources.LoadAll("Enemies/Bosses", typeof(BossEnemy)).OfType<BossEnemy>();
+            var bosses = Resources.LoadAll("Enemies/Bosses", typeof(BossEnemy)).OfType<BossEnemy>();
 
-            foreach (var boss in enumerable)
+            foreach (var boss in bosses)
             {
                 BossEnemyCache.Add(boss);
             }

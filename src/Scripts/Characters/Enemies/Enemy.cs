@@ -207,7 +207,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
 
             if (bodyPart != null)
             {
-                var enemyPart = (EnemyPart)Instantiate(bodyPart, transform.position, transform.rotation);
+                var enemyPart = Instantiate(bodyPart, transform.position, transform.rotation);
                 enemyPart.transform.parent = transform;
                 enemyPart.transform.localScale = new Vector3(scale, scale, 1);
                 Parts.Add(enemyPart);

@@ -13,7 +13,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
 	/// Each part carries its own health; when it runs out the part explodes and unregisters itself
 	/// from its enemy.
 	/// </summary>
-	[RequireComponent(typeof(Combat.HealthPool))]
+	[RequireComponent(typeof(HealthPool))]
 	public class EnemyPart : MonoBehaviour
 	{
 		public Transform[] WeaponSlots;
@@ -25,8 +25,8 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
 		public EFactionType Faction;
 		public Color ColorModifier;
 
-		internal Combat.CombatEffectReceiver EffectReceiver;
-		internal Combat.HealthPool HealthPool;
+		internal CombatEffectReceiver EffectReceiver;
+		internal HealthPool HealthPool;
 		internal Enemy Enemy;
 		internal int Number;
 		internal Vector2 PartPosition;
@@ -36,10 +36,10 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
 
 		public void Awake()
 		{
-			HealthPool = GetComponent<Combat.HealthPool>();
+			HealthPool = GetComponent<HealthPool>();
 			// The receiver is added if absent and shared with every weapon this part spawns, so a
 			// part-level effect such as Emp or Freeze also silences its weapons.
-			EffectReceiver = NGUITools.AddMissingComponent<Combat.CombatEffectReceiver>(this.gameObject);
+			EffectReceiver = NGUITools.AddMissingComponent<CombatEffectReceiver>(this.gameObject);
 			EffectReceiver.IsActivated = true;
 			TrailRenderer = GetComponent<TrailRenderer>();
 		}
@@ -185,7 +185,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies
 		{
 			if (ExplosionEffect != null)
 			{
-				var visual = (ParticleSystem)Instantiate(ExplosionEffect, this.transform.position, this.transform.rotation);
+				var visual = Instantiate(ExplosionEffect, this.transform.position, this.transform.rotation);
 				visual.Play(true);
 				AudioController.Play(this.ExplosionSound, visual.transform);
 				// The explosion object removes itself after one run of the particle system.

@@ -38,7 +38,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Player
         /// </summary>
         public int GetNeededExperienceForLevel(int level)
         {
-            return (int)Mathf.Pow((float)level / 0.1f, 2);
+            return (int)Mathf.Pow(level / 0.1f, 2);
         }
 
         #region ISaveable implementation

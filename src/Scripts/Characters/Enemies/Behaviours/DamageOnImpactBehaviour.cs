@@ -1,4 +1,5 @@
 using Assets.Nimbatus.Scripts.Combat;
+using Assets.Nimbatus.Scripts.Persistence;
 using UnityEngine;
 
 namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
@@ -11,7 +12,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
     public void OnCollisionEnter(Collision col)
     {
       // Only bodies on layer 9 take damage; contacts must exist because contacts[0] is read.
-      if (col != null && Rigidbody != null && col.rigidbody != null && col.gameObject.layer == 9 && col.contacts.Length > 0)
+      if (col != null && Rigidbody != null && col.rigidbody != null && col.gameObject.layer == RuntimeGlobals.PlayerLayer && col.contacts.Length > 0)
       {
         // Momentum-share velocity: with own mass 2, other mass 1 and relative speed 6, this is
         // 1·6/3 = 2, and koVector has magnitude 4.
@@ -28,7 +29,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
 
     public void OnCollisionStay(Collision col)
     {
-      if (col != null && Rigidbody != null && col.rigidbody != null && col.gameObject.layer == 9)
+      if (col != null && Rigidbody != null && col.rigidbody != null && col.gameObject.layer == RuntimeGlobals.PlayerLayer)
       {
         var healthPool = col.gameObject.GetComponent<HealthPool>();
         if (healthPool != null)

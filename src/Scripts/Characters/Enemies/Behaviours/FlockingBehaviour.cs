@@ -48,8 +48,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
         // Kinematic bodies keep their last TargetVelocity and are skipped in FixedUpdate anyway.
         if (!Rigidbody.isKinematic)
         {
-          var steerVector = Steer();
-          TargetVelocity = steerVector;
+          TargetVelocity = Steer();
         }
         // A random interval spreads steering over frames so a flock does not turn in unison.
         var waitTime = Random.Range(0.25f, .5f);
@@ -82,8 +81,8 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
       }
       if (Enemy.InPursuit)
       {
-        // 57.29578 turns radians into degrees; minus 90 points the local up axis at the player.
-        var angle = Mathf.Atan2(RuntimeGlobals.NimbatusPlayer.transform.position.y - transform.position.y, RuntimeGlobals.NimbatusPlayer.transform.position.x - transform.position.x) * 57.29578f - 90f;
+        // Rad2Deg turns radians into degrees; minus 90 points the local up axis at the player.
+        var angle = Mathf.Atan2(RuntimeGlobals.NimbatusPlayer.transform.position.y - transform.position.y, RuntimeGlobals.NimbatusPlayer.transform.position.x - transform.position.x) * Mathf.Rad2Deg - 90f;
         transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.AngleAxis(angle, Vector3.forward), Rigidbody.velocity.magnitude * 5f * Time.smoothDeltaTime);
       }
       if (Enemy.IsEffectActiveInParts(ECombatEffect.Freeze))
@@ -103,7 +102,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
           Rigidbody.velocity -= Vector3.up * 1000f * Time.fixedDeltaTime;
         }
         Rigidbody.velocity *= 0.5f;
-        var angle = Mathf.Atan2(Rigidbody.velocity.y, Rigidbody.velocity.x) * 57.29578f - 90f;
+        var angle = Mathf.Atan2(Rigidbody.velocity.y, Rigidbody.velocity.x) * Mathf.Rad2Deg - 90f;
         transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.AngleAxis(angle, Vector3.forward), Rigidbody.velocity.magnitude * 5f * Time.smoothDeltaTime);
       }
     }

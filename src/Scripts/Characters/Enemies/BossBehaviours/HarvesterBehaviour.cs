@@ -30,9 +30,9 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.BossBehaviours
                 // Moves only beyond 100 units from the origin and when the centre ray and the rays
                 // offset 10 units to either side of the boss are clear for 50 units ahead.
                 if (Boss.transform.position.magnitude > 100 &&
-                    !Physics.Raycast(new Ray(Boss.transform.position, Boss.transform.up), 50, (int) RuntimeGlobals.EnemyCollisionLayerMask) &&
-                    !Physics.Raycast(new Ray(Boss.transform.position + Boss.transform.right * 10, Boss.transform.up), 50, (int)RuntimeGlobals.EnemyCollisionLayerMask) &&
-                    !Physics.Raycast(new Ray(Boss.transform.position - Boss.transform.right * 10, Boss.transform.up), 50, (int)RuntimeGlobals.EnemyCollisionLayerMask))
+                    !Physics.Raycast(new Ray(Boss.transform.position, Boss.transform.up), 50, RuntimeGlobals.EnemyCollisionLayerMask) &&
+                    !Physics.Raycast(new Ray(Boss.transform.position + Boss.transform.right * 10, Boss.transform.up), 50, RuntimeGlobals.EnemyCollisionLayerMask) &&
+                    !Physics.Raycast(new Ray(Boss.transform.position - Boss.transform.right * 10, Boss.transform.up), 50, RuntimeGlobals.EnemyCollisionLayerMask))
                 {
                     Boss.Rigidbody.MovePosition(Boss.transform.position + Boss.transform.up * 5 * Time.fixedDeltaTime);
                 }

@@ -23,9 +23,9 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.BossBehaviours
             // Rolled before the reseed. It comes from the boss's own System.Random, so each
             // behaviour sharing that generator advances it.
             ClockWise = Boss.RandomGenerator.Next(0, 10) > 5;
-            UnityEngine.Random.seed = Boss.Seed;
-            Duration = UnityEngine.Random.Range(MinDuration, MaxDuration);
-            Speed = UnityEngine.Random.Range(MinSpeed, MaxSpeed);
+            Random.seed = Boss.Seed;
+            Duration = Random.Range(MinDuration, MaxDuration);
+            Speed = Random.Range(MinSpeed, MaxSpeed);
         }
 
         public override IEnumerator Run()

@@ -26,12 +26,12 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Helpers
 
 			// Size must be at least 1, since index 0 is always filled and hooked to the boss.
 			this.Parts = new GameObject[this.Size];
-			this.Parts[0] = (GameObject)Instantiate(this.PartPrefab, this.transform.position, this.transform.rotation);
+			this.Parts[0] = Instantiate(this.PartPrefab, this.transform.position, this.transform.rotation);
 			this.Parts[0].transform.parent = this.transform;
-			var hj = this.Parts[0].GetComponent<HingeJoint>();
-			hj.connectedBody = this.Boss.Rigidbody;
-			hj.enablePreprocessing = false;
-			hj.enableCollision = true;
+			var rootJoint = this.Parts[0].GetComponent<HingeJoint>();
+			rootJoint.connectedBody = this.Boss.Rigidbody;
+			rootJoint.enablePreprocessing = false;
+			rootJoint.enableCollision = true;
 
 			for (int i = 1; i < this.Size; i++)
 			{
@@ -40,11 +40,11 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Helpers
 				{
 					// Each segment is placed Distance below the previous one along its local down
 					// axis; the last one uses the end prefab.
-					this.Parts[i] = (GameObject)Instantiate(this.EndPartPrefab, body.transform.position - body.transform.up * Distance, body.transform.rotation);
+					this.Parts[i] = Instantiate(this.EndPartPrefab, body.transform.position - body.transform.up * Distance, body.transform.rotation);
 				}
 				else
 				{
-					this.Parts[i] = (GameObject)Instantiate(this.PartPrefab, body.transform.position - body.transform.up * Distance, body.transform.rotation);
+					this.Parts[i] = Instantiate(this.PartPrefab, body.transform.position - body.transform.up * Distance, body.transform.rotation);
 				}
 				// Segments nest under their predecessor, so the hierarchy mirrors the chain.
 				this.Parts[i].transform.parent = body.transform;
@@ -53,10 +53,10 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Helpers
 				// 4 weighs 0.2.
 				rigid.mass = 1 - (1 / (float)Size) * i;
 
-				var hj2 = this.Parts[i].GetComponent<HingeJoint>();
-				hj2.enablePreprocessing = false;
-				hj2.enableCollision = true;
-				hj2.connectedBody = body.GetComponent<Rigidbody>();
+				var joint = this.Parts[i].GetComponent<HingeJoint>();
+				joint.enablePreprocessing = false;
+				joint.enableCollision = true;
+				joint.connectedBody = body.GetComponent<Rigidbody>();
 
 				var lr = this.Parts[i].GetComponent<LineRenderer>();
 				// Lines are drawn one unit back in z so they render behind the segments.
