@@ -163,15 +163,15 @@ namespace Assets.Nimbatus.Scripts.Starmap
                 randomLocation.InitializeFromSeed(seed);
                 randomLocation.InitializeDisplay();
 
-                var prefab = Instantiate(DisplayStarmap.Instance.LinkPrefab);
+                var link = Instantiate(DisplayStarmap.Instance.LinkPrefab);
 
                 // The link belongs to the neighbour and points back to this location, so
                 // GetNeighbourLocations on a neighbour returns its parent, not its children.
-                prefab.transform.parent = randomLocation.transform;
-                prefab.StartLocation = randomLocation;
-                prefab.EndLocation = this;
+                link.transform.parent = randomLocation.transform;
+                link.StartLocation = randomLocation;
+                link.EndLocation = this;
 
-                randomLocation.LocationLinks.Add(prefab);
+                randomLocation.LocationLinks.Add(link);
             }
         }
 
@@ -224,9 +224,7 @@ namespace Assets.Nimbatus.Scripts.Starmap
         /// <returns></returns>
         public virtual string GetTooltip()
         {
-            var innerText = Name + LabelHelper.White;
-
-            return innerText;
+            return Name + LabelHelper.White;
         }
 
         /// <summary>

@@ -133,14 +133,14 @@ namespace Assets.Nimbatus.Scripts.Starmap.Events
 					var pos = position + new Vector3(x * 2, y);
 					pos.z = 0f;
 
-					if (!Physics.CheckSphere(pos, 2f, (int)RuntimeGlobals.PlayerCollisionLayerMask))
+					if (!Physics.CheckSphere(pos, 2f, RuntimeGlobals.PlayerCollisionLayerMask))
 					{
-						var enemy = (Enemy)Instantiate(EnemyCache.RandomItem(), pos, Quaternion.identity);
+						var enemy = Instantiate(EnemyCache.RandomItem(), pos, Quaternion.identity);
 
-						var fb = enemy.GetComponent<FlockingBehaviour>();
+						var flockingBehaviour = enemy.GetComponent<FlockingBehaviour>();
 						// A very large follow distance keeps spawned enemies tracking the player
 						// across the arena.
-						fb.FollowDistance = 10000;
+						flockingBehaviour.FollowDistance = 10000;
 
 						enemy.Initialize(level, seed, StarmapTravelManager.CurrentEventDecision.Faction);
 

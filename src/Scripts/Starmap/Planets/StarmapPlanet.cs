@@ -54,9 +54,9 @@ namespace Assets.Nimbatus.Scripts.Starmap.Planets
 			var rnd = new Random(seed);
 
 			// Random shuffle by seed; picks one zone type. With no zones, the lookup below throws.
-			var climateZone2 = ClimateZones.Keys.OrderBy(x => rnd.Next()).Take(1).ToList().FirstOrDefault();
+			var planetZone = ClimateZones.Keys.OrderBy(x => rnd.Next()).Take(1).ToList().FirstOrDefault();
 
-			PlanetColor = ClimateZones[climateZone2].ClimateZoneColor;
+			PlanetColor = ClimateZones[planetZone].ClimateZoneColor;
 		}
 
 		public override void InitializeDisplay()

@@ -140,8 +140,8 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races
 		    if (HasBeenWon)
 		    {
 		        string reward;
-                var reward2 = CalculateReward();
-                if (reward2 > 0)
+                var rewardCredits = CalculateReward();
+                if (rewardCredits > 0)
                 {
                     reward = LabelHelper.Grey + " Reward: " + LabelHelper.Orange + CalculateReward() + " Credits";
                 }

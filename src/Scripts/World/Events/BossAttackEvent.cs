@@ -54,7 +54,7 @@ namespace Assets.Nimbatus.Scripts.World.Events
             {
                 if (SpawnParticleSystem != null)
                 {
-                    var ps = (ParticleSystem)Instantiate(SpawnParticleSystem, position, rotation);
+                    var ps = Instantiate(SpawnParticleSystem, position, rotation);
                     if (!string.IsNullOrEmpty(SpawnSound))
                     {
                         AudioController.Play(SpawnSound, ps.transform);
@@ -64,7 +64,7 @@ namespace Assets.Nimbatus.Scripts.World.Events
                     Destroy(ps.gameObject, ps.duration);
                 }
 
-                var boss = (BossEnemy)Instantiate(BossPrefab, position, rotation);
+                var boss = Instantiate(BossPrefab, position, rotation);
                 boss.Initialize(Random.Range(0, 100), null);
             }
         }

@@ -33,7 +33,7 @@ namespace Assets.Nimbatus.Scripts.World.Events
                     pos = Vector3.up * 1000f + Vector3.right*Random.Range(-100, 100);
                 }
 
-                GameObject meteor = (GameObject)Instantiate(MeteorPrefab, pos, Quaternion.identity);
+                GameObject meteor = Instantiate(MeteorPrefab, pos, Quaternion.identity);
                 // VelocityChange applies a sideways speed that does not depend on the meteor's
                 // mass.
                 meteor.GetComponent<Rigidbody>().AddForce(new Vector3(Random.Range(-15, 15), 0, 0), ForceMode.VelocityChange);

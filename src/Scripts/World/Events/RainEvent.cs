@@ -13,20 +13,20 @@ namespace Assets.Nimbatus.Scripts.World.Events
         public ParticleSystem RainSystem;
         public ImpactModule ImpactModule;
         private ParticleSystem _particles;
-        private ImpactModule _iModule;
+        private ImpactModule _impactModule;
 
         protected override void RunEvent()
         {
             // The rain hangs 100 units above the player and 10 units along z, and follows the
             // player every frame.
             var pos = RuntimeGlobals.NimbatusPlayer.transform.position + new Vector3(0, 100, 10);
-            _particles = (ParticleSystem) Instantiate(RainSystem, pos, Quaternion.identity);
+            _particles = Instantiate(RainSystem, pos, Quaternion.identity);
 
-            var pci = _particles.gameObject.AddComponent<ParticleImpact>();
+            var particleImpact = _particles.gameObject.AddComponent<ParticleImpact>();
             // The impact module is a private copy, so it can be destroyed later without touching
             // the prefab.
-            _iModule = (ImpactModule)Instantiate(ImpactModule);
-            pci.ImpactModule = _iModule;
+            _impactModule = Instantiate(ImpactModule);
+            particleImpact.ImpactModule = _impactModule;
             StartCoroutine("PositionRain");
             _particles.Play();
         }
@@ -47,7 +47,7 @@ namespace Assets.Nimbatus.Scripts.World.Events
             // Stopping lets the drops already falling finish their lifetime before the particle
             // and impact objects are destroyed.
             Destroy(_particles.gameObject, _particles.startLifetime);
-            Destroy(_iModule.gameObject, _particles.startLifetime);
+            Destroy(_impactModule.gameObject, _particles.startLifetime);
             Destroy(gameObject);
         }
     }

@@ -28,14 +28,14 @@ namespace Assets.Nimbatus.Scripts.World.Events
 			DeveloperConsole.RegisterCommand("StartEvent", this.StartEvent);
 		}
 
-		void StartEvent(string[] obj)
+		void StartEvent(string[] args)
 		{
-			if (obj != null
-				&& obj.Length > 1)
+			if (args != null
+				&& args.Length > 1)
 			{
 				// int.Parse throws on a non-numeric duration. Unknown event names are ignored.
-				int duration = int.Parse(obj[1]);
-				switch (obj[0])
+				int duration = int.Parse(args[1]);
+				switch (args[0])
 				{
 					case "MeteorShower":
 						StartEvent(WorldEventType.MeteorShower, 0, duration);
@@ -67,8 +67,7 @@ namespace Assets.Nimbatus.Scripts.World.Events
 			{
 				// This duration is added to the template's own, so the shower lasts the template
 				// length plus 30000.
-				var eventStart = StartEvent(WorldEventType.MeteorShower, 0, 30000);
-				var meteorShowerEvent = eventStart as MeteorShowerEvent;
+				var meteorShowerEvent = StartEvent(WorldEventType.MeteorShower, 0, 30000) as MeteorShowerEvent;
 				if (meteorShowerEvent != null)
 					meteorShowerEvent.SpawnTime = 0.2f;
 			}
@@ -103,14 +102,14 @@ namespace Assets.Nimbatus.Scripts.World.Events
 			                  + new Vector3(RuntimeGlobals.LevelInformation.WorldIterationX*WorldController.IterationBorderX,
 			                      RuntimeGlobals.LevelInformation.WorldIterationY*WorldController.IterationBorderY);
 
-			foreach (var eventCache in EventCache)
+			foreach (var entry in EventCache)
 			{
 				// running mode filter
-				if (RunningModeSpecifics.Has(eventCache.Key)== false)
+				if (RunningModeSpecifics.Has(entry.Key)== false)
 					continue;
 
 				// height filter
-				WorldEvent worldEvent = eventCache.Value;
+				WorldEvent worldEvent = entry.Value;
 				// Both bounds at zero means no height limit. Otherwise both bounds are checked, so
 				// a nonzero minimum with a zero maximum rejects every y above 0.
 				if (worldEvent.MinimumWorldHeight != 0 || worldEvent.MaximumWorldHeight != 0)
@@ -122,7 +121,7 @@ namespace Assets.Nimbatus.Scripts.World.Events
 						continue;
 				}
 
-				result.Add(eventCache.Key);
+				result.Add(entry.Key);
 			}
 
 			return result;
@@ -155,7 +154,7 @@ namespace Assets.Nimbatus.Scripts.World.Events
 			{
 				// Clones the template, so the Duration change below leaves the cached asset
 				// untouched.
-				var worldEvent = (WorldEvent)Object.Instantiate(EventCache[type]);
+				var worldEvent = Object.Instantiate(EventCache[type]);
 
 				worldEvent.Duration += duration;
 

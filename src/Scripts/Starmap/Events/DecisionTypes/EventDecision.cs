@@ -63,8 +63,8 @@ namespace Assets.Nimbatus.Scripts.Starmap.Events.DecisionTypes
 			{
 				// This rolls a fresh difficulty level on each call, so repeated calls can show
 				// different levels.
-				var ulevel = DifficultyLevelHelper.GetRandomDifficultyLevel(1);
-				chance = " " + LabelHelper.Orange + "[Combat: " + LabelHelper.GetColorEncoding(ulevel) + ulevel + LabelHelper.Orange + "]";
+				var level = DifficultyLevelHelper.GetRandomDifficultyLevel(1);
+				chance = " " + LabelHelper.Orange + "[Combat: " + LabelHelper.GetColorEncoding(level) + level + LabelHelper.Orange + "]";
 			}
 
 			return warning + chance;

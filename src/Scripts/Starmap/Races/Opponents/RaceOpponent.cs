@@ -58,7 +58,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.Opponents
                 {
                     // Speed only ever rises. It is set to the acceleration needed to hold the
                     // player's speed times the modifier against the rigidbody's drag.
-                    Speed = Mathf.Max(Speed, GetRequiredAcceleraton(RuntimeGlobals.NimbatusPlayer.Rigidbody.velocity.magnitude * _velocityModifier, Rigidbody.drag));
+                    Speed = Mathf.Max(Speed, GetRequiredAcceleration(RuntimeGlobals.NimbatusPlayer.Rigidbody.velocity.magnitude * _velocityModifier, Rigidbody.drag));
                     if (_trackEnumerator == null)
                     {
                         _trackEnumerator = _raceTrack.CurrentParts.GetEnumerator();
@@ -103,7 +103,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.Opponents
             return aFinalSpeed * drag / (1 - drag);
         }
 
-        float GetRequiredAcceleraton(float aFinalSpeed, float aDrag)
+        float GetRequiredAcceleration(float aFinalSpeed, float aDrag)
         {
             return GetRequiredVelocityChange(aFinalSpeed, aDrag) / Time.fixedDeltaTime;
         }
@@ -126,7 +126,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.Opponents
 		private void RaceToNextWayPoint()
 		{
 			var trackPart = _raceTrack.GetNextWayPoint(transform.position);
-			var WayPoint = trackPart.WayPoint;
+			var wayPoint = trackPart.WayPoint;
 
 			if (trackPart != CurrentWayPoint)
 			{
@@ -134,7 +134,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.Opponents
 				CurrentTargetPosition = CurrentWayPoint.WayPoint.transform.position;
 				// Offsets the target randomly inside the waypoint sphere so opponents do not all
 				// aim at one point.
-				CurrentTargetPosition += Random.insideUnitCircle*(WayPoint.radius * WayPoint.transform.lossyScale.x);
+				CurrentTargetPosition += Random.insideUnitCircle*(wayPoint.radius * wayPoint.transform.lossyScale.x);
 			}
 
 			if (CurrentWayPoint != null)

@@ -120,7 +120,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.RacetrackGeneration
 						firstPos.z = 0;
 					    firstPos.x += i * 35;
 					    firstPos.y += j * 35;
-						RaceOpponent opponent = (RaceOpponent)Instantiate(OpponentPrefabs.RandomItem(_randomGenerator), firstPos, Quaternion.identity);
+						RaceOpponent opponent = Instantiate(OpponentPrefabs.RandomItem(_randomGenerator), firstPos, Quaternion.identity);
 						opponent.ColoredMaterial.color = RacerColors[count];
 						opponent.Color = RacerColors[count];
 						count++;
@@ -201,7 +201,7 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.RacetrackGeneration
 
 		private TrackPart InstantiateTrackPart(int x, int y, TrackPart prefab)
 		{
-			TrackPart part = (TrackPart)Instantiate(prefab);
+			TrackPart part = Instantiate(prefab);
 			part.transform.parent = transform;
 			// Centres the grid on the manager. With RaceLength 30 and TileSize 10, cell (15,15)
 			// sits at offset 0 and cell (0,0) at -150. RaceLength/2 is integer division.
@@ -216,10 +216,10 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.RacetrackGeneration
 		/// </summary>
 		public float GetRacePosition(Vector3 position)
 		{
-			var WayPoint = GetNextWayPoint(position);
-			if (WayPoint != null)
+			var trackPart = GetNextWayPoint(position);
+			if (trackPart != null)
 			{
-			    return (GetNextWayPoint(position).Number * 1000 + 100 / Vector2.Distance(WayPoint.WayPoint.transform.position, position));
+			    return (GetNextWayPoint(position).Number * 1000 + 100 / Vector2.Distance(trackPart.WayPoint.transform.position, position));
 			}
 			else
 			{
@@ -252,14 +252,14 @@ namespace Assets.Nimbatus.Scripts.Starmap.Races.RacetrackGeneration
 		{
 			// Takes the nearest part and returns the one after it. At the last part, that part
 			// itself is returned.
-			var WayPoint = CurrentParts.OrderBy(p => Vector2.Distance(currentPosition, p.WayPoint.transform.position)).FirstOrDefault();
-			var next = CurrentParts.Find(WayPoint).Next;
+			var nearest = CurrentParts.OrderBy(p => Vector2.Distance(currentPosition, p.WayPoint.transform.position)).FirstOrDefault();
+			var next = CurrentParts.Find(nearest).Next;
 			if (next != null)
 			{
 				return next.Value;
 			}
 
-			return WayPoint;
+			return nearest;
 		}
 	}
 
