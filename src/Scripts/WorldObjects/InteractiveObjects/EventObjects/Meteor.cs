@@ -67,11 +67,11 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.InteractiveObjects.EventObjects
                 {
                     // Pulls toward the world origin. At a 0.02 s step this adds 9.81 × 0.02 ≈
                     // 0.196 units/s per step.
-                    Rigidbody.velocity += 9.81f * Time.fixedDeltaTime * -transform.position.normalized;
+                    Rigidbody.velocity += NimbatusObject.Gravity * Time.fixedDeltaTime * -transform.position.normalized;
                 }
                 else
                 {
-                    Rigidbody.velocity += 9.81f * Time.fixedDeltaTime * Vector3.down;
+                    Rigidbody.velocity += NimbatusObject.Gravity * Time.fixedDeltaTime * Vector3.down;
                 }
 
                 if (_effectReceiver.IsActive(ECombatEffect.Freeze))

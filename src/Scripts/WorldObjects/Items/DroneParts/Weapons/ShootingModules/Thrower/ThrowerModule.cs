@@ -115,11 +115,11 @@ namespace Assets.Nimbatus.Scripts.WorldObjects.Items.DroneParts.Weapons.Shooting
                         {
                             // Planetary gravity pulls each particle toward the origin of its
                             // position space at 9.81 units/s².
-                            particles[idx].velocity += 9.81f*Time.smoothDeltaTime*-particles[idx].position.normalized;
+                            particles[idx].velocity += Gravity*Time.smoothDeltaTime*-particles[idx].position.normalized;
                         }
                         else if (HasDownwardsGravity)
                         {
-                            particles[idx].velocity += 9.81f*Time.smoothDeltaTime*Vector3.down;
+                            particles[idx].velocity += Gravity*Time.smoothDeltaTime*Vector3.down;
                         }
                     }
 
