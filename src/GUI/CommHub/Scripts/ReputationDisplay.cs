@@ -22,12 +22,12 @@ namespace Assets.Nimbatus.GUI.CommHub.Scripts
                 var factionInfo = FactionManager.Instance.GetFactionInfo(Faction);
 
                 FactionLabel.text = factionInfo.Name;
-                // Reputation is shown against a fixed maximum of 1000. For example, 250 shows as
+                // Reputation is shown against MaxReputation, 1000. For example, 250 shows as
                 // "250 / 1000" with a fill of 0.25.
-                ProgressLabel.text = reputation + " / " + 1000f;
+                ProgressLabel.text = reputation + " / " + FactionManager.MaxReputation;
 
 
-                var percent = 1.0f/1000f*reputation;
+                var percent = 1.0f/FactionManager.MaxReputation*reputation;
                 ReputationProgressSprite.fillAmount = percent;
 
                 ItemSlot.Item = factionInfo.RewardItem;
