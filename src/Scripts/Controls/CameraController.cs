@@ -189,8 +189,7 @@ namespace Assets.Nimbatus.Scripts.Controls
                 {
                     // The angle of the point from the world origin, minus 90, turns the camera's
                     // up away from the origin. The turn rate grows with distance: 0.05 per unit.
-                    Vector3 dir = t;
-                    float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+                    float angle = Mathf.Atan2(t.y, t.x) * Mathf.Rad2Deg;
                     angle = angle - 90;
                     var rot = Quaternion.AngleAxis(angle, Vector3.forward);
 
@@ -214,11 +213,11 @@ namespace Assets.Nimbatus.Scripts.Controls
                 float wheel = Input.GetAxis("Mouse ScrollWheel");
                 // Example: size 30, wheel 0.1 and ZoomSpeed 100 give 20, which is then clamped.
                 float zoom = Camera.orthographicSize - wheel * ZoomSpeed;
-                float z = Mathf.Min(zoom, MaxZoom);
+                float targetZoom = Mathf.Min(zoom, MaxZoom);
                 // The Max is applied last, so if MinZoom exceeds MaxZoom, MinZoom wins.
-                z = Mathf.Max(z, MinZoom);
+                targetZoom = Mathf.Max(targetZoom, MinZoom);
 
-                Camera.orthographicSize = Mathf.Lerp(Camera.orthographicSize, z, Time.smoothDeltaTime * 10);
+                Camera.orthographicSize = Mathf.Lerp(Camera.orthographicSize, targetZoom, Time.smoothDeltaTime * 10);
             }
         }
     }
