@@ -81,8 +81,8 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
       }
       if (Enemy.InPursuit)
       {
-        // Rad2Deg turns radians into degrees; minus 90 points the local up axis at the player.
-        var angle = Mathf.Atan2(RuntimeGlobals.NimbatusPlayer.transform.position.y - transform.position.y, RuntimeGlobals.NimbatusPlayer.transform.position.x - transform.position.x) * Mathf.Rad2Deg - 90f;
+        // 57.29578 turns radians into degrees; minus 90 points the local up axis at the player.
+        var angle = Mathf.Atan2(RuntimeGlobals.NimbatusPlayer.transform.position.y - transform.position.y, RuntimeGlobals.NimbatusPlayer.transform.position.x - transform.position.x) * 57.29578f - 90f;
         transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.AngleAxis(angle, Vector3.forward), Rigidbody.velocity.magnitude * 5f * Time.smoothDeltaTime);
       }
       if (Enemy.IsEffectActiveInParts(ECombatEffect.Freeze))
@@ -102,7 +102,7 @@ namespace Assets.Nimbatus.Scripts.Characters.Enemies.Behaviours
           Rigidbody.velocity -= Vector3.up * 1000f * Time.fixedDeltaTime;
         }
         Rigidbody.velocity *= 0.5f;
-        var angle = Mathf.Atan2(Rigidbody.velocity.y, Rigidbody.velocity.x) * Mathf.Rad2Deg - 90f;
+        var angle = Mathf.Atan2(Rigidbody.velocity.y, Rigidbody.velocity.x) * 57.29578f - 90f;
         transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.AngleAxis(angle, Vector3.forward), Rigidbody.velocity.magnitude * 5f * Time.smoothDeltaTime);
       }
     }
